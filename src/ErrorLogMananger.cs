@@ -8,7 +8,12 @@ public class ErrorLogMananger  {
 	
 	public static void Awake()
 	{
-
+		Application.logMessageReceived += (condition, stackTrace, type) => {
+			if ((type == LogType.Error || type == LogType.Exception) && ErrorLog.Get().InserErrorData(condition, stackTrace, type)) {
+				ErrorLog.Get().ResetNumber();
+				ShowSendEmail();
+			}
+		};
 	}
 
 	public static void ShowSendEmail()

@@ -25,7 +25,7 @@ public class InitScene : MonoBehaviour
 	    if (!loadLevel)
 	    {
             loadLevel = true;
-	        MySceneManager.Get().JoinScene("Play");
+	        MySceneManager.Get().JoinScene("Play", false);
         }
 	}
 

@@ -137,7 +137,7 @@ public class LuckyWheelGamePopup : MonoBehaviour
 
         AchievementManager.Instance.RecordAchievement(AchievementType.LittleGame_Wheel_Play_Count, 1);
 
-        if (MyGameConfig.Instance.DailyChallengeRecordIfNeed(DailyChallengeType.Spin_Wheel))
+        if (MyGameConfig.Instance.DailyChallengeRecordIfNeed(DailyChallengeType.Spin_Wheel, 1))
         {
             PlayScene.instance.GetDailyChallengeItem();
         }

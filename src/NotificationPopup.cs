@@ -87,7 +87,7 @@ public class NotificationPopup : MonoBehaviour
                     MySceneManager.Get().TryPopUI("NotificationPopup");
                 }
             }
-        }, null);
+        });
     }
 
     void Start()

@@ -694,6 +694,7 @@ public class PlayScene : MonoBehaviour
     {
 		if (Input.GetKeyUp(KeyCode.Escape))
         {
+            QuitScene.TryShow();
         }
     }
 	

@@ -1,0 +1,8 @@
+/// <summary>
+/// What an achievement tier pays.
+/// </summary>
+public enum AchievementRewardType
+{
+    Coin,
+    Jewel,
+}

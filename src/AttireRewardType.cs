@@ -1,0 +1,7 @@
+/// <summary>
+/// Bonuses that a worn attire set gives.
+/// </summary>
+public enum AttireRewardType
+{
+    Video,
+}

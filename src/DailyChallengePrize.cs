@@ -1,0 +1,8 @@
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+
+[Serializable]
+public class DailyChallengePrize
+{
+}

@@ -1,0 +1,8 @@
+/// <summary>
+/// Tabs of the social inbox.
+/// </summary>
+public enum FacebookInboxContentType
+{
+    Friend,
+    Gift,
+}

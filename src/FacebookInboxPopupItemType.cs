@@ -1,0 +1,8 @@
+/// <summary>
+/// Rows of the social inbox.
+/// </summary>
+public enum FacebookInboxPopupItemType
+{
+    Collect,
+    Invite,
+}

@@ -1,0 +1,9 @@
+/// <summary>
+/// The pig's attire slots.
+/// </summary>
+public enum PigAttireType
+{
+    Hat,
+    Glass,
+    Clothes,
+}

@@ -1,0 +1,12 @@
+/// <summary>
+/// What a purchase or reward tip shows.
+/// </summary>
+public enum ShopItemType
+{
+    Coin,
+    Jewel,
+    Spider,
+    Slot,
+    LongPush,
+    Carrot,
+}
