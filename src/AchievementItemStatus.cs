@@ -1,0 +1,8 @@
+using System;
+
+[Serializable]
+public class AchievementItemStatus
+{
+    public bool IsComplete;
+    public bool IsGotReward;
+}
