@@ -114,6 +114,7 @@ namespace UnityEngine.UI
         public ScaleMode uiScaleMode;
         public Vector2 referenceResolution = new Vector2(800, 600);
         public float matchWidthOrHeight;
+        public float referencePixelsPerUnit = 100f;
     }
 
     public class Graphic : UIBehaviour
