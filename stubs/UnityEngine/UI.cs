@@ -13,12 +13,15 @@ namespace UnityEngine.Events
     public delegate void UnityAction<T0>(T0 arg0);
     public delegate void UnityAction<T0, T1>(T0 arg0, T1 arg1);
 
-    /// A listener wired in the inspector (scene and prefab files): a target object and a method name.
+    /// A listener wired in the inspector (scene and prefab files): a target object and a method name,
+    /// with the inspector's fixed argument when the method takes one (a value, or an object path).
     [Serializable]
     public class PersistentCall
     {
         public Object target;
         public string method = "";
+        public string argument = "";
+        public Object objectArgument;
     }
 
     [Serializable]
@@ -37,15 +40,23 @@ namespace UnityEngine.Events
                 var candidates = target is GameObject ? new List<object>(((GameObject)target).GetComponents<Component>()) : new List<object> { target };
                 foreach (object c in candidates)
                 {
-                    m = Engine.FindMethod(c.GetType(), p.method, args.Length) ?? Engine.FindMethod(c.GetType(), p.method, 0);
+                    m = Engine.FindMethod(c.GetType(), p.method, Fixed(p) ? 1 : args.Length) ?? Engine.FindMethod(c.GetType(), p.method, 0);
                     if (m != null) { target = c; break; }
                 }
                 if (m == null) { Debug.LogError("Missing method " + p.method + " on " + p.target.name); continue; }
-                try { m.Invoke(target, m.GetParameters().Length == 0 ? null : args); }
+                object[] a = args;
+                if (Fixed(p) && m.GetParameters().Length == 1)
+                {
+                    Type pt = m.GetParameters()[0].ParameterType;
+                    object o = p.objectArgument is GameObject && typeof(Component).IsAssignableFrom(pt) ? ((GameObject)p.objectArgument).GetComponent(pt) : p.objectArgument;
+                    a = new[] { p.objectArgument != null ? o : Convert.ChangeType(p.argument, pt, System.Globalization.CultureInfo.InvariantCulture) };
+                }
+                try { m.Invoke(target, m.GetParameters().Length == 0 ? null : a); }
                 catch (TargetInvocationException e) { Debug.LogException(e.InnerException); }
             }
             foreach (Delegate d in (m_Calls ?? new List<Delegate>()).ToArray()) d.DynamicInvoke(args);
         }
+        static bool Fixed(PersistentCall p) { return p.argument != "" || p.objectArgument != null; }
         public int GetPersistentEventCount() { return m_PersistentCalls.Count; }
         public void RemoveAllListeners() { if (m_Calls != null) m_Calls.Clear(); }
         protected void Add(Delegate d) { (m_Calls ?? (m_Calls = new List<Delegate>())).Add(d); }
