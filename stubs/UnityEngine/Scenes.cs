@@ -283,7 +283,8 @@ namespace UnityEngine
             };
             foreach (var p in pending)
                 if (p.Value.ValueKind == JsonValueKind.Object) Serial.Overwrite(p.Key, p.Value, refs);
-            foreach (var p in pending) Fill(p.Key, p.Key.gameObject, 0);
+            foreach (var p in pending)
+                if (p.Key.GetType().Assembly != typeof(Object).Assembly) Fill(p.Key, p.Key.gameObject, 0);
         }
 
         static Object Pick(GameObject go, Type type)
@@ -306,9 +307,10 @@ namespace UnityEngine
                 if (t == typeof(string)) { if (v == null) f.SetValue(target, ""); }
                 else if (typeof(Object).IsAssignableFrom(t))
                 {
-                    if (v is Object && (Object)v != null || f.IsDefined(typeof(HideInInspector), true) || !engineType) continue;
+                    if (v is Object && (Object)v != null || f.IsDefined(typeof(HideInInspector), true)) continue;
                     Transform found = Descendant(owner.transform, f.Name);
                     if (found != null) f.SetValue(target, Pick(found.gameObject, t));
+                    else if (!engineType) continue;
                     else if (typeof(Component).IsAssignableFrom(t) || t == typeof(GameObject))
                     {
                         if (t.IsAbstract) continue;

@@ -92,6 +92,12 @@ namespace UnityEngine
                     }
                 return MakeList(t, et, items);
             }
+            if (e.ValueKind == JsonValueKind.Array && typeof(Events.UnityEventBase).IsAssignableFrom(t))
+            {
+                object ev = old ?? Create(t);
+                ((Events.UnityEventBase)ev).m_PersistentCalls = (List<Events.PersistentCall>)Read(typeof(List<Events.PersistentCall>), e, null, refs);
+                return ev;
+            }
             if (e.ValueKind != JsonValueKind.Object) return old;
             object target = old ?? Create(t);
             Overwrite(target, e, refs);
