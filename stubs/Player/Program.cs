@@ -8,7 +8,6 @@ static class Program
     static void Main()
     {
         Engine.Start("Init");
-        Host.Frames(1);
         string line;
         while (!Engine.Quitting && (line = Console.ReadLine()) != null)
         {
