@@ -213,8 +213,7 @@ namespace UnityEngine
             Time.unscaledTime += Time.fixedDeltaTime;
             Time.timeSinceLevelLoad += Time.deltaTime;
             Time.realtimeSinceStartup += Time.fixedDeltaTime;
-            foreach (MonoBehaviour b in s_Behaviours.ToList())
-                if (!b.m_Started && !b.m_Destroyed && b.isActiveAndEnabled) { b.m_Started = true; Call(b, "Start"); }
+            StartPending();
             foreach (MonoBehaviour b in s_Behaviours.ToList())
                 if (b.m_Started && !b.m_Destroyed && b.isActiveAndEnabled) Call(b, "Update");
             foreach (Coroutine c in s_Coroutines.ToList()) if (!c.m_Owner) c.m_Done = true; else StepCoroutine(c);
@@ -230,6 +229,13 @@ namespace UnityEngine
                 if (b.m_Started && !b.m_Destroyed && b.isActiveAndEnabled) Call(b, "LateUpdate");
             EndOfFrame();
             s_InFrame = false;
+        }
+
+        /// Start of the scripts made since the last frame; as in Unity it comes before physics.
+        internal static void StartPending()
+        {
+            foreach (MonoBehaviour b in s_Behaviours.ToList())
+                if (!b.m_Started && !b.m_Destroyed && b.isActiveAndEnabled) { b.m_Started = true; Call(b, "Start"); }
         }
 
         static void EndOfFrame()

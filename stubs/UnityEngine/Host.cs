@@ -114,6 +114,7 @@ namespace UnityEngine
         {
             GameObject a = Find(path), b = Find(other);
             Collider ca = a.GetComponent<Collider>(), cb = b.GetComponent<Collider>();
+            Engine.StartPending();
             foreach (MonoBehaviour mb in b.GetComponents<MonoBehaviour>()) Engine.Call(mb, "OnTriggerEnter", ca);
             foreach (MonoBehaviour mb in a.GetComponents<MonoBehaviour>()) Engine.Call(mb, "OnTriggerEnter", cb);
             Frames(1);
