@@ -188,7 +188,16 @@ namespace UnityEngine.UI
         public bool isOn
         {
             get { return m_IsOn; }
-            set { if (m_IsOn == value) return; m_IsOn = value; onValueChanged.Invoke(value); }
+            set
+            {
+                if (m_IsOn == value) return;
+                m_IsOn = value;
+                // In a group turning one on turns the others off; the last one on stays on unless switching off is allowed.
+                bool otherOn = false;
+                if (group != null) foreach (Toggle t in FindObjectsOfType<Toggle>()) if (t != this && t.group == group && t.m_IsOn) { if (value) t.isOn = false; else otherOn = true; }
+                if (!value && group != null && !group.allowSwitchOff && !otherOn) m_IsOn = true;
+                onValueChanged.Invoke(m_IsOn);
+            }
         }
         public virtual void OnPointerClick(PointerEventData eventData) { if (isActiveAndEnabled && interactable) isOn = !isOn; }
     }
