@@ -288,7 +288,7 @@ public class DailyBonusController : MonoBehaviour {
         {
             case DailyBounsType.Coins:
                 PlayerData.CurPlayerData.CoinCount += item2.Count;
-                AchievementManager.Instance.RecordAchievement(AchievementType.Coin_Hold_Count, PlayerData.CurPlayerData.CoinCount);
+                AchievementManager.Instance.RecordAchievement(AchievementType.Coin_Hold_Count, PlayerData.CurPlayerData.CoinCount, true);
                 break;
             case DailyBounsType.Jewel:
                 PlayerData.CurPlayerData.JewelCount += item2.Count;
