@@ -239,6 +239,8 @@ namespace UnityEngine
         public void SendMessage(string method, object value) { m_GameObject.SendMessage(method, value); }
         public void SendMessage(string method, object value, SendMessageOptions options) { m_GameObject.SendMessage(method, value, options); }
         public void BroadcastMessage(string method) { m_GameObject.BroadcastMessage(method); }
+        public void BroadcastMessage(string method, SendMessageOptions options) { m_GameObject.BroadcastMessage(method, options); }
+        public void SendMessage(string method, SendMessageOptions options) { m_GameObject.SendMessage(method, options); }
         public void BroadcastMessage(string method, object value) { m_GameObject.BroadcastMessage(method, value); }
         public void BroadcastMessage(string method, object value, SendMessageOptions options) { m_GameObject.BroadcastMessage(method, value, options); }
         public void SendMessageUpwards(string method, object value, SendMessageOptions options) { m_GameObject.SendMessageUpwards(method, value, options); }
