@@ -63,10 +63,10 @@ public class NetworkTimeController : MonoBehaviour
             print("NetWorldTime failed: " + request.error);
         }
 
+        // At start the answer may come before the Play scene's ResourceManager has registered.
+        while (GetNetWorldTimeComplete == null)
+            yield return null;
         m_Asking = false;
-        if (GetNetWorldTimeComplete != null)
-        {
-            GetNetWorldTimeComplete();
-        }
+        GetNetWorldTimeComplete();
     }
 }

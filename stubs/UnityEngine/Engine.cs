@@ -81,16 +81,19 @@ namespace UnityEngine
         internal static void ActivationChanged(GameObject go, HashSet<Behaviour> before)
         {
             if (go.m_IsAsset || s_Suspend > 0) return;
+            var awoken = new List<MonoBehaviour>();
             foreach (Component c in Subtree(go))
             {
                 MonoBehaviour mb = c as MonoBehaviour;
-                if (mb != null && !mb.m_Awoken && c.gameObject.activeInHierarchy && !c.m_Destroyed) { mb.m_Awoken = true; Call(mb, "Awake"); }
+                if (mb != null && !mb.m_Awoken && c.gameObject.activeInHierarchy && !c.m_Destroyed) { mb.m_Awoken = true; Call(mb, "Awake"); awoken.Add(mb); }
                 Behaviour b = c as Behaviour;
                 if (b == null || c.m_Destroyed) continue;
                 bool now = b.isActiveAndEnabled;
                 if (now && !before.Contains(b)) Enable(b);
                 else if (!now && before.Contains(b)) Disable(b, !c.gameObject.activeInHierarchy);
             }
+            // As in Unity, a script that starts is told once, after Awake, that the app runs.
+            foreach (MonoBehaviour mb in awoken) if (!mb.m_Destroyed) Call(mb, "OnApplicationPause", false);
         }
 
         static void Enable(Behaviour b)
@@ -122,7 +125,13 @@ namespace UnityEngine
             if (c is MonoBehaviour) s_Behaviours.Add((MonoBehaviour)c);
             if (c.gameObject.m_IsAsset || s_Suspend > 0 || !c.gameObject.activeInHierarchy) return;
             MonoBehaviour mb = c as MonoBehaviour;
-            if (mb != null) { mb.m_Awoken = true; Call(mb, "Awake"); if (mb.enabled && !mb.m_Destroyed) Enable(mb); }
+            if (mb != null)
+            {
+                mb.m_Awoken = true;
+                Call(mb, "Awake");
+                if (mb.enabled && !mb.m_Destroyed) Enable(mb);
+                if (!mb.m_Destroyed) Call(mb, "OnApplicationPause", false);
+            }
         }
 
         /// Runs Awake and OnEnable on a newly built tree (scene or instantiated copy), in tree order.

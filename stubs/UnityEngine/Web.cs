@@ -16,6 +16,7 @@ namespace UnityEngine.Networking
     {
         static readonly HttpClient s_Client = new HttpClient { Timeout = TimeSpan.FromSeconds(5) };
         static readonly List<Task> s_Pending = new List<Task>();
+        static readonly List<Action> s_Done = new List<Action>();
 
         internal static string Map(string url)
         {
@@ -37,9 +38,10 @@ namespace UnityEngine.Networking
             public Dictionary<string, string> headers = new Dictionary<string, string>();
         }
 
-        /// Starts the request; done is called on the loop's thread side once it has an answer.
-        internal static void Send(string method, string url, byte[] body, Dictionary<string, string> headers, Action<Response> done)
+        /// Starts the request; done is called at the start of a later frame, never at once, as in Unity.
+        internal static void Send(string method, string url, byte[] body, Dictionary<string, string> headers, Action<Response> answer)
         {
+            Action<Response> done = r => { lock (s_Done) s_Done.Add(() => answer(r)); };
             string mapped = Map(url);
             Uri uri;
             if (!Uri.TryCreate(mapped, UriKind.Absolute, out uri)) { done(new Response { error = "Malformed URL" }); return; }
@@ -80,12 +82,16 @@ namespace UnityEngine.Networking
             lock (s_Pending) s_Pending.Add(t);
         }
 
-        /// Called by the loop each frame: waits (a few seconds at most) for requests in flight.
+        /// Called by the loop each frame: waits (a few seconds at most) for requests in flight, then
+        /// hands on their answers.
         internal static void Settle()
         {
             Task[] pending;
             lock (s_Pending) { pending = s_Pending.ToArray(); s_Pending.Clear(); }
             if (pending.Length > 0) Task.WaitAll(pending, TimeSpan.FromSeconds(6));
+            Action[] done;
+            lock (s_Done) { done = s_Done.ToArray(); s_Done.Clear(); }
+            foreach (Action a in done) a();
         }
     }
 
