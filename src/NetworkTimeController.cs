@@ -64,9 +64,10 @@ public class NetworkTimeController : MonoBehaviour
         }
 
         m_Asking = false;
-        if (GetNetWorldTimeComplete != null)
-        {
-            GetNetWorldTimeComplete();
-        }
+        // The first ask is made in Init, which may answer before the Play scene's
+        // ResourceManager has registered; the answer waits for it.
+        while (GetNetWorldTimeComplete == null)
+            yield return null;
+        GetNetWorldTimeComplete();
     }
 }
