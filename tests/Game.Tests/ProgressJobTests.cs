@@ -7,7 +7,7 @@ using Xunit;
 public class ProgressJobTests
 {
     /// Sets fields ("Name=json") of one saved JSON string in the Player's playerprefs.json.
-    static void Save(PlayerProcess p, string key, params string[] fields)
+    internal static void Save(PlayerProcess p, string key, params string[] fields)
     {
         string file = Path.Combine(p.DataDir, "playerprefs.json");
         JsonObject prefs = JsonNode.Parse(File.ReadAllText(file)).AsObject();

@@ -5,6 +5,7 @@ using System.Linq;
 using System.Net;
 using System.Net.Sockets;
 using System.Text;
+using System.Text.RegularExpressions;
 using System.Threading.Tasks;
 using Xunit;
 
@@ -51,10 +52,13 @@ public class StoreJobTests
 
     static string After(string output, string mark) { return output.Substring(output.IndexOf(mark, StringComparison.Ordinal)); }
 
+    // A first run of the day opens the daily bonus (and the day's other popups) at launch.
+    const string CloseBonus = "click Canvas/DailyBouns(Clone)/Btn_Close";
+
     [Fact]
     public void ShopPurchasesAnswerUnpaidWhilePropShopAndCollectionPackageSpendJewels()
     {
-        string shown = new PlayerProcess().Run("seconds 2", "click Canvas/JewelBar", "frames 5",
+        string shown = new PlayerProcess().Run("seconds 2", CloseBonus, "frames 5", "click Canvas/JewelBar", "frames 5",
             "show Canvas/ShopPopup(Clone)/store_jewel_2", "click Canvas/ShopPopup(Clone)/store_jewel_2/_BuyButton", "frames 3",
             "click Canvas/ShopPopup(Clone)/Btn_Close", "frames 5",
             "click Canvas/Btn_PropShop", "frames 5", "click Canvas/ShopPropPopup(Clone)/PROP_Btn_CollectionPackage", "frames 5",
@@ -87,12 +91,12 @@ public class StoreJobTests
                 + "\", \"_store_sales_id\": \"store_sales_2\", \"IsSwitch\": true, \"Jewels\": 50, \"Coins\": 500, \"Sale\": \"-60%\"}";
             var p = new PlayerProcess();
             p.Env["UNITY_URL_MAP"] = server.Map;
-            string first = p.Run("seconds 2", "show Canvas/Promotions", "pause", "resume", "seconds 1", "click Canvas/DailyBouns(Clone)/Btn_Close", "frames 5",
-                "show Canvas/PromotionsPopup(Clone)", "click Canvas/PromotionsPopup(Clone)/ShopSaleBuyButton/_BuyButton", "show Canvas/Promotions");
-            Assert.DoesNotContain("Btn_Promotions", first.Substring(0, first.IndexOf("> paused")));
+            // The sale is downloaded at launch: its button shows at once, its popup after the bonus.
+            string first = p.Run("seconds 2", "show Canvas/Promotions", CloseBonus, "frames 5",
+                "show Canvas/PromotionsPopup(Clone)", "click Canvas/PromotionsPopup(Clone)/ShopSaleBuyButton/_BuyButton", "quit");
+            Assert.Contains("Btn_Promotions [Image, Button]\n    LeftTime [Text] \"01:5", first.Substring(0, first.IndexOf("> clicked")));
             Assert.Contains("_Text [Text] \"$0.99\"\n    _BuyButton [Button]\n    _CoinsText [Text] \"500\"\n    _JewelsText [Text] \"50\"\n    _SaleText [Text] \"-60%\"\n    _LeftTimeText [Text] \"01:5", first);
             Assert.Contains("[Store] purchase store_sales_2: payment declined, nothing paid", first);
-            Assert.Contains("Btn_Promotions [Image, Button]\n    LeftTime [Text] \"01:5", first);
             string later = p.Run("seconds 2", "pause", "resume", "seconds 1", "show Canvas/PromotionsPopup(Clone)", "click Canvas/Promotions/Btn_Promotions", "frames 5", "show Canvas/PromotionsPopup(Clone)");
             Assert.Contains("> error: no active object Canvas/PromotionsPopup(Clone)\n> clicked Canvas/Promotions/Btn_Promotions", later);
             Assert.Contains("_SaleText [Text] \"-60%\"", later);
@@ -102,14 +106,11 @@ public class StoreJobTests
     [Fact]
     public void RemindersAreScheduledOnPauseWithNotificationsOnAndCancelledOnResume()
     {
-        var commands = new List<string> { "seconds 2", "click Canvas/Btn_Setting", "frames 5", "click Canvas/SettingPopup(Clone)/_NotificationToggle",
-            "click Canvas/SettingPopup(Clone)/Btn_Close", "frames 3" };
-        for (int i = 0; i < 36; i++) commands.AddRange(new[] { "tap 360 840", "seconds 0.55", "click Canvas/TipsPopup(Clone)/OKBtn" });
-        commands.AddRange(new[] { "show Canvas/CoinBar", "pause", "resume", "seconds 1", "click Canvas/DailyBouns(Clone)/Btn_Close", "frames 5",
-            "click Canvas/Btn_Setting", "frames 5", "click Canvas/SettingPopup(Clone)/_NotificationToggle", "pause" });
-        string shown = new PlayerProcess().Run(commands.ToArray());
-        // 44 coins below the cap of 50, one coin per 300 s away.
-        Assert.Contains("Count [Text] \"44\"", shown);
+        var p = new PlayerProcess();
+        p.Run("seconds 1", CloseBonus, "frames 5", "click Canvas/Btn_Setting", "frames 5", "click Canvas/SettingPopup(Clone)/_NotificationToggle", "quit");
+        ProgressJobTests.Save(p, "__COIN_DOZER_PIG", "CoinCount=44");
+        string shown = p.Run("seconds 1", "pause", "resume", "seconds 1", "click Canvas/Btn_Setting", "frames 5", "click Canvas/SettingPopup(Clone)/_NotificationToggle", "pause");
+        // 44 coins are 6 below the cap of 50, one coin per 300 s away.
         Assert.Contains("[Notification] 1 in 1800s: Fashion Coin - Your coins are full. Come back and play!", shown);
         Assert.Contains("[Notification] 3 in 86400s: Fashion Coin - Your daily bonus is ready!", shown);
         Assert.Contains("[Notification] cancel all (2 pending)", shown);
@@ -124,8 +125,7 @@ public class StoreJobTests
             server.Files["/CoinDozer/v2/English/Version/Android.json"] = "{\"version\": \"1.2.0\", \"describe\": \"New scenes and prizes\"}";
             var p = new PlayerProcess();
             p.Env["UNITY_URL_MAP"] = server.Map;
-            string first = p.Run("seconds 2", "pause", "resume", "seconds 1", "click Canvas/DailyBouns(Clone)/Btn_Close", "frames 5",
-                "show Canvas/NotificationPopup(Clone)", "click Canvas/NotificationPopup(Clone)/OnClick");
+            string first = p.Run("seconds 2", CloseBonus, "frames 5", "show Canvas/NotificationPopup(Clone)", "click Canvas/NotificationPopup(Clone)/OnClick", "quit");
             Assert.Contains("Text_Describe [Text] \"New scenes and prizes\"", first);
             Assert.Contains("[Application] OpenURL market://", first);
             p.Env["UNITY_VERSION"] = "1.2.0";
@@ -140,12 +140,14 @@ public class StoreJobTests
     [Fact]
     public void CompletedVideosFromTheButtonAndTheShopPayTheRewardWithAToast()
     {
-        string shown = new PlayerProcess().Run("seconds 2", "click Canvas/VideoButton/Btn_Video", "frames 3", "show Canvas/CoinBar", "show Canvas/Toste",
-            "click Canvas/CoinBar", "frames 5", "click Canvas/ShopPopup(Clone)/WatchAD/Btn_Click", "frames 3", "show Canvas/CoinBar", "show Canvas/ShopPopup(Clone)/WatchAD");
+        string shown = new PlayerProcess().Run("seconds 2", CloseBonus, "frames 5", "show Canvas/CoinBar/Count", "click Canvas/VideoButton/Btn_Video", "frames 3",
+            "show Canvas/CoinBar/Count", "show Canvas/Toste", "click Canvas/CoinBar", "frames 5", "click Canvas/ShopPopup(Clone)/WatchAD/Btn_Click", "frames 3",
+            "show Canvas/CoinBar/Count", "show Canvas/ShopPopup(Clone)/WatchAD");
         Assert.Contains("[Ad] view completed", shown);
-        Assert.Contains("Count [Text] \"180\"", shown);
         Assert.Contains("_Text [Text] \"You got 100 coins!\"", shown);
-        Assert.Contains("Count [Text] \"280\"", shown);
+        // Each view pays 100 coins over the count after the day's bonus.
+        int[] coins = Regex.Matches(shown, "> Count \\[Text\\] \"(\\d+)\"").Select(m => int.Parse(m.Groups[1].Value)).ToArray();
+        Assert.Equal(new[] { coins[0], coins[0] + 100, coins[0] + 200 }, coins);
         Assert.DoesNotContain("Btn_Click", After(shown, "> WatchAD [ShopPopupWatchADItem]"));
     }
 }
