@@ -142,6 +142,10 @@ namespace UnityEngine
             Image image = t.GetComponent<Image>();
             if (image != null && image.enabled && (image.fillAmount < 1f || image.type == Image.Type.Filled)) sb.Append(" fill=").Append(image.fillAmount.ToString("0.##", CultureInfo.InvariantCulture));
             if (image != null && image.sprite != null && image.enabled) sb.Append(" sprite=").Append(image.sprite.name);
+            Graphic graphic = t.GetComponent<Graphic>();
+            if (graphic != null && graphic.enabled && graphic.Alpha < 1f) sb.Append(" alpha=").Append(graphic.Alpha.ToString("0.##", CultureInfo.InvariantCulture));
+            AudioSource audio = t.GetComponent<AudioSource>();
+            if (audio != null && audio.isPlaying) sb.Append(" playing").Append(audio.clip == null ? "" : "=" + audio.clip.name).Append(audio.volume < 1f ? " volume=" + audio.volume.ToString("0.##", CultureInfo.InvariantCulture) : "");
             Toggle toggle = t.GetComponent<Toggle>();
             if (toggle != null) sb.Append(" isOn=").Append(toggle.isOn);
             Selectable sel = t.GetComponent<Selectable>();
