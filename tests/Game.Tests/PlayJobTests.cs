@@ -7,11 +7,18 @@ using Xunit;
 /// Jobs J5, J6, J20, J28, J29 and J30 played through the Player, and PlayerData's level-up rule.
 public class PlayJobTests
 {
+    // A first start of the day opens the daily bonus (J11) first.
+    static string[] Started(params string[] commands)
+    {
+        return new[] { "seconds 2", "click Canvas/DailyBouns(Clone)/Btn_Close", "frames 5" }.Concat(commands).ToArray();
+    }
+
     [Fact]
     public void LevelUpShowsThePopupAndOkDropsTheRewardCoinAndAPrize()
     {
-        // The first prize gives 20 exp; a bought prize (of random kind) the 10 more that level 1 needs.
-        var commands = new List<string> { "seconds 1", "send Canvas CreatePrizeBuy", "send Canvas CreatePrizeBuy", "send Canvas CreatePrizeBuy" };
+        // The first prize gives 20 exp, three bought ones (random kinds, so every name is tried) 60 more:
+        // level 1 needs 30, level 2 needs 50, so exactly one level-up.
+        var commands = new List<string>(Started("send Canvas CreatePrizeBuy")) { "send Canvas CreatePrizeBuy", "send Canvas CreatePrizeBuy" };
         for (int g = 1; g <= 4; g++) for (int i = 1; i <= 6; i++) commands.Add("trigger FarmScene(Clone)/Prizes/PRIZE_" + g + "_" + i + "(Clone) COIN_GET");
         commands.AddRange(new[] { "frames 5", "show Canvas/LevelUpPopup(Clone)", "show FarmScene(Clone)/Prizes", "click Canvas/LevelUpPopup(Clone)/Btn_OK", "frames 30", "show Canvas", "show FarmScene(Clone)" });
         string o = new PlayerProcess().Run(commands.ToArray());
@@ -27,16 +34,16 @@ public class PlayJobTests
     [Fact]
     public void PowerUpsCountDownActAndOfferToBuyWhenNoneAreLeft()
     {
-        string o = new PlayerProcess().Run("seconds 1", "click Canvas/Btn_Spider", "show Canvas/Btn_Spider", "show Canvas/SpiderTip",
+        string o = new PlayerProcess().Run(Started("click Canvas/Btn_Spider", "show Canvas/Btn_Spider", "show Canvas/SpiderTip",
             "tap 310 340", "show Canvas/SpiderTip", "seconds 2", "tap 360 840", "show Canvas/CoinBar/Count",
             "send Spider Catched", "seconds 4", "tap 360 840", "show Canvas/CoinBar/Count",
             "click Canvas/Btn_LongPush", "show FarmScene(Clone)/PushPlate", "trigger FarmScene(Clone)/PushPlate FarmScene(Clone)/PP_F_L", "show FarmScene(Clone)/PushPlate",
-            "click Canvas/Btn_Carrot", "click Canvas/Btn_Carrot", "click Canvas/Btn_Carrot", "frames 5", "show Canvas");
+            "click Canvas/Btn_Carrot", "click Canvas/Btn_Carrot", "click Canvas/Btn_Carrot", "frames 5", "show Canvas"));
         Assert.Contains("Count [Text] \"1\"\n  RemainTime [Text] \"24s\"", o);
         Assert.Contains("> SpiderTip [Image]\n> tapped 310 340\n> error: no active object Canvas/SpiderTip", o);
         // The spider holds the game until it has thrown the coin; then a tap drops one again.
-        Assert.Contains("> Count [Text] \"80\"", o);
-        Assert.Contains("> Count [Text] \"79\"", o);
+        Assert.Contains("> Count [Text] \"95\"", o);
+        Assert.Contains("> Count [Text] \"94\"", o);
         Assert.Contains("MeshRenderer] playing\n  Light [Light]", o);
         Assert.Contains("entered FarmScene(Clone)/PP_F_L\n> PushPlate [PushPlate, Rigidbody, BoxCollider, AudioSource, MeshRenderer]\n", o);
         Assert.Contains("Btn_Carrot [Image, Button]\n    Count [Text] \"0\"", o);
@@ -47,7 +54,7 @@ public class PlayJobTests
     public void FirstPropCoinShowsItsTipWithTheSwitchAndATappedHintStaysHidden()
     {
         var p = new PlayerProcess();
-        string o = p.Run(new[] { "seconds 1", "click Canvas/TapHereTip" }.Concat(Enumerable.Repeat(new[] { "tap 360 840", "frames 40" }, 60).SelectMany(c => c))
+        string o = p.Run(Started("click Canvas/TapHereTip").Concat(Enumerable.Repeat(new[] { "tap 360 840", "frames 40" }, 60).SelectMany(c => c))
             .Concat(new[] { "show Canvas/TipsPopup(Clone)", "click Canvas/TipsPopup(Clone)/ToggleBtn", "quit" }).ToArray());
         Assert.Matches("TipsPopup\\(Clone\\) \\[Popup, TipsPopUp\\]\n.*\n  MessageText \\[Text\\] \"[^\"]+\"", o);
         Assert.Contains("ToggleBtn [Toggle] isOn=False", o);
@@ -70,7 +77,7 @@ public class PlayJobTests
     [Fact]
     public void TheEleventhLoggedErrorAsksToSendAReport()
     {
-        var commands = new List<string> { "seconds 1" };
+        var commands = new List<string>(Started());
         commands.AddRange(Enumerable.Repeat("send Spider Catched", 10));
         commands.AddRange(new[] { "frames 5", "show Canvas/TipsPopup(Clone)", "send Spider Catched", "frames 5", "click Canvas/TipsPopup(Clone)/OKBtn" });
         string o = new PlayerProcess().Run(commands.ToArray());
@@ -83,7 +90,7 @@ public class PlayJobTests
     public void MusicFollowsTheSceneAndItsSwitchAndEffectsPlayOnlyWithSoundOn()
     {
         var p = new PlayerProcess();
-        string o = p.Run(new[] { "seconds 1", "show BackgroundMusic" }.Concat(Enumerable.Repeat("tap 360 840", 6)).Concat(new[] { "show SoundManager",
+        string o = p.Run(Started("show BackgroundMusic").Concat(Enumerable.Repeat("tap 360 840", 6)).Concat(new[] { "show SoundManager",
             "click Canvas/Btn_Setting", "frames 5", "click Canvas/SettingPopup(Clone)/_BackgroundMusicToggle", "click Canvas/SettingPopup(Clone)/_MusicToggle", "frames 2", "show BackgroundMusic", "quit" }).ToArray());
         Assert.Contains("> BackgroundMusic [AudioSource, BackgroundMusic] playing=Farm\n", o);
         Assert.Contains("> SoundManager [AudioSource, SoundManager] playing=AUDIO_COIN_IN_CD", o);
