@@ -63,10 +63,11 @@ public class NetworkTimeController : MonoBehaviour
             print("NetWorldTime failed: " + request.error);
         }
 
+        // The answer at start can come before the Play scene's ResourceManager has set the
+        // callback; it waits for it, so the start-up popups still show.
+        while (GetNetWorldTimeComplete == null)
+            yield return null;
         m_Asking = false;
-        if (GetNetWorldTimeComplete != null)
-        {
-            GetNetWorldTimeComplete();
-        }
+        GetNetWorldTimeComplete();
     }
 }
