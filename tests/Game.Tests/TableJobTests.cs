@@ -9,6 +9,9 @@ using Xunit;
 /// big coins), played through the Player.
 public class TableJobTests
 {
+    // A first run of the day opens the daily bonus (+15 coins) first; it is closed before playing.
+    const string CloseBonus = "click Canvas/DailyBouns(Clone)/Btn_Close";
+
     /// The coin (or prize) of that name falls into the collector, or with `into` elsewhere.
     static string Fall(string name, string into = "COIN_GET")
     {
@@ -41,7 +44,7 @@ public class TableJobTests
     static PlayerProcess TableWith(params int[] types)
     {
         var p = new PlayerProcess();
-        p.Run("frames 5", "quit");
+        p.Run("seconds 1", CloseBonus, "frames 5", "quit");
         Farm(p, types.SelectMany(t => new[] { "\"Type\":0,", "\"Type\":" + t + "," }).ToArray());
         return p;
     }
@@ -68,24 +71,24 @@ public class TableJobTests
     [Fact]
     public void J2_DropsCostACoinAndASlotThenRatePopupOnceAndNeedCoinsEverySecondTap()
     {
-        var c = new List<string> { "frames 5", "tap 360 840", "tap 100 840", "show Canvas/CoinBar", "show Canvas/CoinsIn", "seconds 2.7", "show Canvas/CoinsIn" };
-        // 79 more drops at the slots' pace, closing each first-time coin help; the last one comes
+        var c = new List<string> { "seconds 1", CloseBonus, "frames 5", "tap 360 840", "tap 100 840", "show Canvas/CoinBar", "show Canvas/CoinsIn", "seconds 2.7", "show Canvas/CoinsIn" };
+        // 94 more drops at the slots' pace, closing each first-time coin help; the last one comes
         // before the first coin regenerated since the balance fell below 50.
-        for (int i = 2; i <= 80; i++) c.AddRange(new[] { "tap 360 840", "frames 32", "click Canvas/TipsPopup(Clone)/OKBtn" });
+        for (int i = 2; i <= 95; i++) c.AddRange(new[] { "tap 360 840", "frames 32", "click Canvas/TipsPopup(Clone)/OKBtn" });
         c.AddRange(new[] { "show Canvas/CoinBar", "show FarmScene(Clone)/Coins", "show FarmScene(Clone)/Prizes",
             "tap 360 840", "frames 5", "show Canvas/RatePopup(Clone)", "click Canvas/RatePopup(Clone)/Btn_Close",
             "tap 360 840", "frames 5", "show Canvas/NeedCoinsTip(Clone)", "tap 360 840", "frames 5", "show Canvas/NeedCoinsTip(Clone)" });
         string said = new PlayerProcess().Run(c.ToArray());
 
-        Assert.Contains("Count [Text] \"79\"", said);
+        Assert.Contains("Count [Text] \"94\"", said);
         Assert.Contains("  4 [Image]\n  5\n", said);
         Assert.Contains("  5 [Image]\n", said);
         Assert.Contains("Count [Text] \"0\"", said);
         // Silver on the first and every 10th drop, a prop coin every 20th, a prize every 30th.
-        Assert.Equal(new[] { 100 }, Counts(said, "COIN_NORMAL(Clone)"));
-        Assert.Equal(new[] { 9 }, Counts(said, "COIN_SILVER(Clone)"));
-        Assert.Equal(new[] { 114 }, Counts(said, "(Clone)"));
-        Assert.Equal(3, Regex.Matches(said, "  PRIZE_").Count);
+        Assert.Equal(new[] { 114 }, Counts(said, "COIN_NORMAL(Clone)"));
+        Assert.Equal(new[] { 10 }, Counts(said, "COIN_SILVER(Clone)"));
+        Assert.Equal(new[] { 129 }, Counts(said, "(Clone)"));
+        Assert.Equal(4, Regex.Matches(said, "  PRIZE_").Count);
         Assert.Contains("> RatePopup(Clone) [Popup, RatePopup]", said);
         Assert.Contains("error: no active object Canvas/NeedCoinsTip(Clone)", said);
         Assert.Contains("NeedCoinsTip(Clone) [Popup, NeedCoinsPopup]", said);
@@ -101,7 +104,7 @@ public class TableJobTests
             "seconds 3", "show Canvas");
         Assert.Contains("CurGetCoins [Text] \"+2\"", said);
         Assert.Contains("WaterEffect(Clone) [ParticleSystem]", said);
-        Assert.Contains("CoinBar [Image, Button]\n    Count [Text] \"82\"", said);
+        Assert.Contains("CoinBar [Image, Button]\n    Count [Text] \"97\"", said);
         Assert.Contains("JewelBar [Image, Button]\n    Count [Text] \"6\"", said);
         Assert.Contains("Btn_Spider [Image, Button]\n    Count [Text] \"3\"", said);
         Assert.Contains("ExpBar [ProgressBar]\n      Fill [Image] fill=0.33", said);
@@ -110,8 +113,7 @@ public class TableJobTests
     [Fact]
     public void J4_APrizeIsCollectedOnceOrCountedAsLost()
     {
-        var p = new PlayerProcess();
-        p.Run("frames 5", "quit");
+        var p = TableWith();
         string others = string.Concat(Enumerable.Range(2, 5).Select(i => "{\"GroupID\":\"1\",\"ItemID\":\"" + i + "\",\"Count\":1},"));
         Farm(p, "\"MyPrizes\":[", "\"MyPrizes\":[" + others);
         string won = p.Run("frames 5", Fall("PRIZE_1_1"), Fall("PRIZE_1_1"), "seconds 1.5", "show",
@@ -124,7 +126,7 @@ public class TableJobTests
         Assert.Contains("DescText [Text] \"Increase Coin regeneration limit\"", won);
         Assert.Contains("MessageText [Text] \"A new prize for your cabinet!\"", won);
 
-        string lost = new PlayerProcess().Run("frames 5", Fall("PRIZE_1_1", "Water"), Fall("PRIZE_1_1"), "seconds 1",
+        string lost = new PlayerProcess().Run("seconds 1", CloseBonus, "frames 5", Fall("PRIZE_1_1", "Water"), Fall("PRIZE_1_1"), "seconds 1",
             "click Canvas/Btn_Setting", "frames 5", "click Canvas/SettingPopup(Clone)/Btn_Statistics", "frames 5", "show Canvas");
         Assert.Contains("ExpBar [ProgressBar]\n      Fill [Image] fill=0\n", lost);
         Assert.Contains("_PrizeCount [Text] \"3\"", lost);
