@@ -129,6 +129,8 @@ public class CloudJobTests
             PlayerProcess a = tables.Player(), b = tables.Player();
             a.Run("frames 2", "seconds 1", Close, "frames 3", "click Canvas/Btn_Facebook", "frames 3", Connect, "seconds 1",
                 "click Canvas/FacebookInboxPopup(Clone)/Btn_Close", "tap 360 840", "frames 10", "tap 360 840", "seconds 1", "pause", "seconds 1", "quit");
+            // A save is stamped to the second: the next one must be at least a second later.
+            System.Threading.Thread.Sleep(1100);
             // Another device of the same user gets the newer server save (193 coins) and takes it;
             // then it drops a coin and uploads by id 42 from the developer tools.
             string screen = b.Run("frames 2", "seconds 1", Close, "frames 3", "click Canvas/Btn_Facebook", "frames 3", Connect, "seconds 1",
