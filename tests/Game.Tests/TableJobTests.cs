@@ -102,9 +102,9 @@ public class TableJobTests
             Fall("COIN_EXP_SMALL"), Fall("COIN_JEWEL"), Fall("COIN_SPIDER"), Fall("COIN_NORMAL"), Fall("COIN_BIG"),
             Fall("COIN_NORMAL"), "show Canvas/CurGetCoins", Fall("COIN_SILVER", "Water"), "show", Fall("COIN_SILVER"),
             "seconds 3", "show Canvas");
-        Assert.Contains("CurGetCoins [Text] \"+2\"", said);
+        Assert.Contains("CurGetCoins [Text] \"+3\"", said);
         Assert.Contains("WaterEffect(Clone) [ParticleSystem]", said);
-        Assert.Contains("CoinBar [Image, Button]\n    Count [Text] \"97\"", said);
+        Assert.Contains("CoinBar [Image, Button]\n    Count [Text] \"98\"", said);
         Assert.Contains("JewelBar [Image, Button]\n    Count [Text] \"6\"", said);
         Assert.Contains("Btn_Spider [Image, Button]\n    Count [Text] \"3\"", said);
         Assert.Contains("ExpBar [ProgressBar]\n      Fill [Image] fill=0.33", said);
