@@ -136,6 +136,7 @@ namespace UnityEngine
             sb.Append(new string(' ', depth * 2)).Append(t.gameObject.name);
             var names = t.gameObject.m_Components.Where(c => !(c is Transform) && (!(c is Behaviour) || ((Behaviour)c).enabled)).Select(c => c.GetType().Name).ToArray();
             if (names.Length > 0) sb.Append(" [").Append(string.Join(", ", names)).Append(']');
+            if (t.localRotation != Quaternion.identity) sb.Append(" rot=").Append(t.localEulerAngles);
             Text text = t.GetComponent<Text>();
             if (text != null && text.enabled && text.text != "") sb.Append(" \"").Append(text.text.Replace("\n", "\\n")).Append('"');
             TextMesh mesh = t.GetComponent<TextMesh>();

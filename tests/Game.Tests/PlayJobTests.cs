@@ -44,8 +44,8 @@ public class PlayJobTests
         // The spider holds the game until it has thrown the coin; then a tap drops one again.
         Assert.Contains("> Count [Text] \"95\"", o);
         Assert.Contains("> Count [Text] \"94\"", o);
-        Assert.Contains("MeshRenderer] playing\n  Light [Light]", o);
-        Assert.Contains("entered FarmScene(Clone)/PP_F_L\n> PushPlate [PushPlate, Rigidbody, BoxCollider, AudioSource, MeshRenderer]\n", o);
+        Assert.Contains("MeshRenderer] rot=(90.0, 0.0, 0.0) playing\n  Light [Light]", o);
+        Assert.Contains("entered FarmScene(Clone)/PP_F_L\n> PushPlate [PushPlate, Rigidbody, BoxCollider, AudioSource, MeshRenderer] rot=(90.0, 0.0, 0.0)\n", o);
         Assert.Contains("Btn_Carrot [Image, Button]\n    Count [Text] \"0\"", o);
         Assert.Contains("_CountText [Text] \"5 Carrots\"", o);
     }

@@ -67,9 +67,9 @@ public class ProgressJobTests
         Assert.Contains("Price [Text] \"10\"\n  Btn_Sell [Image, Button] (not interactable)", output);
         Assert.Contains("Price [Text] \"12\"", output);
         Assert.Contains("not interactable: Canvas/SellControl/Btn_Sell", output);
-        Assert.Contains("PRIZE_1_1\n  PRIZE_1_1 [MeshRenderer, PrizeShowInCabinet, BoxCollider]\n  Amount [TextMesh] \"x2\"", output);
+        Assert.Matches("PRIZE_1_1\n  PRIZE_1_1 \\[MeshRenderer, PrizeShowInCabinet, BoxCollider\\][^\n]*\n  Amount \\[TextMesh\\] \"x2\"", output);
         Assert.Contains("Desc [Text] \"Coin Walls stay up longer.\"", output);
-        Assert.Contains("PRIZE_2_5\n  PRIZE_2_5 [MeshRenderer, PrizeShowInCabinet, BoxCollider]\n>", output);
+        Assert.Matches("PRIZE_2_5\n  PRIZE_2_5 \\[MeshRenderer, PrizeShowInCabinet, BoxCollider\\][^\n]*\n>", output);
         Assert.Contains("Amount [TextMesh] \"x1\"", output);
         Assert.Equal(2, output.Split("Desc [Text] \"Increase Coin regeneration limit\"").Length - 1);
         Assert.Contains("Count [Text] \"92\"", output);

@@ -53,13 +53,15 @@ public class TableJobTests
     public void J1_FirstRunSeedsTheTableAndALaterRunRestoresIt()
     {
         var p = new PlayerProcess();
-        string first = p.Run("show", "frames 5", "show Canvas", "show FarmScene(Clone)/Coins", "show FarmScene(Clone)/Prizes", "tap 360 840", "pause");
+        string first = p.Run("show", "frames 5", "show Canvas", "show FarmScene(Clone)/Coins", "show FarmScene(Clone)/Prizes", "show Machine", "tap 360 840", "pause");
         Assert.Contains("LoadingText [Text] \"Loading . . .\"", first);
         Assert.Contains("CoinBar [Image, Button]\n    Count [Text] \"80\"", first);
         Assert.Contains("JewelBar [Image, Button]\n    Count [Text] \"5\"", first);
         Assert.Equal(new[] { 29 }, Counts(first, "COIN_NORMAL(Clone)"));
         Assert.Equal(new[] { 1 }, Counts(first, "COIN_SLOTGAME(Clone)"));
         Assert.Contains("Prizes\n  PRIZE_1_1(Clone)", first);
+        // Config.json's MachineInclineAngle.
+        Assert.Contains("> Machine [Machine] rot=(5.0, 0.0, 0.0)", first);
 
         string later = p.Run("frames 5", "show Canvas/CoinBar", "show FarmScene(Clone)/Coins");
         Assert.Contains("Restore Coins: 31", later);
