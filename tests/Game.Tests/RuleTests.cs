@@ -78,6 +78,25 @@ public class RuleTests
     }
 
     [Fact]
+    public void APaidPurchaseWhoseReceiptIsRefusedGrantsNothing()
+    {
+        UnityEngine.GameObject holder = new UnityEngine.GameObject("ResourceManager");
+        holder.SetActive(false);
+        ResourceManager.Instance = holder.AddComponent<ResourceManager>();
+        ResourceManager.Instance.ShopProductInfos = UnityEngine.JsonUtility.FromJson<ProductInfos>(File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "Resources", "products.json")));
+        var granted = new List<string>();
+        var bought = new UnityEevetString();
+        bought.AddListener(granted.Add);
+        var store = new UnityPurchasingController(bought);
+        UnityEngine.Purchasing.StandardPurchasingModule.TestPays = true;
+        try { store.OnPurchaseClicked("store_jewel_1"); }
+        finally { UnityEngine.Purchasing.StandardPurchasingModule.TestPays = false; }
+        Assert.Equal("$0.99", store.GetInfo("store_jewel_1"));
+        Assert.Empty(granted);
+        UnityEngine.Object.DestroyImmediate(holder);
+    }
+
+    [Fact]
     public void ZipStringsSurviveTheRoundTrip()
     {
         string text = "{\"Coins\":80,\"Name\":\"猪 pig\"}" + new string('x', 3000);
