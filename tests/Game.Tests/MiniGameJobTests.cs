@@ -10,6 +10,8 @@ using Xunit;
 /// played from the Player; then the calendar and tier rules they rest on, in-process.
 public class MiniGameJobTests
 {
+    const string Player = "__COIN_DOZER_PIG";
+
     const string Coin = "FarmScene(Clone)/Coins/COIN_NORMAL(Clone)", Box = "FarmScene(Clone)/MovingBox";
     const string WheelSpin = "click Canvas/WheelGamePopup(Clone)/Btn_Spin", LuckySpin = "click Canvas/LuckyWheelGamePopup(Clone)/Btn_Spin";
     // A first run of the day opens the daily bonus (+15 coins) half a second after the table.
@@ -19,17 +21,6 @@ public class MiniGameJobTests
     static List<string> Texts(string output, string name)
     {
         return Regex.Matches(output, @"(?m)^(?:> )? *" + Regex.Escape(name) + @" \[Text\] ""([^""]*)""").Select(m => m.Groups[1].Value).ToList();
-    }
-
-    /// Changes the saved player between runs, as if the player had played so far or that long ago.
-    static void EditPlayer(PlayerProcess p, Action<JsonObject> change)
-    {
-        string file = Path.Combine(p.DataDir, "playerprefs.json");
-        JsonObject prefs = JsonNode.Parse(File.ReadAllText(file)).AsObject();
-        JsonObject player = JsonNode.Parse((string)prefs["__COIN_DOZER_PIG"]).AsObject();
-        change(player);
-        prefs["__COIN_DOZER_PIG"] = player.ToJsonString();
-        File.WriteAllText(file, prefs.ToJsonString());
     }
 
     static List<string> Repeat(int times, params string[] commands)
@@ -113,7 +104,7 @@ public class MiniGameJobTests
         Assert.Equal(low + 1, int.Parse(coins[2]));
 
         // Ten hours away: far more than the cap of 50 allows, one coin per 300 s.
-        EditPlayer(p, d => d["ExitGameTime"] = (long)d["ExitGameTime"] - TimeSpan.FromHours(10).Ticks);
+        p.Save(Player, "ExitGameTime=" + DateTime.Now.AddHours(-10).Ticks);
         o = p.Run("seconds 1", "show Canvas/WelcomeBack(Clone)", "show Canvas/CoinBar");
         Assert.Equal((50 - low - 1).ToString(), Texts(o, "Text_Offline_Gained_Coin").Single());
         Assert.Contains("\"300 sec\"", o);
@@ -145,7 +136,7 @@ public class MiniGameJobTests
         var p = new PlayerProcess();
         // Below level 3 there is no challenge.
         Assert.Contains("error: no active object Canvas/DailyChallenge", p.Run("seconds 1", "show Canvas/DailyChallenge", "quit"));
-        EditPlayer(p, d => d["Level"] = 3);
+        p.Save(Player, "Level=3");
         string o = p.Run(Start.Concat(new[] { "show Canvas/DailyChallenge", "click Canvas/DailyChallenge", "frames 5", "show Canvas/DailyChallengePopup(Clone)", "quit" }).ToArray());
         Assert.Contains("\"A new daily challenge is here!\"", o);
         Assert.Matches("Text_tip \\[Text\\] \"(Drop|Win|Play|Spin) \\d+ ", o);
@@ -153,7 +144,7 @@ public class MiniGameJobTests
         Assert.Equal("0", Texts(o, "Text_curCount").Single());
 
         // Today's mission set to the wheel: tiers at 1, 3 and 5 spins pay 30 coins, a spider and 5 jewels.
-        EditPlayer(p, d => d["DailyChallengeCurIndex"] = 3);
+        p.Save(Player, "DailyChallengeCurIndex=3");
         var c = new List<string> { "seconds 1", "show Canvas/CoinBar/Count", "trigger " + Coin + " " + Box, "seconds 1", WheelSpin, "seconds 4",
             "show Canvas/DailyChallengeRewardTip(Clone)", "show Canvas/CoinBar/Count", "seconds 2", LuckySpin, "seconds 6" };
         for (int spin = 3; spin <= 5; spin++)
@@ -180,7 +171,7 @@ public class MiniGameJobTests
         // No collection running: the popup closes at once.
         Assert.DoesNotContain("GhostCollcetionPopup", o);
 
-        EditPlayer(p, d => { d["GhostCoinCount"] = 200; d["GhostCollectionBeginTime"] = DateTime.Now.AddDays(-1).Ticks; });
+        p.Save(Player, "GhostCoinCount=200", "GhostCollectionBeginTime=" + DateTime.Now.AddDays(-1).Ticks);
         var twice = Repeat(2, "click Canvas/Btn_GhostCollection", "seconds 1", "show Canvas/GhostCollcetionPopup(Clone)",
             "click Canvas/GhostCollcetionPopup(Clone)/Btn_OK", "frames 3", "show Canvas/JewelBar/Count");
         o = p.Run(new[] { "seconds 1" }.Concat(twice).ToArray());

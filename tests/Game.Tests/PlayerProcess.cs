@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
+using System.Text.Json.Nodes;
 using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
@@ -12,6 +13,17 @@ public class PlayerProcess
 {
     public readonly string DataDir = Path.Combine(Path.GetTempPath(), "coinpusher-" + Guid.NewGuid().ToString("N"));
     public readonly Dictionary<string, string> Env = new Dictionary<string, string> { { "UNITY_SEED", "7" } };
+
+    /// Sets fields ("Name=json") of one saved JSON string between runs, as if played so far.
+    public void Save(string key, params string[] fields)
+    {
+        string file = Path.Combine(DataDir, "playerprefs.json");
+        JsonObject prefs = JsonNode.Parse(File.ReadAllText(file)).AsObject();
+        JsonObject data = JsonNode.Parse((string)prefs[key]).AsObject();
+        foreach (string f in fields) data[f.Split('=')[0]] = JsonNode.Parse(f.Substring(f.IndexOf('=') + 1));
+        prefs[key] = data.ToJsonString();
+        File.WriteAllText(file, prefs.ToJsonString());
+    }
 
     public string Run(params string[] commands)
     {

@@ -1,22 +1,9 @@
-using System.IO;
-using System.Text.Json.Nodes;
 using Xunit;
 
 /// Achievements, prize cabinet, pig attire and scene switching, played through the Player. A test
 /// reaches a level or amount by editing the saved data of a first run; the game computes the rest.
 public class ProgressJobTests
 {
-    /// Sets fields ("Name=json") of one saved JSON string in the Player's playerprefs.json.
-    internal static void Save(PlayerProcess p, string key, params string[] fields)
-    {
-        string file = Path.Combine(p.DataDir, "playerprefs.json");
-        JsonObject prefs = JsonNode.Parse(File.ReadAllText(file)).AsObject();
-        JsonObject data = JsonNode.Parse((string)prefs[key]).AsObject();
-        foreach (string f in fields) data[f.Split('=')[0]] = JsonNode.Parse(f.Substring(f.IndexOf('=') + 1));
-        prefs[key] = data.ToJsonString();
-        File.WriteAllText(file, prefs.ToJsonString());
-    }
-
     const string Player = "__COIN_DOZER_PIG";
     // A first run of the day opens the daily bonus first; it is closed before anything is tapped.
     const string CloseBonus = "click Canvas/DailyBouns(Clone)/Btn_Close";
@@ -26,7 +13,7 @@ public class ProgressJobTests
     {
         var p = new PlayerProcess();
         Assert.Contains("\"Achievements open at level 5\"", p.Run("seconds 1", CloseBonus, "frames 5", "click Canvas/Btn_Achievement", "frames 5", "show Canvas/Btn_Achievement", "quit"));
-        Save(p, Player, "Level=5", "CoinCount=5001");
+        p.Save(Player, "Level=5", "CoinCount=5001");
         string tip = "Canvas/AchievementCompleteTip(Clone)", row = "Canvas/AchievementPopup(Clone)/Items/ContentTrans/AchievementPopupItem(Clone)";
         string output = p.Run("seconds 1", "tap 360 840", "seconds 2", "click Canvas/Btn_Achievement", "frames 5",
             "show " + tip, "click " + tip + "/Btn_Close", "frames 5", "show " + tip, "click " + tip + "/Btn_Close", "frames 5",
@@ -54,8 +41,8 @@ public class ProgressJobTests
     {
         var p = new PlayerProcess();
         p.Run("seconds 1", CloseBonus, "quit");
-        Save(p, Player, "CoinCount=80");
-        Save(p, "FarmScene_Data", "MyPrizes=[{\"GroupID\":\"1\",\"ItemID\":\"1\",\"Count\":3},{\"GroupID\":\"1\",\"ItemID\":\"2\",\"Count\":2},{\"GroupID\":\"1\",\"ItemID\":\"3\",\"Count\":2},"
+        p.Save(Player, "CoinCount=80");
+        p.Save("FarmScene_Data", "MyPrizes=[{\"GroupID\":\"1\",\"ItemID\":\"1\",\"Count\":3},{\"GroupID\":\"1\",\"ItemID\":\"2\",\"Count\":2},{\"GroupID\":\"1\",\"ItemID\":\"3\",\"Count\":2},"
             + "{\"GroupID\":\"1\",\"ItemID\":\"4\",\"Count\":2},{\"GroupID\":\"1\",\"ItemID\":\"5\",\"Count\":2},{\"GroupID\":\"1\",\"ItemID\":\"6\",\"Count\":2},{\"GroupID\":\"2\",\"ItemID\":\"6\",\"Count\":1}]");
         string output = p.Run("seconds 1", "click Canvas/Btn_PrizeCabinet", "seconds 2", "show Canvas/Reward/Desc",
             "tap 360 788", "frames 30", "show Canvas/SellControl", "click Canvas/SellControl/Btn_Close", "frames 30",
@@ -80,7 +67,7 @@ public class ProgressJobTests
     {
         var p = new PlayerProcess();
         p.Run("seconds 1", CloseBonus, "quit");
-        Save(p, Player, "Level=10", "JewelCount=250", "CoinCount=80");
+        p.Save(Player, "Level=10", "JewelCount=250", "CoinCount=80");
         var commands = new System.Collections.Generic.List<string> { "seconds 1", "click Canvas/Btn_PigAttire", "seconds 2" };
         // Each tab's third item is a Christmas set piece of level 12: rushed for its price + 10.
         foreach (string tab in new[] { "Tab_Clothes", "Tab_Hat", "Tab_Glass" })
@@ -113,7 +100,7 @@ public class ProgressJobTests
         Assert.Contains("Beach [Button]\n    Lock", output);
         Assert.Contains("Count [Text] \"9/10\"", output);
         Assert.DoesNotContain("load scene Loading", output);
-        Save(p, Player, "Level=10");
+        p.Save(Player, "Level=10");
         output = p.Run("seconds 1", "tap 360 840", "seconds 3", "click Canvas/Btn_Scene", "frames 5", "click " + scenes + "/Beach", "seconds 2",
             "show Canvas/Btn_Wheel/Count", "show BeachScene(Clone)/Prizes", "click Canvas/TipsPopup(Clone)/OKBtn", "frames 5",
             "click Canvas/Btn_Scene", "frames 5", "click " + scenes + "/Farm", "seconds 2", "show Canvas/Btn_Wheel/Count", "quit");

@@ -108,7 +108,7 @@ public class StoreJobTests
     {
         var p = new PlayerProcess();
         p.Run("seconds 1", CloseBonus, "frames 5", "click Canvas/Btn_Setting", "frames 5", "click Canvas/SettingPopup(Clone)/_NotificationToggle", "quit");
-        ProgressJobTests.Save(p, "__COIN_DOZER_PIG", "CoinCount=44");
+        p.Save("__COIN_DOZER_PIG", "CoinCount=44");
         string shown = p.Run("seconds 1", "pause", "resume", "seconds 1", "click Canvas/Btn_Setting", "frames 5", "click Canvas/SettingPopup(Clone)/_NotificationToggle", "pause");
         // 44 coins are 6 below the cap of 50, one coin per 300 s away.
         Assert.Contains("[Notification] 1 in 1800s: Fashion Coin - Your coins are full. Come back and play!", shown);
