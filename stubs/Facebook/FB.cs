@@ -1,8 +1,9 @@
 // Stand-in for the Facebook Unity SDK (sign-in and social service): not the real SDK. Log-in grants
 // the asked permissions to one local user and keeps the token under UNITY_DATA (fb_token.json) for
 // the next start; FB.API (refused without a login) answers Graph GETs from the JSON file named by
-// FB_GRAPH (path -> response) and records POST and DELETE; dialogs and app events print what they
-// were asked ("[FB] ...").
+// FB_GRAPH (path -> response), leaving out the ids a query excludes and the ids deleted before (kept
+// under UNITY_DATA, fb_deleted.json), and records POST and DELETE; dialogs and app events print what
+// they were asked ("[FB] ...").
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -11,13 +12,13 @@ using System.Linq;
 using System.Reflection;
 using System.Text;
 using System.Text.Json;
+using System.Text.Json.Nodes;
 
 namespace Facebook.Unity
 {
     public static class FB
     {
         const string LocalUserId = "10000000001";
-        const string PlaceholderFriendId = "10000000002";
 
         static int nextId = 1000;
 
@@ -63,7 +64,7 @@ namespace Facebook.Unity
             AccessToken.CurrentAccessToken = null;
             try
             {
-                File.Delete(TokenPath());
+                File.Delete(DataPath("fb_token.json"));
             }
             catch (IOException)
             {
@@ -92,8 +93,6 @@ namespace Facebook.Unity
             FacebookDelegate<IAppRequestResult> callback = null)
         {
             List<string> recipients = to == null ? new List<string>() : to.ToList();
-            if (recipients.Count == 0)
-                recipients.Add(PlaceholderFriendId);
             string requestId = NewId();
             Say(string.Format("AppRequest message=\"{0}\" to={1} data=\"{2}\" request={3}", message, string.Join(",", recipients), data, requestId));
             FBResult result = new FBResult(ToJson(new Dictionary<string, object> { { "request", requestId }, { "to", string.Join(",", recipients) } }));
@@ -179,18 +178,18 @@ namespace Facebook.Unity
                 callback(result);
         }
 
-        static string TokenPath()
+        static string DataPath(string file)
         {
             string dir = Environment.GetEnvironmentVariable("UNITY_DATA");
             if (string.IsNullOrEmpty(dir))
                 dir = "playerdata";
-            return Path.Combine(dir, "fb_token.json");
+            Directory.CreateDirectory(dir);
+            return Path.Combine(dir, file);
         }
 
         static void SaveToken(AccessToken token)
         {
-            string path = TokenPath();
-            Directory.CreateDirectory(Path.GetDirectoryName(Path.GetFullPath(path)));
+            string path = DataPath("fb_token.json");
             File.WriteAllText(path, ToJson(new Dictionary<string, object>
             {
                 { "user_id", token.UserId },
@@ -204,7 +203,7 @@ namespace Facebook.Unity
         {
             try
             {
-                string path = TokenPath();
+                string path = DataPath("fb_token.json");
                 if (!File.Exists(path))
                     return null;
                 using (JsonDocument doc = JsonDocument.Parse(File.ReadAllText(path)))
@@ -241,6 +240,12 @@ namespace Facebook.Unity
             else
             {
                 Say(string.Format("{0} {1} {2}", method, query, FormText(formData)).TrimEnd());
+                if (method == HttpMethod.DELETE)
+                {
+                    List<string> deleted = Deleted();
+                    deleted.Add(query.Trim('/'));
+                    File.WriteAllText(DataPath("fb_deleted.json"), ToJson(deleted));
+                }
                 // A POST that makes something (an Open Graph object or action) is answered with its id.
                 result = new FBResult(method == HttpMethod.POST
                     ? ToJson(new Dictionary<string, object> { { "success", true }, { "id", NewId() } })
@@ -263,11 +268,36 @@ namespace Facebook.Unity
             {
                 string raw;
                 if (graph.TryGetValue(key, out raw))
-                    return new FBResult(raw);
+                    return new FBResult(Without(raw, query));
             }
             if (bare.Trim('/').Split(new[] { '/' }, StringSplitOptions.RemoveEmptyEntries).Length > 1)
                 return new FBResult("{\"data\":[]}");
             return ErrorResult(string.Format("No answer for {0} in FB_GRAPH", bare), "GraphMethodException", 100);
+        }
+
+        /// <summary>The answer's "data" list without the deleted ids and the query's excluded_ids=['a','b',].</summary>
+        static string Without(string raw, string query)
+        {
+            List<string> gone = Deleted();
+            int at = query.IndexOf("excluded_ids=[", StringComparison.Ordinal);
+            if (at >= 0)
+            {
+                string list = query.Substring(at + 14).Split(']')[0];
+                gone.AddRange(list.Split(',').Select(id => id.Trim('\'', '"', ' ')));
+            }
+            JsonObject answer = JsonNode.Parse(raw) as JsonObject;
+            JsonArray data = answer == null ? null : answer["data"] as JsonArray;
+            if (data == null || gone.Count == 0)
+                return raw;
+            foreach (JsonNode item in data.Where(i => i is JsonObject && gone.Contains(i["id"]?.ToString())).ToList())
+                data.Remove(item);
+            return answer.ToJsonString();
+        }
+
+        static List<string> Deleted()
+        {
+            string path = DataPath("fb_deleted.json");
+            return File.Exists(path) ? JsonSerializer.Deserialize<List<string>>(File.ReadAllText(path)) : new List<string>();
         }
 
         static FBResult ErrorResult(string message, string type, int code)

@@ -85,10 +85,11 @@ namespace UnityEngine
         static string Send(string path, string method, string arg)
         {
             GameObject go = Find(path);
+            bool animationEvents = go.GetComponent<Animator>() != null;
             foreach (MonoBehaviour mb in go.GetComponents<MonoBehaviour>())
             {
                 MethodInfo m = Engine.FindMethod(mb.GetType(), method, arg == null ? 0 : 1);
-                if (m == null) continue;
+                if (m == null || !(m.IsPublic || animationEvents)) continue;
                 object[] args = arg == null ? null : new[] { Convert(arg, m.GetParameters()[0].ParameterType) };
                 object r;
                 try { r = m.Invoke(mb, args); }

@@ -119,6 +119,12 @@ public class CloudJobTests
         Assert.Contains("AppRequest message=\"send you 5 coins\" to=201,202", screen);
         // 80 + the day's 15 + 100 for the first connect + 5 for the gift.
         Assert.Contains("Count [Text] \"200\"", screen);
+        // At the next start the collected gift is gone and the invited friend is not offered again.
+        screen = p.Run("frames 2", "seconds 1", "click Canvas/Btn_Facebook", "frames 3",
+            "click Canvas/FacebookInboxPopup(Clone)/Content/GiftButton", "frames 2", "show " + gifts);
+        Assert.Contains("GiftContent", screen);
+        Assert.DoesNotContain("COLLECT", screen);
+        Assert.DoesNotContain("\"Cat\"", screen);
     }
 
     [Fact]

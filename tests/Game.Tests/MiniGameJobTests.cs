@@ -84,6 +84,7 @@ public class MiniGameJobTests
         Assert.Equal((95 + 30 + 50 + win).ToString(), Texts(o, "Count")[2]);
         // Two jewels are too few: the jewel offer comes first.
         Assert.Contains("CommonBuyJewelsPopup(Clone) [Popup, CommonBuyPopup]", o);
+        Assert.Contains("_CountText [Text] \"15 Jewels\"", o);
     }
 
     [Fact]

@@ -63,7 +63,7 @@ public class StoreJobTests
             "click Canvas/ShopPopup(Clone)/Btn_Close", "frames 5",
             "click Canvas/Btn_PropShop", "frames 5", "click Canvas/ShopPropPopup(Clone)/PROP_Btn_CollectionPackage", "frames 5",
             "show Canvas/CommonBuyPopup(Clone)", "click Canvas/CommonBuyPopup(Clone)/_ShopCommonBuyButton/_BuyButton", "frames 3",
-            "show Canvas/JewelBar", "click Canvas/CommonBuyPopup(Clone)/CloseBtn", "frames 5", "click Canvas/ShopPopup(Clone)/Btn_Close", "frames 5",
+            "send ResourceManager ShopProductBuySuccess store_jewel_3", "show Canvas/JewelBar", "click Canvas/CommonBuyPopup(Clone)/CloseBtn", "frames 5", "click Canvas/ShopPopup(Clone)/Btn_Close", "frames 5",
             "click Canvas/Btn_Setting", "frames 5", "click Canvas/SettingPopup(Clone)/Btn_DevDebug", "frames 5",
             "click Canvas/DevDebugPopup(Clone)/AddJewel", "click Canvas/DevDebugPopup(Clone)/Btn_Close", "frames 5",
             "click Canvas/Btn_PropShop", "frames 5", "click Canvas/ShopPropPopup(Clone)/PROP_Btn_Spider_Buy", "frames 3",
@@ -74,6 +74,8 @@ public class StoreJobTests
         Assert.Contains("_Text [Text] \"$0.99\"", After(shown, "CommonBuyPopup(Clone) [Popup, CommonBuyPopup]"));
         Assert.Contains("_CountText [Text] \"15 Jewels\"", shown);
         Assert.Contains("[Store] purchase store_common: payment declined, nothing paid", shown);
+        // The store's success handler is the game's own: no command reaches it.
+        Assert.Contains("no method ShopProductBuySuccess on ResourceManager", shown);
         Assert.Contains("JewelBar [Image, Button]\n  Count [Text] \"5\"", shown);
         Assert.Contains("clicked Canvas/ShopPopup(Clone)/Btn_Close", After(shown, "clicked Canvas/CommonBuyPopup(Clone)/CloseBtn"));
         // 5 + 100 jewels, 5 for a spider, 20 for the collection package's prize.
