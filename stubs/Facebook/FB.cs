@@ -22,9 +22,6 @@ namespace Facebook.Unity
 
         static int nextId = 1000;
 
-        /// <summary>Every line printed for a Graph POST/DELETE, dialog or app event, without the "[FB] " prefix.</summary>
-        public static readonly List<string> Recorded = new List<string>();
-
         public static bool IsInitialized { get; private set; }
 
         public static bool IsLoggedIn
@@ -96,7 +93,6 @@ namespace Facebook.Unity
             string requestId = NewId();
             Say(string.Format("AppRequest message=\"{0}\" to={1} data=\"{2}\" request={3}", message, string.Join(",", recipients), data, requestId));
             FBResult result = new FBResult(ToJson(new Dictionary<string, object> { { "request", requestId }, { "to", string.Join(",", recipients) } }));
-            result.RequestID = requestId;
             result.To = recipients;
             if (callback != null)
                 callback(result);
@@ -173,7 +169,6 @@ namespace Facebook.Unity
                 { "granted_permissions", string.Join(",", granted) },
                 { "expiration_timestamp", new DateTimeOffset(token.ExpirationTime).ToUnixTimeSeconds() }
             }));
-            result.AccessToken = token;
             if (callback != null)
                 callback(result);
         }
@@ -385,7 +380,6 @@ namespace Facebook.Unity
 
         static void Say(string line)
         {
-            Recorded.Add(line);
             Console.WriteLine("[FB] " + line);
         }
     }

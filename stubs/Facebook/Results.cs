@@ -19,14 +19,11 @@ namespace Facebook.Unity
     public interface IResult
     {
         string Error { get; }
-        IDictionary<string, object> ResultDictionary { get; }
         string RawResult { get; }
-        bool Cancelled { get; }
     }
 
     public interface ILoginResult : IResult
     {
-        AccessToken AccessToken { get; }
     }
 
     public interface IGraphResult : IResult
@@ -35,7 +32,6 @@ namespace Facebook.Unity
 
     public interface IAppRequestResult : IResult
     {
-        string RequestID { get; }
         IEnumerable<string> To { get; }
     }
 
@@ -54,22 +50,18 @@ namespace Facebook.Unity
         public FBResult(string rawResult, string error = null)
         {
             RawResult = rawResult;
-            ResultDictionary = Json.Deserialize(rawResult) as Dictionary<string, object>;
+            Dictionary<string, object> answer = Json.Deserialize(rawResult) as Dictionary<string, object>;
             Error = error;
             // A Graph answer of the form {"error":{"message":...}} is an error too.
-            if (Error == null && ResultDictionary != null && ResultDictionary.ContainsKey("error"))
+            if (Error == null && answer != null && answer.ContainsKey("error"))
             {
-                Dictionary<string, object> e = ResultDictionary["error"] as Dictionary<string, object>;
-                Error = e != null && e.ContainsKey("message") ? string.Format("{0}", e["message"]) : string.Format("{0}", ResultDictionary["error"]);
+                Dictionary<string, object> e = answer["error"] as Dictionary<string, object>;
+                Error = e != null && e.ContainsKey("message") ? string.Format("{0}", e["message"]) : string.Format("{0}", answer["error"]);
             }
         }
 
         public string Error { get; private set; }
-        public IDictionary<string, object> ResultDictionary { get; private set; }
         public string RawResult { get; private set; }
-        public bool Cancelled { get; set; }
-        public AccessToken AccessToken { get; set; }
-        public string RequestID { get; set; }
         public IEnumerable<string> To { get; set; }
         public string PostId { get; set; }
     }

@@ -2,7 +2,7 @@
 // result and failure enums the game uses. Written from the game's calls, not from the SDK.
 namespace UnityEngine.Purchasing
 {
-    public enum PurchaseProcessingResult { Complete, Pending }
+    public enum PurchaseProcessingResult { Complete }
     public enum PurchaseFailureReason { ProductUnavailable, PaymentDeclined }
     public enum InitializationFailureReason { NoProductsAvailable }
 
@@ -18,7 +18,6 @@ namespace UnityEngine.Purchasing
     {
         ProductCollection products { get; }
         void InitiatePurchase(string productId);
-        void InitiatePurchase(Product product);
     }
 
     /// <summary>Store-specific extensions; the game asks for none.</summary>

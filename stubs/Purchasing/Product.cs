@@ -5,8 +5,8 @@ using System;
 
 namespace UnityEngine.Purchasing
 {
-    /// <summary>Stored as a number by JsonUtility (products.json): 0, 1, 2.</summary>
-    public enum ProductType { Consumable, NonConsumable, Subscription }
+    /// <summary>Stored as a number by JsonUtility (products.json): 0.</summary>
+    public enum ProductType { Consumable }
 
     public class ProductDefinition
     {

@@ -93,7 +93,6 @@ namespace UnityEngine.Purchasing
         }
 
         public void InitiatePurchase(string productId) { Purchase(productId); }
-        public void InitiatePurchase(Product product) { Purchase(product == null ? null : product.definition.id); }
 
         void Purchase(string id)
         {

@@ -1,6 +1,6 @@
-// Stand-in for the Spine runtime's BoneData: a bone's setup pose.
+// Stand-in for the Spine runtime's BoneData: a bone's setup scale and shear.
 namespace Spine {
 	public class BoneData {
-		public float x, y, rotation, scaleX = 1, scaleY = 1, shearX, shearY;
+		public float scaleX = 1, scaleY = 1, shearX, shearY;
 	}
 }

@@ -1,6 +1,5 @@
-// Stand-in for the Spine runtime's Event: an animation event fired by a timeline (only used as a type here).
+// Stand-in for the Spine runtime's Event: only named as a type in the timelines' Apply.
 namespace Spine {
 	public class Event {
-		public string name;
 	}
 }

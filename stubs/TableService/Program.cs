@@ -77,12 +77,9 @@ static class TableService
             }
             Answer(context, 200, null, feed.Append("</feed>").ToString());
         }
-        else if (method == "MERGE" || method == "PUT" || method == "POST")
+        else if (method == "MERGE")
         {
-            string body = new StreamReader(request.InputStream, Encoding.UTF8).ReadToEnd().Trim();
-            List<KeyValuePair<string, string[]>> props = body.StartsWith("<") ? FromAtom(body) : body.StartsWith("{") ? FromJson(body) : new List<KeyValuePair<string, string[]>>();
-            foreach (string key in new[] { "PartitionKey", "RowKey" })
-                if (!keys.ContainsKey(key) && props.Any(p => p.Key == key)) keys[key] = props.First(p => p.Key == key).Value[0];
+            List<KeyValuePair<string, string[]>> props = FromAtom(new StreamReader(request.InputStream, Encoding.UTF8).ReadToEnd());
             if (keys.Count < 2) { Answer(context, 400, null, "PartitionKey and RowKey needed"); return; }
             if (!tables.TryGetValue(table, out var list)) tables[table] = list = new List<Dictionary<string, string[]>>();
             var entity = list.FirstOrDefault(e => e["PartitionKey"][0] == keys["PartitionKey"] && e["RowKey"][0] == keys["RowKey"]);
@@ -123,23 +120,6 @@ static class TableService
             if (!(node is XmlElement e) || e.GetAttribute("null", MetaNs) == "true") continue;
             string type = e.GetAttribute("type", MetaNs);
             result.Add(new KeyValuePair<string, string[]>(e.LocalName, type == "" || type == "Edm.String" ? new[] { e.InnerText } : new[] { e.InnerText, type }));
-        }
-        return result;
-    }
-
-    static List<KeyValuePair<string, string[]>> FromJson(string body)
-    {
-        var result = new List<KeyValuePair<string, string[]>>();
-        JsonElement root = JsonDocument.Parse(body).RootElement;
-        foreach (JsonProperty p in root.EnumerateObject())
-        {
-            if (p.Name.Contains('@') || p.Name.StartsWith("odata.") || p.Value.ValueKind == JsonValueKind.Null) continue;
-            JsonElement v = p.Value;
-            string type = v.ValueKind == JsonValueKind.True || v.ValueKind == JsonValueKind.False ? "Edm.Boolean"
-                : v.ValueKind != JsonValueKind.Number ? null : v.TryGetInt32(out _) ? "Edm.Int32" : v.TryGetInt64(out _) ? "Edm.Int64" : "Edm.Double";
-            if (root.TryGetProperty(p.Name + "@odata.type", out JsonElement t)) type = t.GetString();
-            string value = v.ValueKind == JsonValueKind.String ? v.GetString() : type == "Edm.Boolean" ? (v.ValueKind == JsonValueKind.True ? "true" : "false") : v.GetRawText();
-            result.Add(new KeyValuePair<string, string[]>(p.Name, type == null || type == "Edm.String" ? new[] { value } : new[] { value, type }));
         }
         return result;
     }

@@ -10,12 +10,12 @@ using Spine;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using Xunit;
+using static PlayerProcess;
 
 /// Settings, social, cloud save and play statistics from the Player (J19, J21, J22, J23), and the
 /// library calls in-process (J31).
 public class CloudJobTests
 {
-    const string Close = "click Canvas/DailyBouns(Clone)/Btn_Close";
     const string Connect = "click Canvas/FacebookConnectPopup(Clone)/Btn_Connect";
     const string Dev = "Canvas/DevDebugPopup(Clone)";
 
@@ -29,10 +29,7 @@ public class CloudJobTests
 
         public Tables()
         {
-            var free = new TcpListener(IPAddress.Loopback, 0);
-            free.Start();
-            port = ((IPEndPoint)free.LocalEndpoint).Port;
-            free.Stop();
+            port = FreePort();
             server = Process.Start(new ProcessStartInfo("dotnet", "\"" + Path.Combine(AppContext.BaseDirectory, "TableService.dll") + "\" " + port + " \"" + File + "\"")
             { RedirectStandardOutput = true, UseShellExecute = false });
             string line;
@@ -65,8 +62,7 @@ public class CloudJobTests
     public void SettingsSwitchesRateOnceHelpStatisticsAndDeveloperTools()
     {
         string s = "Canvas/SettingPopup(Clone)";
-        string screen = new PlayerProcess().Run("frames 2", "seconds 1", Close, "frames 3",
-            "click Canvas/Btn_Setting", "frames 3", "click " + s + "/_MusicToggle", "click " + s + "/Btn_FeedBack",
+        string screen = new PlayerProcess().Run(Started("click Canvas/Btn_Setting", "frames 3", "click " + s + "/_MusicToggle", "click " + s + "/Btn_FeedBack",
             "click " + s + "/Btn_RateUS", "pause", "resume", "frames 5", "show Canvas/CoinBar/Count",
             "click Canvas/Btn_Setting", "frames 3", "click " + s + "/Btn_RateUS", "pause", "resume", "frames 5", "show Canvas/CoinBar/Count",
             "click " + s + "/Btn_Feature", "frames 3", "click Canvas/TipsPopup(Clone)/RightBtn", "show Canvas/TipsPopup(Clone)/MessageText",
@@ -74,7 +70,7 @@ public class CloudJobTests
             "click " + s + "/Btn_Statistics", "frames 3", "show Canvas/StatisticsPopup(Clone)/_PrizeCount",
             "click Canvas/StatisticsPopup(Clone)/Btn_Close", "frames 3", "click Canvas/Btn_Setting", "frames 3",
             "click " + s + "/Btn_DevDebug", "frames 3", "click " + Dev + "/AddJewel", "show " + Dev + "/_JewelText",
-            "click " + Dev + "/Download", "frames 30", "show Canvas");
+            "click " + Dev + "/Download", "frames 30", "show Canvas"));
         Assert.Contains("OpenURL mailto:feedback@mail.example", screen);
         Assert.Contains("OpenURL market://details?id=com.coinpusher.game", screen);
         // 80 + the day's 15 + 50 for the first rating only.
@@ -101,12 +97,12 @@ public class CloudJobTests
             + "\"/me/apprequests\": {\"data\": [{\"id\": \"req1\", \"message\": \"gift\", \"from\": {\"id\": \"202\", \"name\": \"Bob\"}}]},"
             + "\"/me/invitable_friends\": {\"data\": [{\"id\": \"inv1\", \"name\": \"Cat\"}]}}");
         string gifts = "Canvas/FacebookInboxPopup(Clone)/Content/GiftsObject";
-        string screen = p.Run("frames 2", "seconds 1", Close, "frames 3", "click Canvas/Btn_Facebook", "frames 3",
+        string screen = p.Run(Started("click Canvas/Btn_Facebook", "frames 3",
             "show Canvas/FacebookConnectPopup(Clone)", Connect, "seconds 1", "show Canvas/FacebookInboxPopup(Clone)/Content/FriendsObject",
             "click Canvas/FacebookInboxPopup(Clone)/Content/GiftButton", "show " + gifts,
             "click " + gifts + "/GiftContent/FacebookInboxPopupItem(Clone)/Btn_ButtonClick", "frames 2",
             "click " + gifts + "/GiftContent/FacebookInboxPopupItem(Clone)/Btn_ButtonClick", "click " + gifts + "/SendButton", "frames 2",
-            "show Canvas/CoinBar/Count");
+            "show Canvas/CoinBar/Count"));
         Assert.Contains("LaterObject [Button]", screen);
         Assert.Contains("[FB] POST /me/scores score=195", screen);
         // The save of this user is asked for (offline here).
@@ -133,17 +129,17 @@ public class CloudJobTests
         using (var tables = new Tables())
         {
             PlayerProcess a = tables.Player(), b = tables.Player();
-            a.Run("frames 2", "seconds 1", Close, "frames 3", "click Canvas/Btn_Facebook", "frames 3", Connect, "seconds 1",
-                "click Canvas/FacebookInboxPopup(Clone)/Btn_Close", "tap 360 840", "frames 10", "tap 360 840", "seconds 1", "pause", "seconds 1", "quit");
+            a.Run(Started("click Canvas/Btn_Facebook", "frames 3", Connect, "seconds 1",
+                "click Canvas/FacebookInboxPopup(Clone)/Btn_Close", "tap 360 840", "frames 10", "tap 360 840", "seconds 1", "pause", "seconds 1", "quit"));
             // A save is stamped to the second: the next one must be at least a second later.
             System.Threading.Thread.Sleep(1100);
             // Another device of the same user gets the newer server save (193 coins) and takes it;
             // then it drops a coin and uploads by id 42 from the developer tools.
-            string screen = b.Run("frames 2", "seconds 1", Close, "frames 3", "click Canvas/Btn_Facebook", "frames 3", Connect, "seconds 1",
+            string screen = b.Run(Started("click Canvas/Btn_Facebook", "frames 3", Connect, "seconds 1",
                 "click Canvas/FacebookInboxPopup(Clone)/Btn_Close", "frames 3", "show Canvas/SynchronizationPopUp(Clone)",
                 "click Canvas/SynchronizationPopUp(Clone)/_Server/UseDataVersion", "seconds 1", "show Canvas/CoinBar/Count",
                 "tap 360 840", "seconds 1", "click Canvas/Btn_Setting", "frames 3", "click Canvas/SettingPopup(Clone)/Btn_DevDebug", "frames 3",
-                "send " + Dev + "/_UserIdText set_text 42", "click " + Dev + "/Upload", "seconds 1");
+                "send " + Dev + "/_UserIdText set_text 42", "click " + Dev + "/Upload", "seconds 1"));
             Assert.Contains("_Local [SynchronizationVersionControl]\n    UseDataVersion [Button]\n    _LevelText [Text] \"1\"\n    _LevelJinduText [Text] \"0.00%\"\n    _CoinText [Text] \"195\"", screen);
             Assert.Contains("_CoinText [Text] \"193\"", screen);
             Assert.Equal(3, screen.Split("[Engine] load scene Play").Length);
@@ -167,7 +163,7 @@ public class CloudJobTests
     {
         using (var tables = new Tables())
         {
-            tables.Player().Run("frames 2", "seconds 1", Close, "frames 3", "pause", "seconds 1", "resume", "tap 360 840", "seconds 1", "pause", "seconds 1");
+            tables.Player().Run(Started("pause", "seconds 1", "resume", "tap 360 840", "seconds 1", "pause", "seconds 1"));
             JsonElement row = Assert.Single(tables.Rows("CoinDozerUserBasicData"));
             Assert.Equal("English", row.GetProperty("PartitionKey")[0].GetString());
             Assert.Equal("94", row.GetProperty("GoldCoin")[0].GetString());
@@ -211,11 +207,10 @@ public class CloudJobTests
     public void SpineScaleMultipliesAndShearAddsToTheSetupPose()
     {
         var skeleton = new Skeleton();
-        var bone = new Bone(new BoneData { scaleX = 2, scaleY = 2, shearX = 10, shearY = 10 });
-        skeleton.bones.Add(bone);
-        var scale = new ScaleTimeline(2);
-        scale.SetFrame(0, 1, 1, 1);
-        scale.SetFrame(1, 2, 1.5f, 1.5f);
+        var bone = new Bone { data = new BoneData { scaleX = 2, scaleY = 2, shearX = 10, shearY = 10 }, scaleX = 2, scaleY = 2, shearX = 10, shearY = 10 };
+        skeleton.bones.Items[0] = bone;
+        // Frames [time, x, y] at times 1 and 2.
+        var scale = new ScaleTimeline(2) { frames = new[] { 1, 1, 1, 2, 1.5f, 1.5f } };
         scale.Apply(skeleton, 0, 0.5f, null, 1);
         Assert.Equal(2, bone.scaleX);
         // After the last frame: 2 + (2 x 1.5 - 2) x 0.5.
@@ -225,9 +220,7 @@ public class CloudJobTests
         scale.Apply(skeleton, 0, 1.25f, null, 1);
         Assert.Equal(2 * 1.125f, bone.scaleY);
 
-        var shear = new ShearTimeline(2);
-        shear.SetFrame(0, 1, 0, 0);
-        shear.SetFrame(1, 2, 5, 4);
+        var shear = new ShearTimeline(2) { frames = new[] { 1, 0, 0, 2, 5f, 4 } };
         bone.shearX = 0;
         shear.Apply(skeleton, 0, 3, null, 1);
         Assert.Equal(15, bone.shearX);

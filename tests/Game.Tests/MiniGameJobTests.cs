@@ -5,17 +5,14 @@ using System.Linq;
 using System.Text.Json.Nodes;
 using System.Text.RegularExpressions;
 using Xunit;
+using static PlayerProcess;
 
 /// The slot and wheel games, free coins, the daily bonus and challenge and the ghost collection,
 /// played from the Player; then the calendar and tier rules they rest on, in-process.
 public class MiniGameJobTests
 {
-    const string Player = "__COIN_DOZER_PIG";
-
     const string Coin = "FarmScene(Clone)/Coins/COIN_NORMAL(Clone)", Box = "FarmScene(Clone)/MovingBox";
     const string WheelSpin = "click Canvas/WheelGamePopup(Clone)/Btn_Spin", LuckySpin = "click Canvas/LuckyWheelGamePopup(Clone)/Btn_Spin";
-    // A first run of the day opens the daily bonus (+15 coins) half a second after the table.
-    static readonly string[] Start = { "seconds 1", "click Canvas/DailyBouns(Clone)/Btn_Close", "frames 5" };
 
     /// Every value shown by the Texts called name, in order.
     static List<string> Texts(string output, string name)
@@ -33,10 +30,9 @@ public class MiniGameJobTests
     {
         var p = new PlayerProcess();
         // Prize group 2 of the Beach held once over: slot wins pay 5 % more, rounded up.
-        Directory.CreateDirectory(p.DataDir);
         string beach = "{\"_SceneType\":1,\"MyPrizes\":[" + string.Join(",", Enumerable.Range(1, 6).Select(i => "{\"GroupID\":\"2\",\"ItemID\":\"" + i + "\",\"Count\":1}")) + "]}";
-        File.WriteAllText(Path.Combine(p.DataDir, "playerprefs.json"), new JsonObject { ["BeachScene_Data"] = beach }.ToJsonString());
-        var c = Start.Concat(new[] { "trigger FarmScene(Clone)/Coins/COIN_SLOTGAME(Clone) COIN_GET", "seconds 2", "show Canvas/SlotGamePopup(Clone)/Text_slotPropCount" }).ToList();
+        p.Edit("BeachScene_Data", none => beach);
+        var c = new List<string>(Started("trigger FarmScene(Clone)/Coins/COIN_SLOTGAME(Clone) COIN_GET", "seconds 2", "show Canvas/SlotGamePopup(Clone)/Text_slotPropCount"));
         c.AddRange(Repeat(3, "click Canvas/SlotGamePopup(Clone)/Btn_Spin", "seconds 4", "show Canvas/SlotGamePopup(Clone)", "show Canvas/CoinBar/Count"));
         c.AddRange(new[] { "click Canvas/SlotGamePopup(Clone)/Btn_Spin", "click Canvas/SlotGamePopup(Clone)/Btn_Close", "frames 5", "show Canvas/Btn_Slots", "click Canvas/Btn_Slots", "frames 5", "show Canvas/CommonBuyPopup(Clone)" });
         string o = p.Run(c.ToArray());
@@ -64,9 +60,9 @@ public class MiniGameJobTests
     [Fact]
     public void TenCoinsInTheMovingBoxChargeTheWheelWhoseSpinPaysAndTheLuckyWheelSpinsForThreeJewels()
     {
-        var c = Start.Concat(new[] { "click Canvas/Btn_Wheel", "frames 3", "show Canvas/Btn_Wheel", "trigger " + Coin + " " + Box, "seconds 1",
+        var c = new List<string>(Started("click Canvas/Btn_Wheel", "frames 3", "show Canvas/Btn_Wheel", "trigger " + Coin + " " + Box, "seconds 1",
             WheelSpin, "seconds 4", "show Canvas/WheelGamePopup(Clone)/Text_RewardCount", "seconds 2",
-            LuckySpin, "seconds 4", "show Canvas/LuckyWheelGamePopup(Clone)/Text_RewardCount", "show Canvas/JewelBar/Count", "seconds 2" }).ToList();
+            LuckySpin, "seconds 4", "show Canvas/LuckyWheelGamePopup(Clone)/Text_RewardCount", "show Canvas/JewelBar/Count", "seconds 2"));
         c.AddRange(Repeat(10, "trigger " + Coin + " " + Box));
         c.AddRange(new[] { "seconds 1", WheelSpin, "seconds 4", "show Canvas/WheelGamePopup(Clone)/Text_RewardCount", "show Canvas/CoinBar/Count",
             "seconds 2", LuckySpin, "frames 5", "show Canvas/CommonBuyJewelsPopup(Clone)" });
@@ -91,7 +87,7 @@ public class MiniGameJobTests
     public void BelowTheCapACoinComesEveryIntervalAndTimeAwayIsCreditedUpToTheCap()
     {
         var p = new PlayerProcess();
-        var c = Start.Concat(new[] { "show Canvas/CoinBar" }).ToList();
+        var c = new List<string>(Started("show Canvas/CoinBar"));
         // Drop 55 coins, turning the first-coin tips off on the way.
         c.AddRange(Repeat(11, "tap 360 840", "tap 360 840", "tap 360 840", "tap 360 840", "tap 360 840", "seconds 2.7",
             "click Canvas/TipsPopup(Clone)/ToggleBtn", "click Canvas/TipsPopup(Clone)/OKBtn"));
@@ -105,7 +101,7 @@ public class MiniGameJobTests
         Assert.Equal(low + 1, int.Parse(coins[2]));
 
         // Ten hours away: far more than the cap of 50 allows, one coin per 300 s.
-        p.Save(Player, "ExitGameTime=" + DateTime.Now.AddHours(-10).Ticks);
+        p.Save(PlayerKey, "ExitGameTime=" + DateTime.Now.AddHours(-10).Ticks);
         o = p.Run("seconds 1", "show Canvas/WelcomeBack(Clone)", "show Canvas/CoinBar");
         Assert.Equal((50 - low - 1).ToString(), Texts(o, "Text_Offline_Gained_Coin").Single());
         Assert.Contains("\"300 sec\"", o);
@@ -117,7 +113,7 @@ public class MiniGameJobTests
     public void TheFirstStartOfADayGrantsTheDaysBonusOnceAndTheCalendarMarksIt()
     {
         var p = new PlayerProcess();
-        string o = p.Run("seconds 1", "show Canvas/DailyBouns(Clone)/Grids", "show Canvas/CoinBar/Count", "click Canvas/DailyBouns(Clone)/Btn_Close",
+        string o = p.Run("seconds 1", "show Canvas/DailyBouns(Clone)/Grids", "show Canvas/CoinBar/Count", CloseBonus,
             "frames 5", "click Canvas/Btn_DailyBonus", "seconds 1", "show Canvas/DailyBouns(Clone)/Grids", "show Canvas/CoinBar/Count", "quit");
         // Day 1 is 15 coins: claimed (and today's) in the calendar, granted once, not on reopening.
         Assert.Equal(new[] { "95", "95" }, Texts(o, "Count"));
@@ -137,15 +133,15 @@ public class MiniGameJobTests
         var p = new PlayerProcess();
         // Below level 3 there is no challenge.
         Assert.Contains("error: no active object Canvas/DailyChallenge", p.Run("seconds 1", "show Canvas/DailyChallenge", "quit"));
-        p.Save(Player, "Level=3");
-        string o = p.Run(Start.Concat(new[] { "show Canvas/DailyChallenge", "click Canvas/DailyChallenge", "frames 5", "show Canvas/DailyChallengePopup(Clone)", "quit" }).ToArray());
+        p.Save(PlayerKey, "Level=3");
+        string o = p.Run(Started("show Canvas/DailyChallenge", "click Canvas/DailyChallenge", "frames 5", "show Canvas/DailyChallengePopup(Clone)", "quit"));
         Assert.Contains("\"A new daily challenge is here!\"", o);
         Assert.Matches("Text_tip \\[Text\\] \"(Drop|Win|Play|Spin) \\d+ ", o);
         Assert.Equal(3, Texts(o, "Amount").Count);
         Assert.Equal("0", Texts(o, "Text_curCount").Single());
 
         // Today's mission set to the wheel: tiers at 1, 3 and 5 spins pay 30 coins, a spider and 5 jewels.
-        p.Save(Player, "DailyChallengeCurIndex=3");
+        p.Save(PlayerKey, "DailyChallengeCurIndex=3");
         var c = new List<string> { "seconds 1", "show Canvas/CoinBar/Count", "trigger " + Coin + " " + Box, "seconds 1", WheelSpin, "seconds 4",
             "show Canvas/DailyChallengeRewardTip(Clone)", "show Canvas/CoinBar/Count", "seconds 2", LuckySpin, "seconds 6" };
         for (int spin = 3; spin <= 5; spin++)
@@ -168,11 +164,11 @@ public class MiniGameJobTests
     public void AHundredGhostCoinsTradeForFiftyJewelsOnceWithinTheCollectionsThirtyDays()
     {
         var p = new PlayerProcess();
-        string o = p.Run(Start.Concat(new[] { "click Canvas/Btn_GhostCollection", "seconds 1", "show Canvas", "quit" }).ToArray());
+        string o = p.Run(Started("click Canvas/Btn_GhostCollection", "seconds 1", "show Canvas", "quit"));
         // No collection running: the popup closes at once.
         Assert.DoesNotContain("GhostCollcetionPopup", o);
 
-        p.Save(Player, "GhostCoinCount=200", "GhostCollectionBeginTime=" + DateTime.Now.AddDays(-1).Ticks);
+        p.Save(PlayerKey, "GhostCoinCount=200", "GhostCollectionBeginTime=" + DateTime.Now.AddDays(-1).Ticks);
         var twice = Repeat(2, "click Canvas/Btn_GhostCollection", "seconds 1", "show Canvas/GhostCollcetionPopup(Clone)",
             "click Canvas/GhostCollcetionPopup(Clone)/Btn_OK", "frames 3", "show Canvas/JewelBar/Count");
         o = p.Run(new[] { "seconds 1" }.Concat(twice).ToArray());

@@ -3,16 +3,11 @@ using System.Linq;
 using System.Text.RegularExpressions;
 using UnityEngine;
 using Xunit;
+using static PlayerProcess;
 
 /// Jobs J5, J6, J20, J28, J29 and J30 played through the Player, and PlayerData's level-up rule.
 public class PlayJobTests
 {
-    // A first start of the day opens the daily bonus (J11) first.
-    static string[] Started(params string[] commands)
-    {
-        return new[] { "seconds 2", "click Canvas/DailyBouns(Clone)/Btn_Close", "frames 5" }.Concat(commands).ToArray();
-    }
-
     [Fact]
     public void LevelUpShowsThePopupAndOkDropsTheRewardCoinAndAPrize()
     {

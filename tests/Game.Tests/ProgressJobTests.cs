@@ -1,19 +1,17 @@
 using Xunit;
+using static PlayerProcess;
 
 /// Achievements, prize cabinet, pig attire and scene switching, played through the Player. A test
 /// reaches a level or amount by editing the saved data of a first run; the game computes the rest.
 public class ProgressJobTests
 {
-    const string Player = "__COIN_DOZER_PIG";
-    // A first run of the day opens the daily bonus first; it is closed before anything is tapped.
-    const string CloseBonus = "click Canvas/DailyBouns(Clone)/Btn_Close";
 
     [Fact]
     public void AchievementsRecordCompleteSortAndPayEachTierOnce()
     {
         var p = new PlayerProcess();
-        Assert.Contains("\"Achievements open at level 5\"", p.Run("seconds 1", CloseBonus, "frames 5", "click Canvas/Btn_Achievement", "frames 5", "show Canvas/Btn_Achievement", "quit"));
-        p.Save(Player, "Level=5", "CoinCount=5001");
+        Assert.Contains("\"Achievements open at level 5\"", p.Run(Started("click Canvas/Btn_Achievement", "frames 5", "show Canvas/Btn_Achievement", "quit")));
+        p.Save(PlayerKey, "Level=5", "CoinCount=5001");
         string tip = "Canvas/AchievementCompleteTip(Clone)", row = "Canvas/AchievementPopup(Clone)/Items/ContentTrans/AchievementPopupItem(Clone)";
         string output = p.Run("seconds 1", "tap 360 840", "seconds 2", "click Canvas/Btn_Achievement", "frames 5",
             "show " + tip, "click " + tip + "/Btn_Close", "frames 5", "show " + tip, "click " + tip + "/Btn_Close", "frames 5",
@@ -40,8 +38,8 @@ public class ProgressJobTests
     public void CabinetLightsOwnedPrizesAndSellsOnlyCopiesAboveTheGroupLevel()
     {
         var p = new PlayerProcess();
-        p.Run("seconds 1", CloseBonus, "quit");
-        p.Save(Player, "CoinCount=80");
+        p.Run(Started("quit"));
+        p.Save(PlayerKey, "CoinCount=80");
         p.Save("FarmScene_Data", "MyPrizes=[{\"GroupID\":\"1\",\"ItemID\":\"1\",\"Count\":3},{\"GroupID\":\"1\",\"ItemID\":\"2\",\"Count\":2},{\"GroupID\":\"1\",\"ItemID\":\"3\",\"Count\":2},"
             + "{\"GroupID\":\"1\",\"ItemID\":\"4\",\"Count\":2},{\"GroupID\":\"1\",\"ItemID\":\"5\",\"Count\":2},{\"GroupID\":\"1\",\"ItemID\":\"6\",\"Count\":2},{\"GroupID\":\"2\",\"ItemID\":\"6\",\"Count\":1}]");
         string output = p.Run("seconds 1", "click Canvas/Btn_PrizeCabinet", "seconds 2", "show Canvas/Reward/Desc",
@@ -66,8 +64,8 @@ public class ProgressJobTests
     public void PigWearsBoughtAndRushedAttireAndAFullSetAddsItsBonuses()
     {
         var p = new PlayerProcess();
-        p.Run("seconds 1", CloseBonus, "quit");
-        p.Save(Player, "Level=10", "JewelCount=250", "CoinCount=80");
+        p.Run(Started("quit"));
+        p.Save(PlayerKey, "Level=10", "JewelCount=250", "CoinCount=80");
         var commands = new System.Collections.Generic.List<string> { "seconds 1", "click Canvas/Btn_PigAttire", "seconds 2" };
         // Each tab's third item is a Christmas set piece of level 12: rushed for its price + 10.
         foreach (string tab in new[] { "Tab_Clothes", "Tab_Hat", "Tab_Glass" })
@@ -96,11 +94,11 @@ public class ProgressJobTests
     {
         var p = new PlayerProcess();
         string scenes = "Canvas/SwitchScenePopup(Clone)/Scenes";
-        string output = p.Run("seconds 1", CloseBonus, "frames 5", "click Canvas/Btn_Scene", "frames 5", "show " + scenes, "click " + scenes + "/Beach", "frames 5", "show Canvas/Btn_Wheel/Count", "quit");
+        string output = p.Run(Started("click Canvas/Btn_Scene", "frames 5", "show " + scenes, "click " + scenes + "/Beach", "frames 5", "show Canvas/Btn_Wheel/Count", "quit"));
         Assert.Contains("Beach [Button]\n    Lock", output);
         Assert.Contains("Count [Text] \"9/10\"", output);
         Assert.DoesNotContain("load scene Loading", output);
-        p.Save(Player, "Level=10");
+        p.Save(PlayerKey, "Level=10");
         output = p.Run("seconds 1", "tap 360 840", "seconds 3", "click Canvas/Btn_Scene", "frames 5", "click " + scenes + "/Beach", "seconds 2",
             "show Canvas/Btn_Wheel/Count", "show BeachScene(Clone)/Prizes", "click Canvas/TipsPopup(Clone)/OKBtn", "frames 5",
             "click Canvas/Btn_Scene", "frames 5", "click " + scenes + "/Farm", "seconds 2", "show Canvas/Btn_Wheel/Count", "quit");

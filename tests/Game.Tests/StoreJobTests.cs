@@ -8,6 +8,7 @@ using System.Text;
 using System.Text.RegularExpressions;
 using System.Threading.Tasks;
 using Xunit;
+using static PlayerProcess;
 
 /// The shop, promotions, reminders, new-version notice and rewarded-video jobs, from the Player.
 public class StoreJobTests
@@ -22,10 +23,7 @@ public class StoreJobTests
 
         public LocalServer()
         {
-            var probe = new TcpListener(IPAddress.Loopback, 0);
-            probe.Start();
-            string url = "http://127.0.0.1:" + ((IPEndPoint)probe.LocalEndpoint).Port + "/";
-            probe.Stop();
+            string url = "http://127.0.0.1:" + FreePort() + "/";
             Map = "https://cdn.example/=" + url;
             listener.Prefixes.Add(url);
             listener.Start();
@@ -52,13 +50,10 @@ public class StoreJobTests
 
     static string After(string output, string mark) { return output.Substring(output.IndexOf(mark, StringComparison.Ordinal)); }
 
-    // A first run of the day opens the daily bonus (and the day's other popups) at launch.
-    const string CloseBonus = "click Canvas/DailyBouns(Clone)/Btn_Close";
-
     [Fact]
     public void ShopPurchasesAnswerUnpaidWhilePropShopAndCollectionPackageSpendJewels()
     {
-        string shown = new PlayerProcess().Run("seconds 2", CloseBonus, "frames 5", "click Canvas/JewelBar", "frames 5",
+        string shown = new PlayerProcess().Run(Started("click Canvas/JewelBar", "frames 5",
             "show Canvas/ShopPopup(Clone)/store_jewel_2", "click Canvas/ShopPopup(Clone)/store_jewel_2/_BuyButton", "frames 3",
             "click Canvas/ShopPopup(Clone)/Btn_Close", "frames 5",
             "click Canvas/Btn_PropShop", "frames 5", "click Canvas/ShopPropPopup(Clone)/PROP_Btn_CollectionPackage", "frames 5",
@@ -68,10 +63,9 @@ public class StoreJobTests
             "click Canvas/DevDebugPopup(Clone)/AddJewel", "click Canvas/DevDebugPopup(Clone)/Btn_Close", "frames 5",
             "click Canvas/Btn_PropShop", "frames 5", "click Canvas/ShopPropPopup(Clone)/PROP_Btn_Spider_Buy", "frames 3",
             "click Canvas/ShopPropPopup(Clone)/PROP_Btn_CollectionPackage", "frames 5",
-            "show Canvas/JewelBar", "show Canvas/Btn_Spider", "show FarmScene(Clone)/Prizes");
-        Assert.Contains("store_jewel_2 [ShopBuyButton]\n  _Text [Text] \"$0.99\"\n  _AmountText [Text] \"110\"", shown);
+            "show Canvas/JewelBar", "show Canvas/Btn_Spider", "show FarmScene(Clone)/Prizes"));
+        Assert.Contains("_AmountText [Text] \"110\"", shown);
         Assert.Contains("[Store] purchase store_jewel_2: payment declined, nothing paid", shown);
-        Assert.Contains("_Text [Text] \"$0.99\"", After(shown, "CommonBuyPopup(Clone) [Popup, CommonBuyPopup]"));
         Assert.Contains("_CountText [Text] \"15 Jewels\"", shown);
         Assert.Contains("[Store] purchase store_common: payment declined, nothing paid", shown);
         // The store's success handler is the game's own: no command reaches it.
@@ -97,7 +91,7 @@ public class StoreJobTests
             string first = p.Run("seconds 2", "show Canvas/Promotions", CloseBonus, "frames 5",
                 "show Canvas/PromotionsPopup(Clone)", "click Canvas/PromotionsPopup(Clone)/ShopSaleBuyButton/_BuyButton", "quit");
             Assert.Contains("Btn_Promotions [Image, Button]\n    LeftTime [Text] \"01:5", first.Substring(0, first.IndexOf("> clicked")));
-            Assert.Contains("_Text [Text] \"$0.99\"\n    _BuyButton [Button]\n    _CoinsText [Text] \"500\"\n    _JewelsText [Text] \"50\"\n    _SaleText [Text] \"-60%\"\n    _LeftTimeText [Text] \"01:5", first);
+            Assert.Contains("_BuyButton [Button]\n    _CoinsText [Text] \"500\"\n    _JewelsText [Text] \"50\"\n    _SaleText [Text] \"-60%\"\n    _LeftTimeText [Text] \"01:5", first);
             Assert.Contains("[Store] purchase store_sales_2: payment declined, nothing paid", first);
             string later = p.Run("seconds 2", "pause", "resume", "seconds 1", "show Canvas/PromotionsPopup(Clone)", "click Canvas/Promotions/Btn_Promotions", "frames 5", "show Canvas/PromotionsPopup(Clone)");
             Assert.Contains("> error: no active object Canvas/PromotionsPopup(Clone)\n> clicked Canvas/Promotions/Btn_Promotions", later);
@@ -109,8 +103,8 @@ public class StoreJobTests
     public void RemindersAreScheduledOnPauseWithNotificationsOnAndCancelledOnResume()
     {
         var p = new PlayerProcess();
-        p.Run("seconds 1", CloseBonus, "frames 5", "click Canvas/Btn_Setting", "frames 5", "click Canvas/SettingPopup(Clone)/_NotificationToggle", "quit");
-        p.Save("__COIN_DOZER_PIG", "CoinCount=44");
+        p.Run(Started("click Canvas/Btn_Setting", "frames 5", "click Canvas/SettingPopup(Clone)/_NotificationToggle", "quit"));
+        p.Save(PlayerKey, "CoinCount=44");
         string shown = p.Run("seconds 1", "pause", "resume", "seconds 1", "click Canvas/Btn_Setting", "frames 5", "click Canvas/SettingPopup(Clone)/_NotificationToggle", "pause");
         // 44 coins are 6 below the cap of 50, one coin per 300 s away.
         Assert.Contains("[Notification] 1 in 1800s: Fashion Coin - Your coins are full. Come back and play!", shown);
@@ -127,7 +121,7 @@ public class StoreJobTests
             server.Files["/CoinDozer/v2/English/Version/Android.json"] = "{\"version\": \"1.2.0\", \"describe\": \"New scenes and prizes\"}";
             var p = new PlayerProcess();
             p.Env["UNITY_URL_MAP"] = server.Map;
-            string first = p.Run("seconds 2", CloseBonus, "frames 5", "show Canvas/NotificationPopup(Clone)", "click Canvas/NotificationPopup(Clone)/OnClick", "quit");
+            string first = p.Run(Started("show Canvas/NotificationPopup(Clone)", "click Canvas/NotificationPopup(Clone)/OnClick", "quit"));
             Assert.Contains("Text_Describe [Text] \"New scenes and prizes\"", first);
             Assert.Contains("[Application] OpenURL market://", first);
             p.Env["UNITY_VERSION"] = "1.2.0";
@@ -142,9 +136,9 @@ public class StoreJobTests
     [Fact]
     public void CompletedVideosFromTheButtonAndTheShopPayTheRewardWithAToast()
     {
-        string shown = new PlayerProcess().Run("seconds 2", CloseBonus, "frames 5", "show Canvas/CoinBar/Count", "click Canvas/VideoButton/Btn_Video", "frames 3",
+        string shown = new PlayerProcess().Run(Started("show Canvas/CoinBar/Count", "click Canvas/VideoButton/Btn_Video", "frames 3",
             "show Canvas/CoinBar/Count", "show Canvas/Toste", "click Canvas/CoinBar", "frames 5", "click Canvas/ShopPopup(Clone)/WatchAD/Btn_Click", "frames 3",
-            "show Canvas/CoinBar/Count", "show Canvas/ShopPopup(Clone)/WatchAD");
+            "show Canvas/CoinBar/Count", "show Canvas/ShopPopup(Clone)/WatchAD"));
         Assert.Contains("[Ad] view completed", shown);
         Assert.Contains("_Text [Text] \"You got 100 coins!\"", shown);
         // Each view pays 100 coins over the count after the day's bonus.

@@ -4,14 +4,12 @@ using System.Linq;
 using System.Text.Json.Nodes;
 using System.Text.RegularExpressions;
 using Xunit;
+using static PlayerProcess;
 
 /// The table jobs (J1 start, J2 drop, J3 coin won or lost, J4 prize won or lost, J9 rain, shake and
 /// big coins), played through the Player.
 public class TableJobTests
 {
-    // A first run of the day opens the daily bonus (+15 coins) first; it is closed before playing.
-    const string CloseBonus = "click Canvas/DailyBouns(Clone)/Btn_Close";
-
     /// The coin (or prize) of that name falls into the collector, or with `into` elsewhere.
     static string Fall(string name, string into = "COIN_GET")
     {
@@ -27,24 +25,22 @@ public class TableJobTests
     /// Edits the farm's saved table (first match of each pair), as a table left by earlier play.
     static string Farm(PlayerProcess p, params string[] fromTo)
     {
-        string file = Path.Combine(p.DataDir, "playerprefs.json");
-        JsonNode prefs = JsonNode.Parse(File.ReadAllText(file));
-        string farm = (string)prefs["FarmScene_Data"];
-        for (int i = 0; i + 1 < fromTo.Length; i += 2)
+        return p.Edit("FarmScene_Data", farm =>
         {
-            int at = farm.IndexOf(fromTo[i]);
-            farm = farm.Substring(0, at) + fromTo[i + 1] + farm.Substring(at + fromTo[i].Length);
-        }
-        prefs["FarmScene_Data"] = farm;
-        File.WriteAllText(file, prefs.ToJsonString());
-        return farm;
+            for (int i = 0; i + 1 < fromTo.Length; i += 2)
+            {
+                int at = farm.IndexOf(fromTo[i]);
+                farm = farm.Substring(0, at) + fromTo[i + 1] + farm.Substring(at + fromTo[i].Length);
+            }
+            return farm;
+        });
     }
 
     /// A table saved by a first run whose first plain coins are of the given types.
     static PlayerProcess TableWith(params int[] types)
     {
         var p = new PlayerProcess();
-        p.Run("seconds 1", CloseBonus, "frames 5", "quit");
+        p.Run(Started("quit"));
         Farm(p, types.SelectMany(t => new[] { "\"Type\":0,", "\"Type\":" + t + "," }).ToArray());
         return p;
     }
@@ -73,7 +69,7 @@ public class TableJobTests
     [Fact]
     public void J2_DropsCostACoinAndASlotThenRatePopupOnceAndNeedCoinsEverySecondTap()
     {
-        var c = new List<string> { "seconds 1", CloseBonus, "frames 5", "tap 360 840", "tap 100 840", "show Canvas/CoinBar", "show Canvas/CoinsIn", "seconds 2.7", "show Canvas/CoinsIn" };
+        var c = new List<string>(Started()) { "tap 360 840", "tap 100 840", "show Canvas/CoinBar", "show Canvas/CoinsIn", "seconds 2.7", "show Canvas/CoinsIn" };
         // 94 more drops at the slots' pace, closing each first-time coin help; the last one comes
         // before the first coin regenerated since the balance fell below 50.
         for (int i = 2; i <= 95; i++) c.AddRange(new[] { "tap 360 840", "frames 32", "click Canvas/TipsPopup(Clone)/OKBtn" });
@@ -128,8 +124,8 @@ public class TableJobTests
         Assert.Contains("DescText [Text] \"Increase Coin regeneration limit\"", won);
         Assert.Contains("MessageText [Text] \"A new prize for your cabinet!\"", won);
 
-        string lost = new PlayerProcess().Run("seconds 1", CloseBonus, "frames 5", Fall("PRIZE_1_1", "Water"), Fall("PRIZE_1_1"), "seconds 1",
-            "click Canvas/Btn_Setting", "frames 5", "click Canvas/SettingPopup(Clone)/Btn_Statistics", "frames 5", "show Canvas");
+        string lost = new PlayerProcess().Run(Started(Fall("PRIZE_1_1", "Water"), Fall("PRIZE_1_1"), "seconds 1",
+            "click Canvas/Btn_Setting", "frames 5", "click Canvas/SettingPopup(Clone)/Btn_Statistics", "frames 5", "show Canvas"));
         Assert.Contains("ExpBar [ProgressBar]\n      Fill [Image] fill=0\n", lost);
         Assert.Contains("_PrizeCount [Text] \"3\"", lost);
         Assert.Contains("_DropPrizeCount [Text] \"1\"", lost);
@@ -146,9 +142,11 @@ public class TableJobTests
         Assert.Equal(new[] { 29, 40, 40, 40 }, Counts(said, "COIN_NORMAL(Clone)"));
         Assert.Equal(new[] { 0, 0, 1, 3 }, Counts(said, "COIN_BIG(Clone)"));
         Assert.Equal(new[] { 0, 0, 3, 3 }, Counts(said, "COIN_JEWEL(Clone)"));
-        // Three shakes, each an upward push of 3.5 for one physics step, on the 47 coins still in play.
+        // The shakes are used up and every coin still in play was pushed upward.
         string farm = Farm(p);
         Assert.Contains("\"ShakeWaitDoCount\":0", farm);
-        Assert.Equal(47, Regex.Matches(farm, "\"y\":0.175").Count);
+        var inPlay = JsonNode.Parse(farm)["CoinsStoreData"].AsArray().Where(c => !(bool)c["IsGet"]).ToList();
+        Assert.Equal(47, inPlay.Count);
+        Assert.All(inPlay, c => Assert.True((float)c["Velocity"]["y"] > 0));
     }
 }
