@@ -25,11 +25,9 @@ namespace UnityEngine
             int seed;
             return int.TryParse(Environment.GetEnvironmentVariable("UNITY_SEED"), out seed) ? new System.Random(seed) : new System.Random();
         }
-        public static void InitState(int seed) { s_Rng = new System.Random(seed); }
         /// int: max excluded (min when max <= min); float: max included.
         public static int Range(int min, int max) { return max <= min ? min : s_Rng.Next(min, max); }
         public static float Range(float min, float max) { return min + (float)s_Rng.NextDouble() * (max - min); }
-        public static float value { get { return (float)s_Rng.NextDouble(); } }
     }
 
     public enum LogType { Error, Assert, Warning, Log, Exception }
@@ -37,15 +35,9 @@ namespace UnityEngine
     public static class Debug
     {
         public static void Log(object message) { Write(LogType.Log, message); }
-        public static void Log(object message, Object context) { Write(LogType.Log, message); }
         public static void LogWarning(object message) { Write(LogType.Warning, message); }
         public static void LogError(object message) { Write(LogType.Error, message); }
-        public static void LogError(object message, Object context) { Write(LogType.Error, message); }
-        public static void LogFormat(string format, params object[] args) { Write(LogType.Log, string.Format(format, args)); }
-        public static void LogErrorFormat(string format, params object[] args) { Write(LogType.Error, string.Format(format, args)); }
         public static void LogException(Exception e) { Write(LogType.Exception, e.GetType().Name + ": " + e.Message, e.StackTrace); }
-        public static void DrawRay(Vector3 start, Vector3 dir, Color color) { }
-        public static void DrawLine(Vector3 start, Vector3 end, Color color) { }
 
         static void Write(LogType type, object message, string stack = null)
         {
@@ -55,9 +47,8 @@ namespace UnityEngine
         }
     }
 
-    public enum RuntimePlatform { OSXEditor, OSXPlayer, WindowsPlayer, OSXDashboardPlayer, WindowsEditor, IPhonePlayer, Android, WSAPlayerX, WSAPlayerX86, WSAPlayerX64, WSAPlayerARM, XboxOne }
-    public enum SystemLanguage { Chinese, English, Japanese, ChineseSimplified, ChineseTraditional, Unknown }
-    public enum NetworkReachability { NotReachable, ReachableViaCarrierDataNetwork, ReachableViaLocalAreaNetwork }
+    public enum RuntimePlatform { OSXEditor, OSXPlayer, WindowsPlayer, OSXDashboardPlayer, WindowsEditor, IPhonePlayer, Android, WSAPlayerX86, WSAPlayerX64, WSAPlayerARM, XboxOne }
+    public enum SystemLanguage { Chinese, English, Japanese, ChineseSimplified, ChineseTraditional }
 
     public static class Application
     {
@@ -76,11 +67,7 @@ namespace UnityEngine
         public static string identifier { get { return "com.coinpusher.game"; } }
         public static string bundleIdentifier { get { return identifier; } }
         public static SystemLanguage systemLanguage { get { return SystemLanguage.English; } }
-        public static bool isEditor { get { return false; } }
-        public static bool isMobilePlatform { get { return true; } }
         public static int targetFrameRate = 60;
-        public static bool runInBackground;
-        public static NetworkReachability internetReachability { get { return NetworkReachability.ReachableViaLocalAreaNetwork; } }
         public static string persistentDataPath
         {
             get
@@ -91,7 +78,6 @@ namespace UnityEngine
             }
         }
         public static string streamingAssetsPath { get { return Path.Combine(AppContext.BaseDirectory, "StreamingAssets"); } }
-        public static string dataPath { get { return AppContext.BaseDirectory; } }
         public static void OpenURL(string url) { Console.WriteLine("[Application] OpenURL " + url); }
         public static void Quit() { Console.WriteLine("[Application] Quit"); Engine.Quit(); }
     }
@@ -100,17 +86,14 @@ namespace UnityEngine
     {
         public static int width = 720, height = 1280;
         public static int sleepTimeout;
-        public static float dpi = 320;
     }
 
-    public static class SleepTimeout { public const int NeverSleep = -1; public const int SystemSetting = -2; }
+    public static class SleepTimeout { public const int NeverSleep = -1; }
 
     public static class SystemInfo
     {
         public static string deviceUniqueIdentifier { get { return "device-" + Environment.MachineName; } }
         public static string deviceModel { get { return "Headless Player"; } }
-        public static string deviceName { get { return Environment.MachineName; } }
-        public static string operatingSystem { get { return "Android OS (headless)"; } }
     }
 
     public enum KeyCode { None, Escape, UpArrow, DownArrow, RightArrow, LeftArrow, Space, Return, Mouse0, Mouse1, Mouse2 }
@@ -122,12 +105,9 @@ namespace UnityEngine
         public static readonly bool[] MouseDown = new bool[3], MouseHeld = new bool[3], MouseUp = new bool[3];
         public static readonly HashSet<KeyCode> KeysDown = new HashSet<KeyCode>(), KeysHeld = new HashSet<KeyCode>(), KeysUp = new HashSet<KeyCode>();
         public static bool GetMouseButtonDown(int b) { return MouseDown[b]; }
-        public static bool GetMouseButton(int b) { return MouseHeld[b]; }
         public static bool GetMouseButtonUp(int b) { return MouseUp[b]; }
         public static bool GetKeyDown(KeyCode k) { return KeysDown.Contains(k); }
-        public static bool GetKey(KeyCode k) { return KeysHeld.Contains(k); }
         public static bool GetKeyUp(KeyCode k) { return KeysUp.Contains(k); }
-        public static int touchCount { get { return 0; } }
         public static void ClearFrame()
         {
             for (int i = 0; i < 3; i++) { MouseDown[i] = false; MouseUp[i] = false; }
@@ -152,37 +132,24 @@ namespace UnityEngine
         static void Set(string key, object v) { Data[key] = JsonSerializer.SerializeToElement(v); }
         public static void SetString(string key, string value) { Set(key, value ?? ""); }
         public static void SetInt(string key, int value) { Set(key, value); }
-        public static void SetFloat(string key, float value) { Set(key, value); }
-        public static string GetString(string key) { return GetString(key, ""); }
         public static string GetString(string key, string def)
         {
             JsonElement e;
             return Data.TryGetValue(key, out e) && e.ValueKind == JsonValueKind.String ? e.GetString() : def;
         }
-        public static int GetInt(string key) { return GetInt(key, 0); }
         public static int GetInt(string key, int def)
         {
             JsonElement e;
             return Data.TryGetValue(key, out e) && e.ValueKind == JsonValueKind.Number && e.TryGetInt32(out int v) ? v : def;
         }
-        public static float GetFloat(string key) { return GetFloat(key, 0f); }
-        public static float GetFloat(string key, float def)
-        {
-            JsonElement e;
-            return Data.TryGetValue(key, out e) && e.ValueKind == JsonValueKind.Number ? (float)e.GetDouble() : def;
-        }
         public static bool HasKey(string key) { return Data.ContainsKey(key); }
         public static void DeleteKey(string key) { Data.Remove(key); }
-        public static void DeleteAll() { Data.Clear(); }
         public static void Save() { File.WriteAllText(FilePath, JsonSerializer.Serialize(Data)); }
-        /// Forgets what is in memory, so the next read loads the file (a new start of the app).
-        public static void Reload() { s_Data = null; }
     }
 
     public class AndroidJavaObject : IDisposable
     {
         public AndroidJavaObject(string className, params object[] args) { }
-        public T Get<T>(string field) { return (T)(object)null; }
         public T GetStatic<T>(string field)
         {
             return typeof(T) == typeof(AndroidJavaObject) ? (T)(object)new AndroidJavaObject("activity") : default(T);
@@ -193,9 +160,6 @@ namespace UnityEngine
             if (typeof(T) == typeof(AndroidJavaObject)) return (T)(object)new AndroidJavaObject(method);
             return default(T);
         }
-        public void Call(string method, params object[] args) { Console.WriteLine("[Android] " + method); }
-        public void CallStatic(string method, params object[] args) { Console.WriteLine("[Android] " + method); }
-        public T CallStatic<T>(string method, params object[] args) { return default(T); }
         public void Dispose() { }
     }
     public class AndroidJavaClass : AndroidJavaObject

@@ -11,7 +11,6 @@ namespace UnityEngine.Events
 {
     public delegate void UnityAction();
     public delegate void UnityAction<T0>(T0 arg0);
-    public delegate void UnityAction<T0, T1>(T0 arg0, T1 arg1);
 
     /// A listener wired in the inspector (scene and prefab files): a target object and a method name,
     /// with the inspector's fixed argument when the method takes one (a value, or an object path).
@@ -57,8 +56,6 @@ namespace UnityEngine.Events
             foreach (Delegate d in (m_Calls ?? new List<Delegate>()).ToArray()) d.DynamicInvoke(args);
         }
         static bool Fixed(PersistentCall p) { return p.argument != "" || p.objectArgument != null; }
-        public int GetPersistentEventCount() { return m_PersistentCalls.Count; }
-        public void RemoveAllListeners() { if (m_Calls != null) m_Calls.Clear(); }
         protected void Add(Delegate d) { (m_Calls ?? (m_Calls = new List<Delegate>())).Add(d); }
         protected void Remove(Delegate d) { if (m_Calls != null) m_Calls.Remove(d); }
     }
@@ -67,7 +64,6 @@ namespace UnityEngine.Events
     public class UnityEvent : UnityEventBase
     {
         public void AddListener(UnityAction call) { Add(call); }
-        public void RemoveListener(UnityAction call) { Remove(call); }
         public void Invoke() { Fire(new object[0]); }
     }
     [Serializable]
@@ -78,30 +74,19 @@ namespace UnityEngine.Events
         public void Invoke(T0 arg0) { Fire(new object[] { arg0 }); }
     }
     [Serializable]
-    public class UnityEvent<T0, T1> : UnityEventBase
-    {
-        public void AddListener(UnityAction<T0, T1> call) { Add(call); }
-        public void RemoveListener(UnityAction<T0, T1> call) { Remove(call); }
-        public void Invoke(T0 arg0, T1 arg1) { Fire(new object[] { arg0, arg1 }); }
-    }
+    public class UnityEvent<T0, T1> : UnityEventBase { }
 }
 
 namespace UnityEngine.EventSystems
 {
     public class UIBehaviour : MonoBehaviour { }
-    public class EventSystem : UIBehaviour { public static EventSystem current; }
-    public struct RaycastResult { public Vector2 screenPosition; public GameObject gameObject; }
-    public class BaseEventData { }
-    public class PointerEventData : BaseEventData
+    public class EventSystem : UIBehaviour { }
+    public struct RaycastResult { public Vector2 screenPosition; }
+    public class PointerEventData
     {
-        public Vector2 position;
         public RaycastResult pointerCurrentRaycast;
         public PointerEventData(EventSystem eventSystem) { }
     }
-    public interface IEventSystemHandler { }
-    public interface IPointerDownHandler : IEventSystemHandler { void OnPointerDown(PointerEventData eventData); }
-    public interface IPointerUpHandler : IEventSystemHandler { void OnPointerUp(PointerEventData eventData); }
-    public interface IPointerClickHandler : IEventSystemHandler { void OnPointerClick(PointerEventData eventData); }
 }
 
 namespace UnityEngine
@@ -114,14 +99,13 @@ namespace UnityEngine
         public float planeDistance = 100f;
         public int sortingOrder;
     }
-    public class CanvasGroup : Component { public float alpha = 1f; public bool interactable = true, blocksRaycasts = true; }
 }
 
 namespace UnityEngine.UI
 {
     public class CanvasScaler : UIBehaviour
     {
-        public enum ScaleMode { ConstantPixelSize, ScaleWithScreenSize, ConstantPhysicalSize }
+        public enum ScaleMode { ScaleWithScreenSize }
         public ScaleMode uiScaleMode;
         public Vector2 referenceResolution = new Vector2(800, 600);
         public float matchWidthOrHeight;
@@ -131,55 +115,44 @@ namespace UnityEngine.UI
     public class Graphic : UIBehaviour
     {
         public Color color = Color.white;
-        public bool raycastTarget = true;
         public float Alpha = 1f;
         public RectTransform rectTransform { get { return transform as RectTransform; } }
         /// Fades at once: the host shows the target alpha.
         public void CrossFadeAlpha(float alpha, float duration, bool ignoreTimeScale) { Alpha = alpha; }
-        public void CrossFadeColor(Color target, float duration, bool ignoreTimeScale, bool useAlpha) { color = target; }
-        public virtual void SetNativeSize() { }
     }
     public class MaskableGraphic : Graphic { }
 
     public class Text : MaskableGraphic
     {
         public string text = "";
-        public int fontSize = 14;
-        public Font font;
         public TextAnchor alignment;
     }
 
     public class Image : MaskableGraphic
     {
-        public enum Type { Simple, Sliced, Tiled, Filled }
+        public enum Type { Simple, Filled }
         public Sprite sprite;
-        public Sprite overrideSprite;
         public Type type;
-        public bool preserveAspect;
         float m_FillAmount = 1f;
         public float fillAmount { get { return m_FillAmount; } set { m_FillAmount = Mathf.Clamp01(value); } }
     }
-    public class RawImage : MaskableGraphic { public Texture texture; }
-    public class Outline : UIBehaviour { public Color effectColor; }
-    public class Shadow : UIBehaviour { public Color effectColor; }
 
-    public class Selectable : UIBehaviour, IPointerDownHandler, IPointerUpHandler
+    public class Selectable : UIBehaviour
     {
         public bool interactable = true;
         public Graphic targetGraphic;
         public Image image { get { return targetGraphic as Image ?? GetComponent<Image>(); } set { targetGraphic = value; } }
         public virtual void OnPointerDown(PointerEventData eventData) { }
-        public virtual void OnPointerUp(PointerEventData eventData) { }
     }
 
-    public class Button : Selectable, IPointerClickHandler
+    public class Button : Selectable
     {
         [Serializable] public class ButtonClickedEvent : UnityEvent { }
         public ButtonClickedEvent onClick = new ButtonClickedEvent();
         public virtual void OnPointerClick(PointerEventData eventData) { if (isActiveAndEnabled && interactable) onClick.Invoke(); }
     }
 
-    public class Toggle : Selectable, IPointerClickHandler
+    public class Toggle : Selectable
     {
         [Serializable] public class ToggleEvent : UnityEvent<bool> { }
         public ToggleEvent onValueChanged = new ToggleEvent();
@@ -205,12 +178,9 @@ namespace UnityEngine.UI
 
     public class InputField : Selectable
     {
-        [Serializable] public class SubmitEvent : UnityEvent<string> { }
         [Serializable] public class OnChangeEvent : UnityEvent<string> { }
         [SerializeField] string m_Text = "";
-        public SubmitEvent onEndEdit = new SubmitEvent();
         public OnChangeEvent onValueChanged = new OnChangeEvent();
-        public int characterLimit;
         public string text
         {
             get { return m_Text; }
@@ -218,18 +188,5 @@ namespace UnityEngine.UI
         }
     }
 
-    public class ScrollRect : UIBehaviour
-    {
-        public RectTransform content;
-        public bool horizontal = true, vertical = true;
-        public float verticalNormalizedPosition = 1f, horizontalNormalizedPosition;
-    }
-
-    public class Slider : Selectable { public float value, minValue, maxValue = 1f; }
-    public class LayoutGroup : UIBehaviour { }
-    public class GridLayoutGroup : LayoutGroup { public Vector2 cellSize, spacing; }
-    public class VerticalLayoutGroup : LayoutGroup { }
-    public class HorizontalLayoutGroup : LayoutGroup { }
-    public class ContentSizeFitter : UIBehaviour { }
-    public class Mask : UIBehaviour { }
+    public class ScrollRect : UIBehaviour { }
 }

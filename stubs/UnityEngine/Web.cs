@@ -95,12 +95,11 @@ namespace UnityEngine.Networking
         }
     }
 
-    public class UploadHandler { internal byte[] m_Data; public byte[] data { get { return m_Data; } } public string contentType; }
+    public class UploadHandler { internal byte[] m_Data; public byte[] data { get { return m_Data; } } }
     public class UploadHandlerRaw : UploadHandler { public UploadHandlerRaw(byte[] data) { m_Data = data; } }
     public class DownloadHandler
     {
         internal byte[] m_Data = new byte[0];
-        public byte[] data { get { return m_Data; } }
         public string text { get { return Encoding.UTF8.GetString(m_Data); } }
     }
     public class DownloadHandlerBuffer : DownloadHandler { }
@@ -108,40 +107,23 @@ namespace UnityEngine.Networking
 
     public class UnityWebRequest : IDisposable
     {
-        public const string kHttpVerbGET = "GET", kHttpVerbPOST = "POST", kHttpVerbPUT = "PUT";
         public string url, method;
-        public int timeout;
         public UploadHandler uploadHandler;
         public DownloadHandler downloadHandler;
         readonly Dictionary<string, string> m_Headers = new Dictionary<string, string>();
         Dictionary<string, string> m_ResponseHeaders = new Dictionary<string, string>();
-        volatile bool m_Done;
         public string error;
         public long responseCode;
 
-        public UnityWebRequest() : this(null, "GET") { }
-        public UnityWebRequest(string url) : this(url, "GET") { }
         public UnityWebRequest(string url, string method) { this.url = url; this.method = method; }
         public UnityWebRequest(string url, string method, DownloadHandler downloadHandler, UploadHandler uploadHandler) : this(url, method)
         {
             this.downloadHandler = downloadHandler; this.uploadHandler = uploadHandler;
         }
         public static UnityWebRequest Get(string url) { return new UnityWebRequest(url, "GET", new DownloadHandlerBuffer(), null); }
-        public static UnityWebRequest Post(string url, string body)
-        {
-            var r = new UnityWebRequest(url, "POST", new DownloadHandlerBuffer(), new UploadHandlerRaw(Encoding.UTF8.GetBytes(body ?? "")));
-            r.SetRequestHeader("Content-Type", "application/x-www-form-urlencoded");
-            return r;
-        }
-        public static UnityWebRequest Put(string url, string body) { return new UnityWebRequest(url, "PUT", new DownloadHandlerBuffer(), new UploadHandlerRaw(Encoding.UTF8.GetBytes(body ?? ""))); }
 
-        public bool isDone { get { return m_Done; } }
-        public bool isNetworkError { get { return m_Done && error != null && responseCode == 0; } }
-        public bool isHttpError { get { return m_Done && responseCode >= 400; } }
         public void SetRequestHeader(string name, string value) { m_Headers[name] = value; }
-        public string GetRequestHeader(string name) { string v; return m_Headers.TryGetValue(name, out v) ? v : null; }
         public string GetResponseHeader(string name) { string v; return m_ResponseHeaders.TryGetValue(name.ToUpperInvariant(), out v) ? v : null; }
-        public Dictionary<string, string> GetResponseHeaders() { return m_ResponseHeaders; }
 
         public UnityWebRequestAsyncOperation SendWebRequest()
         {
@@ -150,12 +132,10 @@ namespace UnityEngine.Networking
             {
                 responseCode = r.code; error = r.error; m_ResponseHeaders = r.headers;
                 if (downloadHandler != null) downloadHandler.m_Data = r.data;
-                m_Done = true;
                 op.m_Done = true;
             });
             return op;
         }
-        public UnityWebRequestAsyncOperation Send() { return SendWebRequest(); }
         public void Dispose() { }
     }
 }
@@ -166,12 +146,10 @@ namespace UnityEngine
     {
         readonly List<KeyValuePair<string, string>> m_Fields = new List<KeyValuePair<string, string>>();
         public void AddField(string name, string value) { m_Fields.Add(new KeyValuePair<string, string>(name, value)); }
-        public void AddField(string name, int value) { AddField(name, value.ToString()); }
         public byte[] data
         {
             get { return Encoding.UTF8.GetBytes(string.Join("&", m_Fields.Select(f => Uri.EscapeDataString(f.Key) + "=" + Uri.EscapeDataString(f.Value ?? "")))); }
         }
-        public Dictionary<string, string> headers { get { return new Dictionary<string, string> { { "Content-Type", "application/x-www-form-urlencoded" } }; } }
     }
 
     public class WWW : CustomYieldInstruction, IDisposable
@@ -183,7 +161,6 @@ namespace UnityEngine
         public Dictionary<string, string> responseHeaders = new Dictionary<string, string>();
 
         public WWW(string url) : this(url, null, new Dictionary<string, string>()) { }
-        public WWW(string url, WWWForm form) : this(url, form.data, form.headers) { }
         public WWW(string url, byte[] postData, Dictionary<string, string> headers)
         {
             this.url = url;
@@ -195,9 +172,7 @@ namespace UnityEngine
         }
         public override bool keepWaiting { get { return !m_Done; } }
         public bool isDone { get { return m_Done; } }
-        public float progress { get { return m_Done ? 1f : 0f; } }
         public string text { get { return Encoding.UTF8.GetString(m_Data); } }
-        public byte[] bytes { get { return m_Data; } }
         public Texture2D texture
         {
             get { Texture2D t = new Texture2D(2, 2) { name = url }; t.LoadImage(m_Data); return t; }
