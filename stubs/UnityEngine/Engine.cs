@@ -205,7 +205,6 @@ namespace UnityEngine
         /// Loads the first scene (the build's scene 0) and runs its Awake/OnEnable.
         public static void Start(string scene)
         {
-            Time.s_RealStart = DateTime.Now;
             SceneManagement.SceneManager.LoadNow(scene, false);
         }
 

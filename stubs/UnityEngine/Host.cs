@@ -51,10 +51,10 @@ namespace UnityEngine
         static string Tap(float x, float y)
         {
             Input.mousePosition = new Vector3(x, y, 0);
-            Input.MouseDown[0] = true; Input.MouseHeld[0] = true;
+            Input.MouseDown[0] = true;
             Frames(1);
             Input.ClearFrame();
-            Input.MouseHeld[0] = false; Input.MouseUp[0] = true;
+            Input.MouseUp[0] = true;
             Frames(1);
             Input.ClearFrame();
             return "tapped " + x + " " + y;
@@ -62,9 +62,9 @@ namespace UnityEngine
 
         static string Key(KeyCode k)
         {
-            Input.KeysDown.Add(k); Input.KeysHeld.Add(k);
+            Input.KeysDown.Add(k);
             Frames(1);
-            Input.ClearFrame(); Input.KeysHeld.Remove(k); Input.KeysUp.Add(k);
+            Input.ClearFrame(); Input.KeysUp.Add(k);
             Frames(1);
             Input.ClearFrame();
             return "key " + k;

@@ -14,7 +14,6 @@ namespace UnityEngine
         public static float timeScale = 1f;
         public static float fixedDeltaTime = 1f / 60f;
         public static int frameCount;
-        internal static DateTime s_RealStart;
     }
 
     public static class Random
@@ -96,14 +95,14 @@ namespace UnityEngine
         public static string deviceModel { get { return "Headless Player"; } }
     }
 
-    public enum KeyCode { None, Escape, UpArrow, DownArrow, RightArrow, LeftArrow, Space, Return, Mouse0, Mouse1, Mouse2 }
+    public enum KeyCode { Escape, UpArrow, DownArrow, RightArrow, LeftArrow, Mouse0 }
 
     /// The host sets what is pressed for the frame.
     public static class Input
     {
         public static Vector3 mousePosition;
-        public static readonly bool[] MouseDown = new bool[3], MouseHeld = new bool[3], MouseUp = new bool[3];
-        public static readonly HashSet<KeyCode> KeysDown = new HashSet<KeyCode>(), KeysHeld = new HashSet<KeyCode>(), KeysUp = new HashSet<KeyCode>();
+        public static readonly bool[] MouseDown = new bool[3], MouseUp = new bool[3];
+        public static readonly HashSet<KeyCode> KeysDown = new HashSet<KeyCode>(), KeysUp = new HashSet<KeyCode>();
         public static bool GetMouseButtonDown(int b) { return MouseDown[b]; }
         public static bool GetMouseButtonUp(int b) { return MouseUp[b]; }
         public static bool GetKeyDown(KeyCode k) { return KeysDown.Contains(k); }
