@@ -1,15 +1,12 @@
-// Stand-in for the Unity engine's object model (Object, GameObject, Component, Transform):
+// Stand-in for the Unity engine's object model (Object, GameObject, Component, Behaviour):
 // a headless rebuild written for this project, not the engine's code.
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using UnityEngine.SceneManagement;
 
 namespace UnityEngine
 {
-    public enum HideFlags { None = 0, HideAndDontSave = 61 }
     public enum SendMessageOptions { RequireReceiver, DontRequireReceiver }
-    public enum PrimitiveType { Sphere, Capsule, Cylinder, Cube, Plane, Quad }
     public enum Space { World, Self }
 
     public class Object
@@ -18,10 +15,8 @@ namespace UnityEngine
         readonly int m_Id = ++s_NextId;
         internal bool m_Destroyed;
         public string name;
-        public HideFlags hideFlags;
 
         public int GetInstanceID() { return m_Id; }
-        internal bool IsAlive() { return !m_Destroyed; }
 
         public static bool operator ==(Object a, Object b)
         {
@@ -36,12 +31,7 @@ namespace UnityEngine
         public override string ToString() { return name + " (" + GetType().Name + ")"; }
 
         public static T Instantiate<T>(T original) where T : Object { return (T)Cloner.Instantiate(original, null, false, null); }
-        public static T Instantiate<T>(T original, Transform parent) where T : Object { return (T)Cloner.Instantiate(original, parent, false, null); }
-        public static T Instantiate<T>(T original, Transform parent, bool worldPositionStays) where T : Object { return (T)Cloner.Instantiate(original, parent, worldPositionStays, null); }
-        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object { return (T)Cloner.Instantiate(original, null, false, Tuple.Create(position, rotation)); }
-        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent) where T : Object { return (T)Cloner.Instantiate(original, parent, true, Tuple.Create(position, rotation)); }
         public static Object Instantiate(Object original) { return Cloner.Instantiate(original, null, false, null); }
-        public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) { return Cloner.Instantiate(original, null, false, Tuple.Create(position, rotation)); }
 
         public static void Destroy(Object obj) { Destroy(obj, 0f); }
         public static void Destroy(Object obj, float t)
@@ -52,7 +42,6 @@ namespace UnityEngine
         }
         public static void DestroyImmediate(Object obj) { Engine.DestroyNow(obj); }
         public static void DestroyObject(Object obj) { Destroy(obj); }
-        public static void DestroyObject(Object obj, float t) { Destroy(obj, t); }
 
         public static void DontDestroyOnLoad(Object obj)
         {
@@ -60,8 +49,6 @@ namespace UnityEngine
             if (go) go.transform.root.gameObject.m_DontDestroy = true;
         }
 
-        public static T FindObjectOfType<T>() where T : Object { return FindObjectsOfType<T>().FirstOrDefault(); }
-        public static Object FindObjectOfType(Type type) { return FindObjectsOfType(type).FirstOrDefault(); }
         public static T[] FindObjectsOfType<T>() where T : Object { return FindObjectsOfType(typeof(T)).Cast<T>().ToArray(); }
         public static Object[] FindObjectsOfType(Type type)
         {
@@ -83,12 +70,10 @@ namespace UnityEngine
         internal bool m_ActiveSelf = true;
         internal bool m_IsAsset;
         internal bool m_DontDestroy;
-        internal bool m_Awoken;
         internal string m_Scene;
         public string tag = "Untagged";
         public int layer;
 
-        public GameObject() : this("New Game Object") { }
         public GameObject(string name) : this(name, false) { }
         public GameObject(string name, params Type[] components) : this(name, false)
         {
@@ -117,15 +102,11 @@ namespace UnityEngine
         }
 
         public Transform transform { get { return (Transform)m_Components[0]; } }
-        public GameObject gameObject { get { return this; } }
         public bool activeSelf { get { return m_ActiveSelf; } }
         public bool activeInHierarchy
         {
             get { return m_ActiveSelf && !m_Destroyed && (transform.parent == null || transform.parent.gameObject.activeInHierarchy); }
         }
-        public bool isStatic;
-        public Scene scene { get { return new Scene(m_Scene); } }
-        public bool CompareTag(string t) { return tag == t; }
 
         public void SetActive(bool value)
         {
@@ -149,25 +130,13 @@ namespace UnityEngine
 
         public Component GetComponent(Type type) { return m_Components.FirstOrDefault(c => type.IsInstanceOfType(c) && !c.m_Destroyed); }
         public T GetComponent<T>() { return (T)(object)GetComponent(typeof(T)); }
-        public Component GetComponent(string type) { return m_Components.FirstOrDefault(c => c.GetType().Name == type && !c.m_Destroyed); }
         public T[] GetComponents<T>() { return m_Components.Where(c => c is T && !c.m_Destroyed).Cast<T>().ToArray(); }
-        public T GetComponentInChildren<T>() { return transform.GetComponentInChildren<T>(); }
-        public T GetComponentInChildren<T>(bool includeInactive) { return transform.GetComponentInChildren<T>(includeInactive); }
-        public T[] GetComponentsInChildren<T>() { return transform.GetComponentsInChildren<T>(); }
         public T[] GetComponentsInChildren<T>(bool includeInactive) { return transform.GetComponentsInChildren<T>(includeInactive); }
-        public T GetComponentInParent<T>() { return transform.GetComponentInParent<T>(); }
 
-        public void SendMessage(string method) { Messages.Send(new[] { this }, method, null, false, SendMessageOptions.RequireReceiver); }
         public void SendMessage(string method, object value) { Messages.Send(new[] { this }, method, value, true, SendMessageOptions.RequireReceiver); }
         public void SendMessage(string method, SendMessageOptions options) { Messages.Send(new[] { this }, method, null, false, options); }
         public void SendMessage(string method, object value, SendMessageOptions options) { Messages.Send(new[] { this }, method, value, true, options); }
-        public void BroadcastMessage(string method) { Messages.Send(Messages.Down(this), method, null, false, SendMessageOptions.RequireReceiver); }
-        public void BroadcastMessage(string method, object value) { Messages.Send(Messages.Down(this), method, value, true, SendMessageOptions.RequireReceiver); }
-        public void BroadcastMessage(string method, object value, SendMessageOptions options) { Messages.Send(Messages.Down(this), method, value, true, options); }
         public void BroadcastMessage(string method, SendMessageOptions options) { Messages.Send(Messages.Down(this), method, null, false, options); }
-        public void SendMessageUpwards(string method) { Messages.Send(Messages.Up(this), method, null, false, SendMessageOptions.RequireReceiver); }
-        public void SendMessageUpwards(string method, object value) { Messages.Send(Messages.Up(this), method, value, true, SendMessageOptions.RequireReceiver); }
-        public void SendMessageUpwards(string method, object value, SendMessageOptions options) { Messages.Send(Messages.Up(this), method, value, true, options); }
 
         /// Finds an active object by name, or by a path of names separated by '/'.
         public static GameObject Find(string name)
@@ -185,17 +154,9 @@ namespace UnityEngine
             return null;
         }
         public static GameObject FindWithTag(string tag) { return FindGameObjectsWithTag(tag).FirstOrDefault(); }
-        public static GameObject FindGameObjectWithTag(string tag) { return FindWithTag(tag); }
         public static GameObject[] FindGameObjectsWithTag(string tag)
         {
             return Engine.AllObjects().Where(g => g.tag == tag && g.activeInHierarchy).ToArray();
-        }
-        public static GameObject CreatePrimitive(PrimitiveType type)
-        {
-            GameObject go = new GameObject(type.ToString());
-            go.AddComponent<MeshRenderer>();
-            go.AddComponent<BoxCollider>();
-            return go;
         }
     }
 
@@ -206,13 +167,8 @@ namespace UnityEngine
         public Transform transform { get { return m_GameObject == null ? null : m_GameObject.transform; } }
         public string tag { get { return m_GameObject.tag; } set { m_GameObject.tag = value; } }
         public new string name { get { return m_GameObject.name; } set { m_GameObject.name = value; } }
-        public bool CompareTag(string t) { return m_GameObject.tag == t; }
-        public Component GetComponent(Type type) { return m_GameObject.GetComponent(type); }
         public T GetComponent<T>() { return m_GameObject.GetComponent<T>(); }
-        public Component GetComponent(string type) { return m_GameObject.GetComponent(type); }
         public T[] GetComponents<T>() { return m_GameObject.GetComponents<T>(); }
-        public T GetComponentInChildren<T>() { return GetComponentInChildren<T>(false); }
-        public T GetComponentInChildren<T>(bool includeInactive) { return GetComponentsInChildren<T>(includeInactive).FirstOrDefault(); }
         public T[] GetComponentsInChildren<T>() { return GetComponentsInChildren<T>(false); }
         public T[] GetComponentsInChildren<T>(bool includeInactive)
         {
@@ -235,16 +191,8 @@ namespace UnityEngine
             }
             return default(T);
         }
-        public void SendMessage(string method) { m_GameObject.SendMessage(method); }
         public void SendMessage(string method, object value) { m_GameObject.SendMessage(method, value); }
-        public void SendMessage(string method, object value, SendMessageOptions options) { m_GameObject.SendMessage(method, value, options); }
-        public void BroadcastMessage(string method) { m_GameObject.BroadcastMessage(method); }
         public void BroadcastMessage(string method, SendMessageOptions options) { m_GameObject.BroadcastMessage(method, options); }
-        public void SendMessage(string method, SendMessageOptions options) { m_GameObject.SendMessage(method, options); }
-        public void BroadcastMessage(string method, object value) { m_GameObject.BroadcastMessage(method, value); }
-        public void BroadcastMessage(string method, object value, SendMessageOptions options) { m_GameObject.BroadcastMessage(method, value, options); }
-        public void SendMessageUpwards(string method, object value, SendMessageOptions options) { m_GameObject.SendMessageUpwards(method, value, options); }
-        public void SendMessageUpwards(string method, object value) { m_GameObject.SendMessageUpwards(method, value); }
     }
 
     public class Behaviour : Component

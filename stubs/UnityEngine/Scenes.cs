@@ -19,18 +19,13 @@ namespace UnityEngine.SceneManagement
         string m_Name;
         internal Scene(string name) { m_Name = name; }
         public string name { get { return m_Name; } }
-        public bool IsValid() { return m_Name != null; }
-        public bool isLoaded { get { return m_Name != null; } }
     }
 
     public static class SceneManager
     {
         internal static string s_Active;
-        static readonly List<string> s_Loaded = new List<string>();
-        public static event Action<Scene, LoadSceneMode> sceneLoaded;
 
         public static Scene GetActiveScene() { return new Scene(s_Active); }
-        public static int sceneCount { get { return s_Loaded.Count; } }
 
         public static void LoadScene(string name) { LoadScene(name, LoadSceneMode.Single); }
         public static void LoadScene(string name, LoadSceneMode mode)
@@ -51,15 +46,7 @@ namespace UnityEngine.SceneManagement
         public static bool UnloadScene(string name)
         {
             Engine.ClearScene(name);
-            s_Loaded.Remove(name);
             return true;
-        }
-        public static AsyncOperation UnloadSceneAsync(string name)
-        {
-            UnloadScene(name);
-            AsyncOperation op = new AsyncOperation();
-            op.Complete();
-            return op;
         }
 
         internal static void LoadNow(string name, bool additive)
@@ -71,14 +58,11 @@ namespace UnityEngine.SceneManagement
             if (!additive)
             {
                 Engine.ClearScene(null);
-                s_Loaded.Clear();
                 Time.timeSinceLevelLoad = 0;
             }
             s_Active = name;
-            s_Loaded.Add(name);
             Loader.BuildScene(roots);
             if (additive && previous != null) s_Active = previous;
-            if (sceneLoaded != null) sceneLoaded(new Scene(name), additive ? LoadSceneMode.Additive : LoadSceneMode.Single);
         }
     }
 }
@@ -88,33 +72,14 @@ namespace UnityEngine
     public class TextAsset : Object
     {
         string m_Text;
-        public TextAsset() { m_Text = ""; }
         public TextAsset(string text) { m_Text = text; }
         public string text { get { return m_Text; } }
-        public byte[] bytes { get { return System.Text.Encoding.UTF8.GetBytes(m_Text); } }
-    }
-
-    public class ResourceRequest : AsyncOperation
-    {
-        public Object asset;
     }
 
     public static class Resources
     {
         public static Object Load(string path) { return Loader.Load(path, null); }
         public static T Load<T>(string path) where T : Object { return (T)Loader.Load(path, typeof(T)); }
-        public static Object Load(string path, Type type) { return Loader.Load(path, type); }
-        public static T[] LoadAll<T>(string path) where T : Object
-        {
-            return Loader.PrefabKeys().Where(k => k.StartsWith(path.TrimEnd('/') + "/") && !k.Contains("*")).Select(k => Load<T>(k)).Where(o => o != null).ToArray();
-        }
-        public static ResourceRequest LoadAsync(string path)
-        {
-            ResourceRequest r = new ResourceRequest { asset = Load(path) };
-            r.Complete();
-            return r;
-        }
-        public static void UnloadUnusedAssets() { }
     }
 
     internal static class Loader
@@ -133,7 +98,6 @@ namespace UnityEngine
         }
         internal static Dictionary<string, JsonElement> Scenes() { return s_Scenes ?? (s_Scenes = Read(Path.Combine(Root, "Scenes.json"))); }
         static Dictionary<string, JsonElement> Prefabs() { return s_Prefabs ?? (s_Prefabs = Read(Path.Combine(Root, "Resources", "Prefabs.json"))); }
-        internal static IEnumerable<string> PrefabKeys() { return Prefabs().Keys; }
 
         static string PrefabKey(string path)
         {

@@ -15,19 +15,7 @@ namespace UnityEngine
     [AttributeUsage(AttributeTargets.Field)] public class HideInInspector : Attribute { }
     public class PropertyAttribute : Attribute { }
     [AttributeUsage(AttributeTargets.Field, AllowMultiple = true)] public class HeaderAttribute : PropertyAttribute { public HeaderAttribute(string header) { } }
-    [AttributeUsage(AttributeTargets.Field)] public class TooltipAttribute : PropertyAttribute { public TooltipAttribute(string tooltip) { } }
-    [AttributeUsage(AttributeTargets.Field)] public class RangeAttribute : PropertyAttribute { public RangeAttribute(float min, float max) { } }
-    [AttributeUsage(AttributeTargets.Field)] public class TextAreaAttribute : PropertyAttribute { public TextAreaAttribute() { } public TextAreaAttribute(int a, int b) { } }
     [AttributeUsage(AttributeTargets.Class, AllowMultiple = true)] public class RequireComponent : Attribute { public RequireComponent(Type type) { } }
-    [AttributeUsage(AttributeTargets.Class)] public class AddComponentMenu : Attribute { public AddComponentMenu(string menu) { } }
-    [AttributeUsage(AttributeTargets.Class)] public class ExecuteInEditMode : Attribute { }
-    [AttributeUsage(AttributeTargets.Class)] public class DisallowMultipleComponent : Attribute { }
-
-    public interface ISerializationCallbackReceiver
-    {
-        void OnBeforeSerialize();
-        void OnAfterDeserialize();
-    }
 
     internal static class Serial
     {
@@ -139,7 +127,6 @@ namespace UnityEngine
                     pi.SetValue(target, Read(pi.PropertyType, p.Value, pi.CanRead ? pi.GetValue(target) : null, refs));
                 else if (refs != null) Debug.LogWarning(t.Name + " has no field " + p.Name);
             }
-            if (target is ISerializationCallbackReceiver) ((ISerializationCallbackReceiver)target).OnAfterDeserialize();
         }
 
         internal static void Write(StringBuilder sb, object v, Type t)
@@ -161,7 +148,6 @@ namespace UnityEngine
                 return;
             }
             if (v == null) v = Create(t);
-            if (v is ISerializationCallbackReceiver) ((ISerializationCallbackReceiver)v).OnBeforeSerialize();
             sb.Append('{');
             bool firstField = true;
             foreach (FieldInfo f in Fields(t))
