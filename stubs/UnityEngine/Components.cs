@@ -43,8 +43,6 @@ namespace UnityEngine
     }
     public class AudioClip : Object { }
     public class RuntimeAnimatorController : Object { }
-    public class Font : Object { }
-    public class Mesh : Object { }
     public class Shader : Object { }
     public class Material : Object
     {

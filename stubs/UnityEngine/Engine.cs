@@ -299,10 +299,6 @@ namespace UnityEngine
             foreach (Transform t in go.transform.m_Children.ToList())
                 if (t.gameObject.activeInHierarchy) foreach (GameObject g in Down(t.gameObject)) yield return g;
         }
-        internal static IEnumerable<GameObject> Up(GameObject go)
-        {
-            for (Transform t = go.transform; t != null; t = t.parent) yield return t.gameObject;
-        }
 
         /// Calls the named method on every script of the objects: the overload with no parameter or
         /// with one parameter that accepts the value; private methods too.

@@ -182,15 +182,6 @@ namespace UnityEngine
             list.AddRange(t.GetComponents<T>());
             foreach (Transform child in t.m_Children.ToArray()) Collect(child, list, includeInactive);
         }
-        public T GetComponentInParent<T>()
-        {
-            for (Transform t = transform; t != null; t = t.parent)
-            {
-                T c = t.GetComponent<T>();
-                if (c != null && !((c as Object) == null)) return c;
-            }
-            return default(T);
-        }
         public void SendMessage(string method, object value) { m_GameObject.SendMessage(method, value); }
         public void BroadcastMessage(string method, SendMessageOptions options) { m_GameObject.BroadcastMessage(method, options); }
     }

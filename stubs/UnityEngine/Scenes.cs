@@ -86,7 +86,7 @@ namespace UnityEngine
     {
         static Dictionary<string, JsonElement> s_Scenes, s_Prefabs;
         static readonly Dictionary<string, Object> s_Assets = new Dictionary<string, Object>();
-        static readonly Type[] s_Art = { typeof(Sprite), typeof(AudioClip), typeof(Texture), typeof(Material), typeof(RuntimeAnimatorController), typeof(Shader), typeof(PhysicMaterial), typeof(Font), typeof(Mesh) };
+        static readonly Type[] s_Art = { typeof(Sprite), typeof(AudioClip), typeof(Texture), typeof(Material), typeof(RuntimeAnimatorController), typeof(Shader), typeof(PhysicMaterial) };
 
         internal static string Root { get { return AppContext.BaseDirectory; } }
 

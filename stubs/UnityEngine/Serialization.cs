@@ -57,13 +57,12 @@ namespace UnityEngine
             }
             if (typeof(Object).IsAssignableFrom(t))
                 return e.ValueKind == JsonValueKind.String && refs != null ? refs(t, e.GetString()) : null;
-            if (e.ValueKind == JsonValueKind.Array && (t == typeof(Vector2) || t == typeof(Vector3) || t == typeof(Color) || t == typeof(Quaternion) || t == typeof(Vector4)))
+            if (e.ValueKind == JsonValueKind.Array && (t == typeof(Vector2) || t == typeof(Vector3) || t == typeof(Color) || t == typeof(Quaternion)))
             {
                 float[] v = e.EnumerateArray().Select(x => (float)x.GetDouble()).ToArray();
                 if (t == typeof(Vector2)) return new Vector2(v[0], v[1]);
                 if (t == typeof(Vector3)) return new Vector3(v[0], v[1], v.Length > 2 ? v[2] : 0);
                 if (t == typeof(Quaternion)) return Quaternion.Euler(v[0], v[1], v[2]);
-                if (t == typeof(Vector4)) return new Vector4(v[0], v[1], v[2], v[3]);
                 return new Color(v[0], v[1], v[2], v.Length > 3 ? v[3] : 1f);
             }
             if (t.IsArray || (t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>)))
