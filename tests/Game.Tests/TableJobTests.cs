@@ -46,7 +46,7 @@ public class TableJobTests
     }
 
     [Fact]
-    public void J1_FirstRunSeedsTheTableAndALaterRunRestoresIt()
+    public void FirstRunSeedsTheTableAndALaterRunRestoresIt()
     {
         var p = new PlayerProcess();
         string first = p.Run("show", "frames 5", "show Canvas", "show FarmScene(Clone)/Coins", "show FarmScene(Clone)/Prizes", "show Machine", "tap 360 840", "pause");
@@ -67,7 +67,7 @@ public class TableJobTests
     }
 
     [Fact]
-    public void J2_DropsCostACoinAndASlotThenRatePopupOnceAndNeedCoinsEverySecondTap()
+    public void DropsCostACoinAndASlotThenRatePopupOnceAndNeedCoinsEverySecondTap()
     {
         var c = new List<string>(Started()) { "tap 360 840", "tap 100 840", "show Canvas/CoinBar", "show Canvas/CoinsIn", "seconds 2.7", "show Canvas/CoinsIn" };
         // 94 more drops at the slots' pace, closing each first-time coin help; the last one comes
@@ -93,7 +93,7 @@ public class TableJobTests
     }
 
     [Fact]
-    public void J3_ACoinIsWonOnceByItsTypeOrLostInTheWater()
+    public void ACoinIsWonOnceByItsTypeOrLostInTheWater()
     {
         // Experience, jewel, spider, silver and big coins on the saved table.
         string said = TableWith(3, 5, 15, 2, 1).Run("frames 5",
@@ -109,7 +109,7 @@ public class TableJobTests
     }
 
     [Fact]
-    public void J4_APrizeIsCollectedOnceOrCountedAsLost()
+    public void APrizeIsCollectedOnceOrCountedAsLost()
     {
         var p = TableWith();
         string others = string.Concat(Enumerable.Range(2, 5).Select(i => "{\"GroupID\":\"1\",\"ItemID\":\"" + i + "\",\"Count\":1},"));
@@ -132,7 +132,7 @@ public class TableJobTests
     }
 
     [Fact]
-    public void J9_RainBigCoinsAndShakeFallOneByOneAndPushTheCoins()
+    public void RainBigCoinsAndShakeFallOneByOneAndPushTheCoins()
     {
         // Coin rain, jewel rain, shake and big-coin coins on the saved table.
         var p = TableWith(7, 8, 9, 10);
