@@ -5,7 +5,6 @@ using System.Reflection;
 using System.Security;
 using System.Security.Cryptography;
 using System.Text;
-using System.Xml;
 using UnityEngine;
 using UnityEngine.Networking;
 
@@ -77,16 +76,7 @@ public class AzureHelperManager
         {
             if (method == "GET")
             {
-                // Re-written without the <?xml?> declaration, so the feed element is the first node.
-                try
-                {
-                    XmlDocument doc = new XmlDocument();
-                    doc.LoadXml(request.downloadHandler.text);
-                    xml = doc.DocumentElement.OuterXml;
-                }
-                catch (Exception)
-                {
-                }
+                xml = request.downloadHandler.text;
             }
         }
         else

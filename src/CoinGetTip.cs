@@ -27,13 +27,12 @@ public class CoinGetTip : MonoBehaviour
 
         transform.localScale = Vector3.zero;
 
-        // With music off, the sprite is not set either, so the image keeps its prefab sprite.
+        // Count 2 maps to index 0; higher counts clamp to the last entry, so Count below 2
+        // would go out of range.
+        var index = Count - 2;
+        image.sprite = Sprites[index < Sprites.Length ? index : Sprites.Length - 1];
         if (PlayerData.CurPlayerData.MusicSwitch)//声音开关
         {
-            // Count 2 maps to index 0; higher counts clamp to the last entry, so Count below 2
-            // would go out of range.
-            var index = Count - 2;
-            image.sprite = Sprites[index < Sprites.Length ? index : Sprites.Length - 1];
             _AudioSource.clip = AudioClips[index < AudioClips.Length ? index : AudioClips.Length - 1];
             _AudioSource.Play();
         }

@@ -132,7 +132,7 @@ public class CommonBuyPopup : MonoBehaviour
 
     private void OnDestroy()
     {
-        _CommonBuyPopup = gameObject;
+        _CommonBuyPopup = null;
     }
 
     /// <summary>

@@ -221,7 +221,7 @@ public class DailyBonusController : MonoBehaviour {
     /// <summary>
     /// Decides whether to show the bonus screen: on a new day it also resets the ad-watch allowance
     /// and flags the update popup, then shows the screen for a new month or while fewer than 15
-    /// days are claimed. Nothing is saved here; the day advances only in Start.
+    /// days are claimed. The day advances in Start; with all 15 claimed it is only recorded here.
     /// </summary>
     public static bool NewDay()
     {
@@ -238,6 +238,12 @@ public class DailyBonusController : MonoBehaviour {
                 return true;
             }
 
+            if (_DailyBonusData.dayInMonth >= 15)
+            {
+                // No screen runs LaunchDay this month, so the day is recorded here.
+                _DailyBonusData._LastTime = DateTime.Now.Ticks;
+                _DailyBonusData.SaveDailyBonusData();
+            }
             return _DailyBonusData.dayInMonth < 15;
         }
         return false;

@@ -8,7 +8,7 @@ public class ErrorData
 	public LogType LogType;
 	public string condition;
 	public string stackTrace;
-	public DateTime _Time;
+	public long _Time;
 }
 
 [Serializable]
@@ -52,7 +52,7 @@ public class ErrorLog
 
 	public bool InserErrorData(ErrorData data)
 	{
-		data._Time = DateTime.UtcNow;
+		data._Time = DateTime.UtcNow.Ticks;
 		// Number counts inserts since the last reset, not list size, so it keeps growing past 20.
 		Number++;
 		// Newest first, capped at 20, with the oldest dropped.

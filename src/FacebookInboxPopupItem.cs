@@ -37,11 +37,11 @@ public class FacebookInboxPopupItem : MonoBehaviour
                 {
                     ZENVETOAnalyticsManager.LogAppEvent("InviteFriend");
 
-                    // An empty ID means there is no specific friend, so the deferred app link is
-                    // fetched instead of sending a targeted request.
+                    // An empty ID means there is no specific friend, so the request goes out with
+                    // no recipients and the player picks friends in the dialog.
                     if (string.IsNullOrEmpty(ID))
                     {
-                        SocialManager.FetchDeferredAppLinkData((success) =>
+                        SocialManager.AppRequest("Let's play games.", null, (success) =>
                         {
                             if (success)
                             {

@@ -107,7 +107,7 @@ public class FacebookPlatform : SocialPlatform
 
             FB.LogInWithReadPermissions(permission, (ILoginResult result) =>
             {
-                // A cancelled or failed read login never invokes LoginCallBack.
+                // A cancelled or failed read login reports false.
                 if (FB.IsLoggedIn)
                 {
                     // Read permissions alone are not enough: IsLogin also demands publish_actions,
@@ -120,6 +120,8 @@ public class FacebookPlatform : SocialPlatform
                             ZENVETOAnalyticsManager.SetBaseData();
                     });
                 }
+                else if (LoginCallBack != null)
+                    LoginCallBack(false);
             });
         }
         catch
@@ -313,9 +315,8 @@ public class FacebookPlatform : SocialPlatform
         {
             var param = new WWWForm();
 
-            // Values are inserted without escaping, so a single quote in the title or a URL breaks
-            // the object literal.
-            string stringParam = string.Format("'og:url':'{0}','og:title':'{1}','og:image':'{2}'", openUrl, title, imageUrl);
+            // A single quote in the title is escaped so it does not end the object literal.
+            string stringParam = string.Format("'og:url':'{0}','og:title':'{1}','og:image':'{2}'", openUrl, title.Replace("'", "\\'"), imageUrl);
             param.AddField("object", "{" + stringParam + "}");
 
             string Query = string.Format("/me/objects/{0}:{1}", _namespace, _object);
@@ -374,10 +375,9 @@ public class FacebookPlatform : SocialPlatform
             return;
         FB.AppRequest(message, to, null, null, null, null, null, (result) =>
         {
-            // Caches the requested ids (to), not result.To. A null "to" passes null to
-            // AddInviteFriends.
+            // Caches the ids the request went to, also those the player picked in the dialog.
             if (result.To != null)
-                SocialCache.Get().AddInviteFriends(to);
+                SocialCache.Get().AddInviteFriends(result.To);
             if (callback != null)
                 callback(result.Error == null);
         });
@@ -574,7 +574,7 @@ public class FacebookPlatform : SocialPlatform
         {
             // Sent ids are recorded so GetFriends hides them afterwards.
             if (result.To != null)
-                SocialCache.Get().AddFriends(to);
+                SocialCache.Get().AddFriends(result.To);
 
             if (callback != null)
                 callback(result.Error == null);
@@ -590,9 +590,10 @@ public class FacebookPlatform : SocialPlatform
         if (!IsInitialized())
             return;
         if (callBack == null) return;
+        if (!IsLogin()) return;
 
-        // Lists pending requests (gifts) for the current user. Unlike other calls this has no
-        // try/catch, so a malformed response throws inside the callback and callBack never runs.
+        // Lists pending requests (gifts) for the current user. A malformed or error response
+        // gives an empty or partial list.
         string Query = string.Format("/me/apprequests?access_token={0}", AccessToken.CurrentAccessToken.TokenString);
         var param = new WWWForm();
 
@@ -600,19 +601,27 @@ public class FacebookPlatform : SocialPlatform
         {
             List<RequestData> _reqData = new List<RequestData>();
 
-            var dictionary = Json.Deserialize(result.RawResult) as Dictionary<string, object>;
-            var data = dictionary["data"] as List<object>;
-            foreach (var item in data)
+            try
             {
-                var value = (item as Dictionary<string, object>);
-                RequestData temp = new RequestData();
-                temp.id = value["id"].ToString();
-                // Throws if a request has no message field.
-                temp.message = value["message"].ToString();
-                if (value.ContainsKey("data") && value["data"] != null)
-                    temp.data = value["data"].ToString();
-                temp.fromUser = ReadFacebookUser(value["from"]);
-                _reqData.Add(temp);
+                var dictionary = Json.Deserialize(result.RawResult) as Dictionary<string, object>;
+                var data = dictionary["data"] as List<object>;
+                foreach (var item in data)
+                {
+                    var value = (item as Dictionary<string, object>);
+                    RequestData temp = new RequestData();
+                    temp.id = value["id"].ToString();
+                    // A request may come without a message.
+                    if (value.ContainsKey("message") && value["message"] != null)
+                        temp.message = value["message"].ToString();
+                    if (value.ContainsKey("data") && value["data"] != null)
+                        temp.data = value["data"].ToString();
+                    temp.fromUser = ReadFacebookUser(value["from"]);
+                    _reqData.Add(temp);
+                }
+            }
+            catch (Exception ex)
+            {
+                Debug.Log(ex.Message);
             }
 
             callBack(_reqData);
@@ -624,18 +633,28 @@ public class FacebookPlatform : SocialPlatform
         if (!IsInitialized())
             return;
         if (callBack == null) return;
+        if (!IsLogin()) return;
 
         string Query = string.Format("/me/apprequests?access_token={0}", AccessToken.CurrentAccessToken.TokenString);
         var param = new WWWForm();
 
-        // Reports only the number of requests on the first page.
+        // Reports only the number of requests on the first page; 0 when the request fails.
         FB.API(Query, HttpMethod.GET, (result) =>
         {
             List<RequestData> _reqData = new List<RequestData>();
 
-            var dictionary = Json.Deserialize(result.RawResult) as Dictionary<string, object>;
-            var data = dictionary["data"] as List<object>;
-            callBack(data.Count);
+            int count = 0;
+            try
+            {
+                var dictionary = Json.Deserialize(result.RawResult) as Dictionary<string, object>;
+                var data = dictionary["data"] as List<object>;
+                count = data.Count;
+            }
+            catch (Exception ex)
+            {
+                Debug.Log(ex.Message);
+            }
+            callBack(count);
         }, param);
     }
 

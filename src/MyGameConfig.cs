@@ -41,7 +41,14 @@ public class MyGameConfig : MonoBehaviour
         {
             if (!string.IsNullOrEmpty(reslut))
             {
-                resultConfig = JsonUtility.FromJson<GamePropNumericConfig>(reslut);
+                try
+                {
+                    resultConfig = JsonUtility.FromJson<GamePropNumericConfig>(reslut);
+                }
+                catch (Exception)
+                {
+                    resultConfig = null;
+                }
                 if (resultConfig != null)
                 {
                     MyStateManager.SetString(ServerConfigFileKey, reslut);

@@ -10,6 +10,7 @@ public class MySceneManager : MonoBehaviour
     private static MySceneManager _SceneManager;
 
     private bool isLoading = false;
+    private AsyncOperation loadOperation;
     private Canvas _Canvas;
     private Canvas _GlobalCanvas;
 
@@ -44,12 +45,12 @@ public class MySceneManager : MonoBehaviour
         }
         else
         {
-            SceneManager.LoadSceneAsync(name);
+            loadOperation = SceneManager.LoadSceneAsync(name);
         }
 
         isLoading = true;
-        // The half-second pause keeps the queue from opening popups onto the scene being left,
-        // before the new scene's canvas exists.
+        // The pause (half a second, and on until the new scene has loaded) keeps the queue from
+        // opening popups onto the scene being left, before the new scene's canvas exists.
         Invoke("DelayLoading", 0.5f);
     }
 
@@ -195,6 +196,11 @@ public class MySceneManager : MonoBehaviour
 
     private void DelayLoading()
     {
+        if (SceneManager.GetActiveScene().name == "Loading" || (loadOperation != null && !loadOperation.isDone))
+        {
+            Invoke("DelayLoading", 0.5f);
+            return;
+        }
         isLoading = false;
     }
 

@@ -46,7 +46,7 @@ public class PlatformTools
         }
         
         string boby = string.Empty;
-        string url = string.Format("mailto:{0}?subject={1}&body={2}", "feedback@mail.example", subject, boby);
+        string url = string.Format("mailto:{0}?subject={1}&body={2}", "feedback@mail.example", System.Uri.EscapeDataString(subject), boby);
         Application.OpenURL(url);
 	}
 

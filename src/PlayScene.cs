@@ -711,6 +711,7 @@ public class PlayScene : MonoBehaviour
             else
             {
 				_coin_in_cd_list.RemoveAt(i);
+				i--;
 				_have_coin_in_count++;
 			}
 		}
@@ -862,7 +863,7 @@ public class PlayScene : MonoBehaviour
             if (countTotal <= 0)
                 return;
 
-            int rand = UnityEngine.Random.Range(1, countTotal);
+            int rand = UnityEngine.Random.Range(1, countTotal + 1);
             int loop;
             for (loop = 0; loop < coin2EffectiveWeight.Length; loop++)
             {

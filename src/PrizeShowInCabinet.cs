@@ -62,6 +62,7 @@ public class PrizeShowInCabinet : MonoBehaviour
 
 	public void MyMesgUpdateCount(int count)
 	{
+		Amount3DText.gameObject.SetActive (count > 0);
 		Amount3DText.text = "x"+count.ToString ();
 	}
 }

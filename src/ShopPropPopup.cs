@@ -63,10 +63,10 @@ public class ShopPropPopup : MonoBehaviour
     public void PROP_Btn_LongPush_Buy(Text amountText)
     {
         int cost = int.Parse(amountText.text);
-        // Unlike the other prop buys, this one does not add to UseJewelCount, so these jewels are
-        // left out of the statistics total.
         if (PlayerData.CurPlayerData.JewelCount >= cost)
         {
+            CollectData.Get().UseJewelCount += cost;
+            CollectData.Get().Save();
             PlayerData.CurPlayerData.JewelCount -= cost;
             PlayerData.CurPlayerData.Prop_LongPushCount++;
             BuySuccessTip(ShopItemType.LongPush, 1, Vector3.zero);

@@ -31,7 +31,7 @@ public class ShopSaleBuyButton : MonoBehaviour
 		// Once the sale ends the last shown time stays on screen instead of being cleared.
 		if (timeLeft.TotalSeconds > 0) 
 		{
-			_LeftTimeText.text = String.Format("{0:D2}:{1:D2}:{2:D2}" , timeLeft.Hours,timeLeft.Minutes,timeLeft.Seconds);
+			_LeftTimeText.text = String.Format("{0:D2}:{1:D2}:{2:D2}" , (int)timeLeft.TotalHours,timeLeft.Minutes,timeLeft.Seconds);
 		}
 	}
 }

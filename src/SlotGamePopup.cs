@@ -169,9 +169,9 @@ public class SlotGamePopup : MonoBehaviour
         {
             probabilityTotalCount += count;
         }
-        // Random.Range with ints excludes the upper bound, so this draws 0..total. A draw of 0 or
-        // 1..5 gives symbol 0, which weights it one higher than its table value.
-        int randomNum = Random.Range(0, probabilityTotalCount + 1);
+        // Random.Range with ints excludes the upper bound, so this draws 1..total and each symbol
+        // gets as many draws as its table value.
+        int randomNum = Random.Range(1, probabilityTotalCount + 1);
         for (int i = 0; i < ItemProbabilitys[column].Length; i++)
         {
             randomNum -= ItemProbabilitys[column][i];

@@ -120,7 +120,7 @@ public class SynchronizationManager
 
                         XmlDocument doc = new XmlDocument();
                         doc.LoadXml(xml);
-                        var root = doc.FirstChild;
+                        var root = doc.DocumentElement;
 
                         if (root != null)
                         {

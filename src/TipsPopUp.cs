@@ -360,21 +360,22 @@ public class TipsPopUp : MonoBehaviour
     void ShowByIndex()
     {
         TipsSceneParameter parameter = HelpeMananger.GetTipsSceneParameter(coins[index]);
+        objScale = parameter.GameObjectScale;
         UpdateUI(parameter.DesText, parameter._Object);
     }
     void ShowNext()
     {
-        // Adding Length before the modulo keeps index non-negative: from 0 it becomes (−1 + 11) %
-        // 11 = 10.
-        index--;
-        index += coins.Length;
+        // Wraps from 10 back to 0.
+        index++;
         index = index % coins.Length;
         ShowByIndex();
     }
     void ShowPre()
     {
-        // Wraps from 10 back to 0.
-        index++;
+        // Adding Length before the modulo keeps index non-negative: from 0 it becomes (−1 + 11) %
+        // 11 = 10.
+        index--;
+        index += coins.Length;
         index = index % coins.Length;
         ShowByIndex();
     }

@@ -76,7 +76,8 @@ public class CloudJobTests
         // 80 + the day's 15 + 50 for the first rating only.
         Assert.Contains("Count [Text] \"145\"", screen);
         Assert.DoesNotContain("\"195\"", screen);
-        Assert.Contains("MessageText [Text] \"Blows away the coins around it!\"", screen);
+        // The help view's right button goes on from the first tip (big prop coin) to the second.
+        Assert.Contains("MessageText [Text] \"Gives experience.\"", screen);
         Assert.Contains("_MusicToggle [Toggle] isOn=False", screen);
         Assert.Contains("_PrizeCount [Text] \"3\"", screen);
         Assert.Contains("_JewelText [Text] \"105\"", screen);
@@ -94,14 +95,15 @@ public class CloudJobTests
         File.WriteAllText(p.Env["FB_GRAPH"], "{\"/me\": {\"id\": \"10000000001\", \"name\": \"Pat\"},"
             + "\"/me/friends\": {\"data\": [{\"id\": \"201\", \"name\": \"Ann\"}, {\"id\": \"202\", \"name\": \"Bob\"}]},"
             + "\"/app/scores\": {\"data\": [{\"score\": 300, \"user\": {\"id\": \"201\", \"name\": \"Ann\"}}, {\"score\": 195, \"user\": {\"id\": \"10000000001\", \"name\": \"Pat\"}}]},"
-            + "\"/me/apprequests\": {\"data\": [{\"id\": \"req1\", \"message\": \"gift\", \"from\": {\"id\": \"202\", \"name\": \"Bob\"}}]},"
+            + "\"/me/apprequests\": {\"data\": [{\"id\": \"req1\", \"from\": {\"id\": \"202\", \"name\": \"Bob\"}}]},"
             + "\"/me/invitable_friends\": {\"data\": [{\"id\": \"inv1\", \"name\": \"Cat\"}]}}");
         string gifts = "Canvas/FacebookInboxPopup(Clone)/Content/GiftsObject";
         string screen = p.Run(Started("click Canvas/Btn_Facebook", "frames 3",
             "show Canvas/FacebookConnectPopup(Clone)", Connect, "seconds 1", "show Canvas/FacebookInboxPopup(Clone)/Content/FriendsObject",
             "click Canvas/FacebookInboxPopup(Clone)/Content/GiftButton", "show " + gifts,
             "click " + gifts + "/GiftContent/FacebookInboxPopupItem(Clone)/Btn_ButtonClick", "frames 2",
-            "click " + gifts + "/GiftContent/FacebookInboxPopupItem(Clone)/Btn_ButtonClick", "click " + gifts + "/SendButton", "frames 2",
+            "click " + gifts + "/GiftContent/FacebookInboxPopupItem(Clone)/Btn_ButtonClick",
+            "click " + gifts + "/GiftContent/FacebookInboxPopupItemAll(Clone)/Btn_ButtonClick", "click " + gifts + "/SendButton", "frames 2",
             "show Canvas/CoinBar/Count"));
         Assert.Contains("LaterObject [Button]", screen);
         Assert.Contains("[FB] POST /me/scores score=195", screen);
@@ -109,9 +111,12 @@ public class CloudJobTests
         Assert.Contains("Azure GET FashionCoinSynchronization() failed", screen);
         Assert.Contains("NameText [Text] \"Ann\"\n      CoinText [Text] \"300\"", screen);
         Assert.DoesNotContain("NameText [Text] \"Pat\"", screen);
+        // The gift request came without a message.
         Assert.Contains("ClickButtonText [Text] \"COLLECT\"", screen);
         Assert.Contains("[FB] DELETE req1", screen);
         Assert.Contains("AppRequest message=\"Let's play games.\" to=inv1", screen);
+        // The trailing invite-all entry asks with no recipients; the player picks them.
+        Assert.Contains("AppRequest message=\"Let's play games.\" to= ", screen);
         Assert.Contains("AppRequest message=\"send you 5 coins\" to=201,202", screen);
         // 80 + the day's 15 + 100 for the first connect + 5 for the gift.
         Assert.Contains("Count [Text] \"200\"", screen);

@@ -125,6 +125,16 @@ public class MiniGameJobTests
         o = p.Run("seconds 1", "show Canvas");
         Assert.DoesNotContain("DailyBouns", o);
         Assert.Equal("95", Texts(o, "Count")[0]);
+
+        // With all 15 days of the month claimed, a new day opens nothing but is recorded as seen.
+        if (DateTime.Now.Day > 1)
+        {
+            const string key = "__COINPUSHERDailyBonusData";
+            p.Save(key, "dayInMonth=15", "_LastTime=" + DateTime.Now.AddDays(-1).Ticks);
+            o = p.Run("seconds 1", "show Canvas");
+            Assert.DoesNotContain("DailyBouns", o);
+            Assert.Equal(DateTime.Now.Date, new DateTime((long)JsonNode.Parse(p.Edit(key, s => s))["_LastTime"]).Date);
+        }
     }
 
     [Fact]
