@@ -12,8 +12,8 @@ using UnityEngine.EventSystems;
 using Xunit;
 using static PlayerProcess;
 
-/// Settings, social, cloud save and play statistics from the Player (J19, J21, J22, J23), and the
-/// library calls in-process (J31).
+/// Settings, social, cloud save and play statistics from the Player, and the library calls
+/// in-process.
 public class CloudJobTests
 {
     const string Connect = "click Canvas/FacebookConnectPopup(Clone)/Btn_Connect";

@@ -5,7 +5,8 @@ using UnityEngine;
 using Xunit;
 using static PlayerProcess;
 
-/// Jobs J5, J6, J20, J28, J29 and J30 played through the Player, and PlayerData's level-up rule.
+/// Level-ups, spiders and carrots, prop tips, quitting, the error report and sound, played through
+/// the Player, and PlayerData's level-up rule.
 public class PlayJobTests
 {
     [Fact]

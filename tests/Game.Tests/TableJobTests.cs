@@ -6,8 +6,8 @@ using System.Text.RegularExpressions;
 using Xunit;
 using static PlayerProcess;
 
-/// The table jobs (J1 start, J2 drop, J3 coin won or lost, J4 prize won or lost, J9 rain, shake and
-/// big coins), played through the Player.
+/// The table jobs (start, drop, coin won or lost, prize won or lost, rain, shake and big coins),
+/// played through the Player.
 public class TableJobTests
 {
     /// The coin (or prize) of that name falls into the collector, or with `into` elsewhere.
