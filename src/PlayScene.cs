@@ -71,8 +71,8 @@ public class PlayScene : MonoBehaviour
     [Header("组合道具使用")]
     public GroupPropUseTipPopup GroupPropUseTipPopup;
 
-	float _big_coin_generate_cd = 1f;
-	float _do_shake_cd = 1f;
+	float _big_coin_generate_cd = GameSetting.TIME_BIG_COIN_SPAWN_DELAY;
+	float _do_shake_cd = GameSetting.TIME_SHAKE_SPAWN_DELAY;
 
 	List<float> _coin_in_cd_list;
 	int _have_coin_in_count;
@@ -167,7 +167,7 @@ public class PlayScene : MonoBehaviour
 		_coin_in_cd_list = new List<float>();
 		// The player starts with five drop slots. Each drop uses one, and ControlTheCoinIn gives
 		// it back when its cooldown runs out.
-		_have_coin_in_count = 5;
+		_have_coin_in_count = GameSetting.COIN_IN_ONE_TIME_MAX_COUNT;
 		
 		CoinsOnPlay = new List<GameObject>();
         PrizesOnPlay = new List<GameObject>();
@@ -447,7 +447,7 @@ public class PlayScene : MonoBehaviour
                 DailyChallengeRefresh();
             }
             //By time
-            else if (DateTime.Now.Subtract(m_DailyChallengeBeginTime).TotalSeconds >= 86400)
+            else if (DateTime.Now.Subtract(m_DailyChallengeBeginTime).TotalSeconds >= GameSetting.DAILY_CHALLENGE_CD)
             {
                 // The analytics call reads the current challenge config. Any failure there is
                 // swallowed so that the refresh still happens.
@@ -542,7 +542,7 @@ public class PlayScene : MonoBehaviour
 
         // Play time for the achievement only counts from level 5, the level at which achievements
         // unlock.
-        if (PlayerData.CurPlayerData.Level >= 5)
+        if (PlayerData.CurPlayerData.Level >= GameSetting.Achievement_UnLock_Level)
         {
             m_PlayTime += Time.deltaTime;
         }
@@ -662,7 +662,7 @@ public class PlayScene : MonoBehaviour
 			}
 		}
 
-        if (PlayerData.CurPlayerData.Level < 5)
+        if (PlayerData.CurPlayerData.Level < GameSetting.Achievement_UnLock_Level)
         {
             if (!AchievementLockImage.enabled)
                 AchievementLockImage.enabled = true;
@@ -1092,7 +1092,7 @@ public class PlayScene : MonoBehaviour
 			else
             {
 				// One big coin is dropped per second until the queue is empty.
-				_big_coin_generate_cd = 1f;
+				_big_coin_generate_cd = GameSetting.TIME_BIG_COIN_SPAWN_DELAY;
 				SceneData.GetSceneData().BigCoinEffectWaitDoCount--;
 				GameObject coin = LoadPrefab(Coin_Type.COIN_BIG,false);
 				coin.transform.position = new Vector3(0, 1.5f, 0.2f);
@@ -1107,7 +1107,7 @@ public class PlayScene : MonoBehaviour
 				_do_shake_cd -= Time.deltaTime;
 			else
             {
-				_do_shake_cd = 1f;
+				_do_shake_cd = GameSetting.TIME_SHAKE_SPAWN_DELAY;
 				SceneData.GetSceneData().ShakeWaitDoCount--;
 				SoundManager.instance.Play(ResourceManager.Instance.AUDIO_SHAKE);
 				for (int i = 0; i < CoinsOnPlay.Count; i++)
@@ -1130,7 +1130,7 @@ public class PlayScene : MonoBehaviour
 		{
 			// Rain coins drop one every 0.1 seconds. x is from -0.18 to 0.18 and z is from -0.25
 			// to 0.15.
-			if(m_CurCoinRainTime < 0.1f)
+			if(m_CurCoinRainTime < GameSetting.Coin_Rain_Or_Jewel_Rain_Generate_Time_Interval)
 				m_CurCoinRainTime += Time.deltaTime;
 			else
             {
@@ -1148,7 +1148,7 @@ public class PlayScene : MonoBehaviour
 		
 		if (SceneData.GetSceneData().CoinJewelRainRemianCount > 0)
         {
-			if(m_CurCoinJewelRainTime < 0.1f)
+			if(m_CurCoinJewelRainTime < GameSetting.Coin_Rain_Or_Jewel_Rain_Generate_Time_Interval)
 				m_CurCoinJewelRainTime += Time.deltaTime;
 			else
             {
@@ -1219,7 +1219,7 @@ public class PlayScene : MonoBehaviour
         // total but do not extend the window.
         if (m_CurGetCoinTextShowTime <= 0)
         {
-            m_CurGetCoinTextShowTime = 0.5f;
+            m_CurGetCoinTextShowTime = GameSetting.UI_GET_COINS_COUNT_SHOW_TIME;
         }
         // The on-screen count is in drops, not coins. With representativeCoins = 10, a gain of 50
         // shows as +5.
@@ -1366,7 +1366,7 @@ public class PlayScene : MonoBehaviour
 
         // Reaching level 5 unlocks achievements. The tip and the achievement popup are queued
         // together.
-        if (PlayerData.CurPlayerData.Level == 5)
+        if (PlayerData.CurPlayerData.Level == GameSetting.Achievement_UnLock_Level)
         {
             MySceneManager.Get().PopUI("TipsPopup", null, new TipsSceneParameter(LocalizationHelper.GetLocalizationString("Unlock Achievement Description"), "AchievementUnlock"));
             MySceneManager.Get().TryPopUI("AchievementPopup", null, null);
@@ -1700,7 +1700,7 @@ public class PlayScene : MonoBehaviour
 
     public void Play_Btn_Achievement()
     {
-        if (PlayerData.CurPlayerData.Level >= 5)
+        if (PlayerData.CurPlayerData.Level >= GameSetting.Achievement_UnLock_Level)
         {
             AchievementManager.Instance.RecordAchievement(AchievementType.Time_Play, (int)m_PlayTime, false);
             AchievementManager.Instance.RecordAchievement(AchievementType.Coin_Hold_Count, PlayerData.CurPlayerData.CoinCount, true);
@@ -1711,7 +1711,7 @@ public class PlayScene : MonoBehaviour
         }
         else
         {
-            CreateTips(Transform_Achievement, string.Format(LocalizationHelper.GetLocalizationString("Achievement will open at level"), 5), false);
+            CreateTips(Transform_Achievement, string.Format(LocalizationHelper.GetLocalizationString("Achievement will open at level"), GameSetting.Achievement_UnLock_Level), false);
         }
     }
 
