@@ -181,7 +181,7 @@ public class PlayerData
     /// </summary>
     public bool AddExp(float _exp)
     {
-        if (Level >= 60) return false;
+        if (Level >= GameSetting.Level_MAX) return false;
         Debug.Log("经验值：" + _exp);
         // The config value is a percentage bonus: with a bonus of 20 and 50 exp, 50 + 20/100*50 =
         // 60 exp is added.
@@ -201,7 +201,7 @@ public class PlayerData
     /// <returns></returns>
     public float CurExpPercent()
     {
-        if (Level >= 60)
+        if (Level >= GameSetting.Level_MAX)
         {
             return 1f;
         }
@@ -230,7 +230,7 @@ public class PlayerData
 
     public int CurLevelUpNeedExp()
     {
-        if (Level >= 60)
+        if (Level >= GameSetting.Level_MAX)
         {
             return 0;
         }

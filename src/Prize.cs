@@ -68,7 +68,7 @@ public class Prize : MonoBehaviour
                 // after adding the prize; a rise means this prize completed a set.
                 var oldSum = 0;
 
-                for (int i = 0; i < 4; i++)
+                for (int i = 0; i < GameSetting.PRIZE_TOTAL_GROUP; i++)
                 {
                     oldSum += SceneData.GetSceneData(SceneType.Beach).GetPrizeGroupLevel((i + 1).ToString());
                     oldSum += SceneData.GetSceneData(SceneType.Farm).GetPrizeGroupLevel((i + 1).ToString());
@@ -81,7 +81,7 @@ public class Prize : MonoBehaviour
 
                 var newSum = 0;
 
-                for (int i = 0; i < 4; i++)
+                for (int i = 0; i < GameSetting.PRIZE_TOTAL_GROUP; i++)
                 {
                     newSum += SceneData.GetSceneData(SceneType.Beach).GetPrizeGroupLevel((i + 1).ToString());
                     newSum += SceneData.GetSceneData(SceneType.Farm).GetPrizeGroupLevel((i + 1).ToString());

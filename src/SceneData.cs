@@ -171,12 +171,12 @@ public class SceneData
 
 		// Fewer than 6 distinct items in the group gives level 0. Otherwise the level is the
 		// smallest item count, capped at 6: counts 3,2,5,4,2,7 give 2.
-		if (MyPrizes.Where (p => p.GroupID == groupID).Count() < 6) {
+		if (MyPrizes.Where (p => p.GroupID == groupID).Count() < GameSetting.PRIZE_GROUP_COUNT) {
 			return 0;
 		}
 		int level = MyPrizes.Where (p => p.GroupID == groupID).OrderBy (p => p.Count).First ().Count;
-		if (level > 6) {
-			level = 6;
+		if (level > GameSetting.PRIZE_MAX_LEVEL) {
+			level = GameSetting.PRIZE_MAX_LEVEL;
 		}
 		return  level;
 	}

@@ -151,7 +151,7 @@ public class Spider : MonoBehaviour {
 	public void ShowSpider() {
 		m_CanChoose = true;
 		IsBusy = true;
-		Time_limit = 25;
+		Time_limit = GameSetting.Spider_Time_Limit;
 	}
 
 	/// <summary>
