@@ -118,7 +118,7 @@ public class Coin : MonoBehaviour
         else if (col.GetComponent<BoxController>() != null)
         {
             // Every coin dropped into the moving box charges the wheel game by one, up to 10.
-            if (SceneData.GetSceneData().WheelGameChargeCount < 10)
+            if (SceneData.GetSceneData().WheelGameChargeCount < GameSetting.WHEEL_GAME_TRIGGER_COUNT)
             {
                 SceneData.GetSceneData().WheelGameChargeCount++;
             }
@@ -178,7 +178,7 @@ public class Coin : MonoBehaviour
                 break;
             case Coin_Type.COIN_WHEELGAME:
                 // The wheel coin charges the wheel game fully.
-                SceneData.GetSceneData().WheelGameChargeCount = 10;
+                SceneData.GetSceneData().WheelGameChargeCount = GameSetting.WHEEL_GAME_TRIGGER_COUNT;
                 PlayScene.instance.GetWheelGameCoin();
                 break;
             // The effects are queued in SceneData; PlayScene.HandleSpecialCoin plays them out.

@@ -583,7 +583,7 @@ public class PlayScene : MonoBehaviour
 		ExpProgressBar.Value = PlayerData.CurPlayerData.CurExpPercent();
 		
 		// The wheel game needs 10 charges. The label and the fill both use 10 as the full mark.
-		Text_WheelGameChargeCount.text = SceneData.GetSceneData().WheelGameChargeCount + "/" + 10;
+		Text_WheelGameChargeCount.text = SceneData.GetSceneData().WheelGameChargeCount + "/" + GameSetting.WHEEL_GAME_TRIGGER_COUNT;
 		if(SpiderScript.IsBusy)
             Text_SpiderRemainTime.text = ((int)SpiderScript.Time_limit).ToString() + "s";
 		
@@ -1463,9 +1463,9 @@ public class PlayScene : MonoBehaviour
 
         // The popup is opened once each time the charge reaches 10. The flag is cleared when the
         // charge drops below 10, so the next full charge opens it again.
-        if (WheelGameIsShowing && SceneData.GetSceneData().WheelGameChargeCount < 10)
+        if (WheelGameIsShowing && SceneData.GetSceneData().WheelGameChargeCount < GameSetting.WHEEL_GAME_TRIGGER_COUNT)
             WheelGameIsShowing = false;
-        if (!WheelGameIsShowing && SceneData.GetSceneData().WheelGameChargeCount >= 10)
+        if (!WheelGameIsShowing && SceneData.GetSceneData().WheelGameChargeCount >= GameSetting.WHEEL_GAME_TRIGGER_COUNT)
         {
             WheelGameIsShowing = true;
             this.StartCoroutine(DelayWheelGame());
@@ -1675,7 +1675,7 @@ public class PlayScene : MonoBehaviour
 
     public void Play_Btn_WheelGame()
     {
-        if (SceneData.GetSceneData().WheelGameChargeCount >= 10)
+        if (SceneData.GetSceneData().WheelGameChargeCount >= GameSetting.WHEEL_GAME_TRIGGER_COUNT)
         {
             MySceneManager.Get().TryPopUI("WheelGamePopup", null, null);
         }
