@@ -407,7 +407,7 @@ public class PlayScene : MonoBehaviour
             Prize prize = PrizesOnPlay[i].GetComponent<Prize>();
             Rigidbody rb = PrizesOnPlay[i].GetComponent<Rigidbody>();
             
-            PrizeStore cs = new PrizeStore
+            PrizeStore ps = new PrizeStore
             {
                 GroupID = prize.GroupID,
                 ItemID = prize.ItemID,
@@ -419,7 +419,7 @@ public class PlayScene : MonoBehaviour
                 AngularVelocity = rb.angularVelocity
             };
 
-			SceneData.GetSceneData().PrizesStoreData.Add(cs);
+			SceneData.GetSceneData().PrizesStoreData.Add(ps);
 		}
 		SceneData.Save();
 		
@@ -755,8 +755,8 @@ public class PlayScene : MonoBehaviour
     {
         // One drop costs representativeCoins from the balance. A drop needs both enough coins and
         // a free slot.
-        int IN = GameSetting.SceneConfigs[PlayerData.CurPlayerData._SceneType].representativeCoins;
-		if(PlayerData.CurPlayerData.CoinCount >= IN && _have_coin_in_count > 0)
+        int coinsPerDrop = GameSetting.SceneConfigs[PlayerData.CurPlayerData._SceneType].representativeCoins;
+		if(PlayerData.CurPlayerData.CoinCount >= coinsPerDrop && _have_coin_in_count > 0)
         {
             onCoinsClickCount = 0;
 
@@ -765,8 +765,8 @@ public class PlayScene : MonoBehaviour
                 GetDailyChallengeItem();
             }
 
-			PlayerData.CurPlayerData.CoinCount -= IN;
-			PlayerData.CurPlayerData.CoinInCount += IN;
+			PlayerData.CurPlayerData.CoinCount -= coinsPerDrop;
+			PlayerData.CurPlayerData.CoinInCount += coinsPerDrop;
 			_have_coin_in_count--;
 			// The slot is used and its cooldown entry is added together, so every used slot comes
 			// back after COIN_IN_CD_TIME.
@@ -775,7 +775,7 @@ public class PlayScene : MonoBehaviour
 			// CalulateIfNeedBirthPropOrPrizeOrNumbers, so it must be raised before they run.
 			SceneData.GetSceneData().CoinInCount ++;
 
-            AchievementManager.Instance.RecordAchievement(AchievementType.Coin_CoinIN_Count, IN, false);
+            AchievementManager.Instance.RecordAchievement(AchievementType.Coin_CoinIN_Count, coinsPerDrop, false);
 			
 			Coin_Type c_type;
 			GameObject coin = null;
@@ -801,7 +801,7 @@ public class PlayScene : MonoBehaviour
         {
 			// When out of coins, the rate popup is shown once first. After that, every second
 			// failed tap shows NeedCoinsTip.
-			if(PlayerData.CurPlayerData.CoinCount < IN)
+			if(PlayerData.CurPlayerData.CoinCount < coinsPerDrop)
             {
                 if (!PlayerData.CurPlayerData.IsRating)
                 {
@@ -836,7 +836,7 @@ public class PlayScene : MonoBehaviour
         // Hints are only given below 10 coins. The slot hint always comes first. Otherwise carrot,
         // long push and spider have equal weight, and any power-up with a count of 0 gets weight
         // 0.
-        int[] coin2EffectiveWeight = new int[3] { 10, 10, 10 };
+        int[] tipWeights = new int[3] { 10, 10, 10 };
 
         if (PlayerData.CurPlayerData.CoinCount < 10)
         {
@@ -848,16 +848,16 @@ public class PlayScene : MonoBehaviour
             }
             //no
             if (PlayerData.CurPlayerData.Prop_CarrotOnCount == 0)
-                coin2EffectiveWeight[0] = 0;
+                tipWeights[0] = 0;
             if (PlayerData.CurPlayerData.Prop_LongPushCount == 0)
-                coin2EffectiveWeight[1] = 0;
+                tipWeights[1] = 0;
             if (PlayerData.CurPlayerData.Prop_SpiderCount == 0)
-                coin2EffectiveWeight[2] = 0;
+                tipWeights[2] = 0;
             // random
             int countTotal = 0;
-            for (int i = 0; i < coin2EffectiveWeight.Length; i++)
+            for (int i = 0; i < tipWeights.Length; i++)
             {
-                countTotal += coin2EffectiveWeight[i];
+                countTotal += tipWeights[i];
             }
             // If no power-up is owned, no hint is shown.
             if (countTotal <= 0)
@@ -865,9 +865,9 @@ public class PlayScene : MonoBehaviour
 
             int rand = UnityEngine.Random.Range(1, countTotal + 1);
             int loop;
-            for (loop = 0; loop < coin2EffectiveWeight.Length; loop++)
+            for (loop = 0; loop < tipWeights.Length; loop++)
             {
-                rand -= coin2EffectiveWeight[loop];
+                rand -= tipWeights[loop];
                 if (rand <= 0)
                 {
                     break;
@@ -898,7 +898,7 @@ public class PlayScene : MonoBehaviour
         // The farm's prize-group reward "4" is read as a percent chance that a drop turns into a
         // silver coin.
         int bonusP = (int)SceneData.GetSceneData(SceneType.Farm).GetPrizeGroupReward("4");
-        bool isRain = UnityEngine.Random.Range(1, 100) <= bonusP ? true : false;
+        bool isBonus = UnityEngine.Random.Range(1, 100) <= bonusP ? true : false;
 
         // Every CoinSilverBirthNeedCoinInCount-th drop, or any drop while no silver coin is on the
         // table, is always silver.
@@ -908,7 +908,7 @@ public class PlayScene : MonoBehaviour
             return true;
         }
         //chance
-        if (isRain)
+        if (isBonus)
         {
 			Debug.Log("Bonus Coin Probitily: " + bonusP);
 			Debug.Log("Coin Change Bonus Coin");
@@ -1010,7 +1010,7 @@ public class PlayScene : MonoBehaviour
     {
         // Prize names use the form "<group>_<item>". "1_1" is used when the weighted pick matches
         // nothing.
-        string itemsHelp = "1_1";
+        string prizeName = "1_1";
 
         int countTotal = 0;
         List<PrizePropConfig> list = MyGameConfig.Instance.MyNumericConfig.PrizePropWeightList[PlayerData.CurPlayerData._SceneType].PrizePropWeightList;
@@ -1025,12 +1025,12 @@ public class PlayScene : MonoBehaviour
             rand -= list[loop].Weight;
             if(rand <= 0)
             {
-                itemsHelp = list[loop].name;
+                prizeName = list[loop].name;
                 break;
             }
         }
         
-        string[] items = itemsHelp.Split('_');
+        string[] items = prizeName.Split('_');
         
         int groupID = int.Parse(items[0]);
         int itemID = int.Parse(items[1]);
@@ -1183,9 +1183,9 @@ public class PlayScene : MonoBehaviour
 
     void AddCircleCD(Transform parent, float cd)
     {
-        GameObject col = Instantiate(Resources.Load("CircleCD")) as GameObject;
-        col.GetComponent<CircleCD>().CD = cd;
-        col.transform.SetParent(parent.parent, false);
+        GameObject circleCD = Instantiate(Resources.Load("CircleCD")) as GameObject;
+        circleCD.GetComponent<CircleCD>().CD = cd;
+        circleCD.transform.SetParent(parent.parent, false);
     }
 
     void RandomCurLevelUPReward()
@@ -1229,7 +1229,7 @@ public class PlayScene : MonoBehaviour
         MySceneManager.Get().ShowBuySuccess(ShopItemType.Coin, count, new Vector3(xPos, screenY, 0),false);
     }
 
-    public void ShowCurGetPropCoinUI(Coin_Type type, Vector3 xPos)
+    public void ShowCurGetPropCoinUI(Coin_Type type, Vector3 worldPos)
     {
         if (type == Coin_Type.COIN_CARROT_ON ||
             type == Coin_Type.COIN_EXP_BIG ||
@@ -1302,7 +1302,7 @@ public class PlayScene : MonoBehaviour
 
             // The world point is turned into a screen point and then into a UI camera point. y is
             // then pinned to -360, so the tip always starts from the same height.
-            Vector3 sPos = Camera.main.WorldToScreenPoint(xPos);
+            Vector3 sPos = Camera.main.WorldToScreenPoint(worldPos);
             sPos = GameObject.Find("UICamera").GetComponent<Camera>().ScreenToWorldPoint(sPos);
             sPos.y = -360;
             moveObj.GetComponent<PropCoinGetTip>().Type = getType;
