@@ -323,8 +323,7 @@ public class PlayScene : MonoBehaviour
 				if(data.Type == Coin_Type.COIN_GHOST)
 					continue;
 				
-				GameObject restoreCoin = null;
-				restoreCoin = LoadPrefab(data.Type,true);
+				GameObject restoreCoin = LoadPrefab(data.Type,true);
 				restoreCoin.transform.parent = Scene3D.Transform_Coins;
 				
 				restoreCoin.transform.position = data.Position;
@@ -1136,8 +1135,7 @@ public class PlayScene : MonoBehaviour
             {
 				SceneData.GetSceneData().CoinRainRemainCount--;
 				m_CurCoinRainTime = 0;
-				GameObject coin = null;
-				coin = LoadPrefab(Coin_Type.COIN_NORMAL,false);
+				GameObject coin = LoadPrefab(Coin_Type.COIN_NORMAL,false);
 				float xPos = (UnityEngine.Random.Range(-18, 19)) / 100f;
 				float zPos = (UnityEngine.Random.Range(-25, 16)) / 100f;
 				coin.transform.position = new Vector3(xPos, 0.5f, zPos);
@@ -1154,8 +1152,7 @@ public class PlayScene : MonoBehaviour
             {
 				SceneData.GetSceneData().CoinJewelRainRemianCount--;
 				m_CurCoinJewelRainTime = 0;
-				GameObject coin = null;
-				coin = LoadPrefab(Coin_Type.COIN_JEWEL,false);
+				GameObject coin = LoadPrefab(Coin_Type.COIN_JEWEL,false);
 				float xPos = (UnityEngine.Random.Range(-20, 21)) / 100f;
 				// Jewel rain falls on a single line, z = 0.1, with x from -0.20 to 0.20.
 				float zPos = 0.1f;
@@ -1354,8 +1351,7 @@ public class PlayScene : MonoBehaviour
                 break;
         }
 
-        GameObject coin = null;
-        coin = LoadPrefab(rewardType, false);
+        GameObject coin = LoadPrefab(rewardType, false);
         coin.transform.position = new Vector3(UnityEngine.Random.Range(-20, 21) / 100f, 0.7f, 0.25f);
         coin.transform.parent = Scene3D.Transform_Coins;
         CoinsOnPlay.Add(coin);
@@ -1443,8 +1439,7 @@ public class PlayScene : MonoBehaviour
 
     public void UpdateSettingAndFacebookButtonPos()
     {
-        float posY = 0;
-        posY = -570f;
+        float posY = -570f;
 
         SettingButton.transform.localPosition = new Vector3(SettingButton.transform.localPosition.x, posY, SettingButton.transform.localPosition.z);
         FacebookButton.transform.localPosition = new Vector3(FacebookButton.transform.localPosition.x, posY, FacebookButton.transform.localPosition.z);
