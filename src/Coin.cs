@@ -72,7 +72,7 @@ public class Coin : MonoBehaviour
     {
         IsSpecialEffectDid = true;
 
-        GameObject bombEffect = GameObject.Instantiate(ResourceManager.Instance.PARTICLE_BOMB_EFFECT) as GameObject;
+        GameObject bombEffect = GameObject.Instantiate(ResourceManager.Instance.PARTICLE_BOMB_EFFECT);
         bombEffect.transform.position = this.transform.position;
         Destroy(bombEffect, 2);
 
@@ -109,7 +109,7 @@ public class Coin : MonoBehaviour
             Invalid = true;
             LeaveTable();
 
-            GameObject waterEffect = GameObject.Instantiate (ResourceManager.Instance.PARTICLE_WATER_EFFECT)as GameObject;
+            GameObject waterEffect = GameObject.Instantiate (ResourceManager.Instance.PARTICLE_WATER_EFFECT);
             waterEffect.transform.position = this.transform.position;
             Destroy (waterEffect, 2);
 
@@ -199,7 +199,7 @@ public class Coin : MonoBehaviour
         }
 
         // Every other coin is a prop coin: its effect, and its tip flying to its button.
-        GameObject propEffect = GameObject.Instantiate(ResourceManager.Instance.PARTICLE_PROPCOIN_EFFECT) as GameObject;
+        GameObject propEffect = GameObject.Instantiate(ResourceManager.Instance.PARTICLE_PROPCOIN_EFFECT);
         propEffect.transform.position = this.transform.position;
         Destroy(propEffect, 2);
 

@@ -112,7 +112,7 @@ public class Prize : MonoBehaviour
             // caught.
             Invalid = true;
 
-            GameObject waterEffect = GameObject.Instantiate (ResourceManager.Instance.PARTICLE_WATER_EFFECT)as GameObject;
+            GameObject waterEffect = GameObject.Instantiate (ResourceManager.Instance.PARTICLE_WATER_EFFECT);
             waterEffect.transform.position = this.transform.position;
             Destroy (waterEffect, 2);
 
