@@ -39,7 +39,7 @@ public class GroupAttireConfig
 
     bool IsPieceOn(PigAttireType piece, PigAttireType type, string key)
     {
-        return GetKey(piece) == (piece == type ? key : PigData.CurData.GetUseAttireIndex(piece));
+        return GetKey(piece) == (piece == type ? key : PigData.CurData.GetUseAttireKey(piece));
     }
 
     public string GetTitle()

@@ -34,7 +34,7 @@ public class GroupAttireConfigs
     /// </summary>
     public GroupAttireConfig GetUseGroup()
     {
-        return Groups.Find(p => p.IsOn(PigAttireType.Clothes, PigData.CurData.GetUseAttireIndex(PigAttireType.Clothes)));
+        return Groups.Find(p => p.IsOn(PigAttireType.Clothes, PigData.CurData.GetUseAttireKey(PigAttireType.Clothes)));
     }
 
     /// <summary>

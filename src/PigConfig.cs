@@ -84,7 +84,7 @@ public class PigConfig
         int exp = 0;
         foreach (PigAttireType type in Enum.GetValues(typeof(PigAttireType)))
         {
-            var attire = GetPigAttireTypeConfig(type).Get(PigData.CurData.GetUseAttireIndex(type));
+            var attire = GetPigAttireTypeConfig(type).Get(PigData.CurData.GetUseAttireKey(type));
             if (attire != null)
                 exp += attire.Exp;
         }

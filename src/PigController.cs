@@ -62,7 +62,7 @@ public class PigController : MonoBehaviour
     {
         foreach (PigAttireType type in Enum.GetValues(typeof(PigAttireType)))
         {
-            CreateAttire(type, PigData.CurData.GetUseAttireIndex(type));
+            CreateAttire(type, PigData.CurData.GetUseAttireKey(type));
         }
     }
 

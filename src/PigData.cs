@@ -78,7 +78,7 @@ public class PigData
         Save();
     }
 
-    public string GetUseAttireIndex(PigAttireType type)
+    public string GetUseAttireKey(PigAttireType type)
     {
         return Used[(int)type];
     }

@@ -147,7 +147,7 @@ public class PigScene : MonoBehaviour
             UnLockByLevelObject.SetActive(false);
             _descText.text = LocalizationHelper.GetLocalizationString("Default Text Free");
             _BuyBtn.gameObject.SetActive(false);
-            SetUseText(PigData.CurData.GetUseAttireIndex(showType) == key);
+            SetUseText(PigData.CurData.GetUseAttireKey(showType) == key);
             _rewardDescribeText.text = string.Empty;
             return;
         }
@@ -168,7 +168,7 @@ public class PigScene : MonoBehaviour
         {
             UnLockByLevelObject.SetActive(false);
             _BuyBtn.gameObject.SetActive(false);
-            SetUseText(PigData.CurData.GetUseAttireIndex(showType) == key);
+            SetUseText(PigData.CurData.GetUseAttireKey(showType) == key);
         }
         else
         {
@@ -222,7 +222,7 @@ public class PigScene : MonoBehaviour
             case PigAttireType.Hat:
             case PigAttireType.Glass:
             case PigAttireType.Clothes:
-                Index = PigConfig.GetPigConfig().GetPigAttireTypeConfig(showType).GetIndex(PigData.CurData.GetUseAttireIndex(showType));
+                Index = PigConfig.GetPigConfig().GetPigAttireTypeConfig(showType).GetIndex(PigData.CurData.GetUseAttireKey(showType));
                 break;
             default:
                 break;
@@ -245,21 +245,21 @@ public class PigScene : MonoBehaviour
 
         if (showType != PigAttireType.Clothes)
         {
-            groupAttireConfig = GroupAttireConfigs.GetGroupAttireConfigs().Find(PigAttireType.Clothes, PigData.CurData.GetUseAttireIndex(PigAttireType.Clothes));
+            groupAttireConfig = GroupAttireConfigs.GetGroupAttireConfigs().Find(PigAttireType.Clothes, PigData.CurData.GetUseAttireKey(PigAttireType.Clothes));
             if (groupAttireConfig != null)
                 return groupAttireConfig;
         }
 
         if (showType != PigAttireType.Glass)
         {
-            groupAttireConfig = GroupAttireConfigs.GetGroupAttireConfigs().Find(PigAttireType.Glass, PigData.CurData.GetUseAttireIndex(PigAttireType.Glass));
+            groupAttireConfig = GroupAttireConfigs.GetGroupAttireConfigs().Find(PigAttireType.Glass, PigData.CurData.GetUseAttireKey(PigAttireType.Glass));
             if (groupAttireConfig != null)
                 return groupAttireConfig;
         }
 
         if (showType != PigAttireType.Hat)
         {
-            groupAttireConfig = GroupAttireConfigs.GetGroupAttireConfigs().Find(PigAttireType.Hat, PigData.CurData.GetUseAttireIndex(PigAttireType.Hat));
+            groupAttireConfig = GroupAttireConfigs.GetGroupAttireConfigs().Find(PigAttireType.Hat, PigData.CurData.GetUseAttireKey(PigAttireType.Hat));
             if (groupAttireConfig != null)
                 return groupAttireConfig;
         }
@@ -271,9 +271,9 @@ public class PigScene : MonoBehaviour
     public void OnCloseClick()
     {
         ZENVETOAnalyticsManager.LogAppEvent("DressAttire"
-            , new ZENVETOAnalyticsParameter("Hat", PigData.CurData.GetUseAttireIndex(PigAttireType.Hat))
-            , new ZENVETOAnalyticsParameter("Glass", PigData.CurData.GetUseAttireIndex(PigAttireType.Glass))
-            , new ZENVETOAnalyticsParameter("Clothes", PigData.CurData.GetUseAttireIndex(PigAttireType.Clothes))
+            , new ZENVETOAnalyticsParameter("Hat", PigData.CurData.GetUseAttireKey(PigAttireType.Hat))
+            , new ZENVETOAnalyticsParameter("Glass", PigData.CurData.GetUseAttireKey(PigAttireType.Glass))
+            , new ZENVETOAnalyticsParameter("Clothes", PigData.CurData.GetUseAttireKey(PigAttireType.Clothes))
             );
 
         MySceneManager.Get().JoinScene("Play", true);
