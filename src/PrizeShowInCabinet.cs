@@ -24,10 +24,10 @@ public class PrizeShowInCabinet : MonoBehaviour
 		// The node name must be PRIZE_group_item; the parts after the underscores become GroupID
 		// and ItemID.
 		var nodeName = transform.name;
-		var temp = nodeName.Split ('_');
+		var nameParts = nodeName.Split ('_');
 
-		GroupID = temp [1];
-		ItemID = temp [2];
+		GroupID = nameParts [1];
+		ItemID = nameParts [2];
 
 		// The amount text must be the parent's second child.
 		Amount3DText = transform.parent.GetChild (1).GetComponent<TextMesh> ();
