@@ -71,7 +71,7 @@ public class PrizeCabinetScene : MonoBehaviour {
         }
 
 
-        GameObject prizeCabinet = GameObject.Instantiate(Resources.Load<GameObject>(string.Format("Cabinet/{0}", PlayerData.CurPlayerData._SceneType.ToString()))) as GameObject;
+        GameObject prizeCabinet = GameObject.Instantiate(Resources.Load<GameObject>(string.Format("Cabinet/{0}", PlayerData.CurPlayerData._SceneType.ToString())));
 
         Transform_3D = prizeCabinet.transform;
         _PrizeCabinetRescoures = prizeCabinet.GetComponent<PrizeCabinetRescoures>();

@@ -259,7 +259,7 @@ public class TipsPopUp : MonoBehaviour
         });
         // The transform values are set before SetParent(transform, false), so they are kept as
         // local values under the popup.
-        _CurrentObject = Instantiate(Resources.Load<GameObject>("Pig/Pig")) as GameObject;
+        _CurrentObject = Instantiate(Resources.Load<GameObject>("Pig/Pig"));
         SetGameObjectLayer(_CurrentObject, transform.gameObject.layer);
         _CurrentObject.transform.localScale = new Vector3(400, 400, 400);
         _CurrentObject.transform.localPosition = new Vector3(0, 50, -100);
