@@ -103,7 +103,6 @@ class HelpeMananger
        // The localization key is swapped for its text before the popup parameter is built.
        description= LocalizationHelper.GetLocalizationString(description);
         // ShowToggle lets the tips popup show its toggle.
-        TipsSceneParameter param = new TipsSceneParameter(description, showObj) { ShowToggle = true };
-        return param;
+        return new TipsSceneParameter(description, showObj) { ShowToggle = true };
     }
 }
