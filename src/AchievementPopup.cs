@@ -21,7 +21,7 @@ public class AchievementPopup : MonoBehaviour
     /// </summary>
     void Start()
     {
-        if (PlayerData.CurPlayerData.Level >= 5)
+        if (PlayerData.CurPlayerData.Level >= GameSetting.Achievement_UnLock_Level)
         {
             Items.SetActive(true);
             TipUnLock.gameObject.SetActive(false);
@@ -30,7 +30,7 @@ public class AchievementPopup : MonoBehaviour
         {
             Items.SetActive(false);
             TipUnLock.gameObject.SetActive(true);
-            TipUnLock.text = string.Format(LocalizationHelper.GetLocalizationString("Achievement will open at level"), 5);
+            TipUnLock.text = string.Format(LocalizationHelper.GetLocalizationString("Achievement will open at level"), GameSetting.Achievement_UnLock_Level);
             return;
         }
         foreach (var type in AchievementManager.Instance.Config.Achievements.Keys)
