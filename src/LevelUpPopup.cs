@@ -30,7 +30,7 @@ public class LevelUpPopup : MonoBehaviour
         ZENVETOAnalyticsManager.LogAppEvent("Level_Up");
         Text_Level.text = PlayerData.CurPlayerData.Level.ToString();
         // The displayed values are fixed here: minus 2 seconds and plus 1.
-        Text_OfflineRegen.text = string.Format(LocalizationHelper.GetLocalizationString("-{0} sec"), 2);
+        Text_OfflineRegen.text = string.Format(LocalizationHelper.GetLocalizationString("-{0} sec"), GameSetting.LEVEL_UP_REDUCE_OFFLINE_REGEN_TIME_SECOND);
         Text_MaxRegen.text = "+1";
         Image_Reward2.sprite = PlayScene.instance.GetLevelUpRewardSprite();
     }
