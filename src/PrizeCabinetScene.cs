@@ -177,7 +177,7 @@ public class PrizeCabinetScene : MonoBehaviour {
 	{
 		if (curGroupID == 1) {
 			PrevBtn.interactable = false;
-		} else if (curGroupID == 4) {
+		} else if (curGroupID == GameSetting.PRIZE_TOTAL_GROUP) {
 			NextBtn.interactable = false;
 		} else {
 			PrevBtn.interactable = true;
@@ -255,7 +255,7 @@ public class PrizeCabinetScene : MonoBehaviour {
 
 	public void Btn_Next()
 	{
-		if (curGroupID < 4) {
+		if (curGroupID < GameSetting.PRIZE_TOTAL_GROUP) {
 			curGroupID ++;
 		}
 		
