@@ -17,7 +17,7 @@ public class BaseScene : MonoBehaviour {
 	public Transform Transform_Prizes;
 	public Transform Transform_Pig;
 
-	private PigController _PigConfig;
+	private PigController _PigController;
 
 	public SceneType _Type;
 	public Transform Transform_WheelBox_EffectPoint;
@@ -63,15 +63,15 @@ public class BaseScene : MonoBehaviour {
 	void CreatePigController() {
 		GameObject go = Instantiate (Resources.Load<GameObject> ("Pig/Pig")) as GameObject;
 		go.transform.SetParent (Transform_Pig, false);
-		_PigConfig = go.GetComponent<PigController> ();
+		_PigController = go.GetComponent<PigController> ();
 		// Picks the animator from the player's current scene, not this object's _Type.
 		switch (PlayerData.CurPlayerData._SceneType) {
 		case SceneType.Beach:
-			_PigConfig.CreateAnimator("Pig Beach Scene Animator Controller");
+			_PigController.CreateAnimator("Pig Beach Scene Animator Controller");
 			break;
 		case SceneType.Farm:
 		default:
-			_PigConfig.CreateAnimator("Pig Farm Scene Animator Controller");
+			_PigController.CreateAnimator("Pig Farm Scene Animator Controller");
 			break;
 		}
 	}
@@ -83,7 +83,7 @@ public class BaseScene : MonoBehaviour {
 	}
 
 	public void DoSomeThing() {
-		_PigConfig.DoSomeThing();
+		_PigController.DoSomeThing();
 		Invoke ("DoSomeThing", Random.Range (10, 30));
 	}
 }
