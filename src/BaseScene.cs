@@ -31,11 +31,11 @@ public class BaseScene : MonoBehaviour {
 		GameObject go = null;
 		switch(type) {
 		case SceneType.Beach:
-			go = GameObject.Instantiate(Resources.Load<GameObject>("Scene/BeachScene")) as GameObject;
+			go = GameObject.Instantiate(Resources.Load<GameObject>("Scene/BeachScene"));
 			return go.GetComponent<BaseScene>();
 		case SceneType.Farm:
 		default:
-			go = GameObject.Instantiate(Resources.Load<GameObject>("Scene/FarmScene")) as GameObject;
+			go = GameObject.Instantiate(Resources.Load<GameObject>("Scene/FarmScene"));
 			return go.GetComponent<BaseScene>();
 		}
 	}
@@ -61,7 +61,7 @@ public class BaseScene : MonoBehaviour {
 	}
 
 	void CreatePigController() {
-		GameObject go = Instantiate (Resources.Load<GameObject> ("Pig/Pig")) as GameObject;
+		GameObject go = Instantiate (Resources.Load<GameObject> ("Pig/Pig"));
 		go.transform.SetParent (Transform_Pig, false);
 		_PigController = go.GetComponent<PigController> ();
 		// Picks the animator from the player's current scene, not this object's _Type.
