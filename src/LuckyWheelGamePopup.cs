@@ -35,10 +35,10 @@ public class LuckyWheelGamePopup : MonoBehaviour
         for (int i = 0; i < probalitys.Length; i++)
         {
             Elements.GetChild(i).GetComponent<PrizeWheel_Reward>().Probability = probalitys[i];
-            Transform _Child = Elements.GetChild(i).GetChild(0);
+            Transform reward = Elements.GetChild(i).GetChild(0);
             // The label shown on each slice is the source of the reward. WheelGameSpinFinished
             // parses it back.
-            _Child.GetChild(1).GetComponent<Text>().text = coins[i].ToString();
+            reward.GetChild(1).GetComponent<Text>().text = coins[i].ToString();
         }
 
         UpdateUI();
@@ -59,21 +59,21 @@ public class LuckyWheelGamePopup : MonoBehaviour
 
     public void WheelGameSpinFinished(int index)
     {
-        Transform _Child = Elements.GetChild(index).GetChild(0);
-        string _name = _Child.GetChild(0).name;
+        Transform reward = Elements.GetChild(index).GetChild(0);
+        string icon = reward.GetChild(0).name;
 
-        string _Str = _Child.GetChild(1).GetComponent<Text>().text;
+        string amount = reward.GetChild(1).GetComponent<Text>().text;
 
         // The reward is read from the slice label, so slice text and the coins array stay the same
         // value.
-        Reward = Helper.GetIntNumber(_Str);
+        Reward = Helper.GetIntNumber(amount);
 
         // The bonus is the Beach group "3" value times the reward, rounded up. For example, 100 ×
         // 0.15 gives 15.
         RewardAdd = Mathf.CeilToInt(Reward * SceneData.GetSceneData(SceneType.Beach).GetPrizeGroupReward("3"));
 
         // Coins are only granted when the slice icon's name contains "coin".
-        if (_name.Contains("coin"))
+        if (icon.Contains("coin"))
         {
             PlayerData.CurPlayerData.CoinCount += Reward + RewardAdd;
             AchievementManager.Instance.RecordAchievement(AchievementType.Coin_Hold_Count, PlayerData.CurPlayerData.CoinCount, true);
