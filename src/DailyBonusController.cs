@@ -264,20 +264,20 @@ public class DailyBonusController : MonoBehaviour {
         }
 
         // true means today was already claimed, so cells are drawn without granting anything.
-        bool res = _DailyBonusData.LaunchDay(System.DateTime.Now);
+        bool alreadyClaimed = _DailyBonusData.LaunchDay(System.DateTime.Now);
 
         // Cells are numbered from 1 so they compare directly with dayInMonth.
         for (int i = 1; i <= _DailyBouns.Length; i++)
         {
-            var temp = GameObject.Instantiate<GameObject>(_Day).GetComponent<DailyBonusDayController>();
-            var count = _DailyBouns[(i-1) % _DailyBouns.Length];
-            temp.CreateDay(i, _DailyBonusData.dayInMonth, count.Count, sprites[count.Type], res);
-            temp.transform.SetParent(Grids, false);
+            var dayCell = GameObject.Instantiate<GameObject>(_Day).GetComponent<DailyBonusDayController>();
+            var bonus = _DailyBouns[(i-1) % _DailyBouns.Length];
+            dayCell.CreateDay(i, _DailyBonusData.dayInMonth, bonus.Count, sprites[bonus.Type], alreadyClaimed);
+            dayCell.transform.SetParent(Grids, false);
         }
         // The label text holds the format string with {0}; it is consumed here, so Start must run
         // only once per instance.
         _daydayText.text = string.Format(_daydayText.text, _DailyBonusData.SurplusOfMonth());
-        if (res)
+        if (alreadyClaimed)
         {
             return;
         }
@@ -289,43 +289,43 @@ public class DailyBonusController : MonoBehaviour {
         ZENVETOAnalyticsManager.LogAppEvent("DailyBonus", new ZENVETOAnalyticsParameter("DayInMonth", _DailyBonusData.dayInMonth));
         // dayInMonth is at least 1 here because LaunchDay just incremented it, so the index is in
         // range.
-        var item2 = _DailyBouns[(_DailyBonusData.dayInMonth - 1) % _DailyBouns.Length];
-        switch (item2.Type)
+        var todayBonus = _DailyBouns[(_DailyBonusData.dayInMonth - 1) % _DailyBouns.Length];
+        switch (todayBonus.Type)
         {
             case DailyBounsType.Coins:
-                PlayerData.CurPlayerData.CoinCount += item2.Count;
+                PlayerData.CurPlayerData.CoinCount += todayBonus.Count;
                 AchievementManager.Instance.RecordAchievement(AchievementType.Coin_Hold_Count, PlayerData.CurPlayerData.CoinCount, true);
                 break;
             case DailyBounsType.Jewel:
-                PlayerData.CurPlayerData.JewelCount += item2.Count;
+                PlayerData.CurPlayerData.JewelCount += todayBonus.Count;
                 if (PlayScene.instance != null)
                 {
                     PlayScene.instance.UpdateUIAmount(PropCoinGetType.Jewel);
                 }
                 break;
             case DailyBounsType.Prop_Carrot:
-                PlayerData.CurPlayerData.Prop_CarrotOnCount += item2.Count;
+                PlayerData.CurPlayerData.Prop_CarrotOnCount += todayBonus.Count;
                 if (PlayScene.instance != null)
                 {
                     PlayScene.instance.UpdateUIAmount(PropCoinGetType.Carrot);
                 }
                 break;
             case DailyBounsType.Prop_LongPush:
-                PlayerData.CurPlayerData.Prop_LongPushCount += item2.Count;
+                PlayerData.CurPlayerData.Prop_LongPushCount += todayBonus.Count;
                 if (PlayScene.instance != null)
                 {
                     PlayScene.instance.UpdateUIAmount(PropCoinGetType.LongPush);
                 }
                 break;
             case DailyBounsType.Prop_Spider:
-                PlayerData.CurPlayerData.Prop_SpiderCount += item2.Count;
+                PlayerData.CurPlayerData.Prop_SpiderCount += todayBonus.Count;
                 if (PlayScene.instance != null)
                 {
                     PlayScene.instance.UpdateUIAmount(PropCoinGetType.Spider);
                 }
                 break;
             case DailyBounsType.Prop_Slot:
-                PlayerData.CurPlayerData.Prop_SlotGameCount += item2.Count;
+                PlayerData.CurPlayerData.Prop_SlotGameCount += todayBonus.Count;
                 if (PlayScene.instance != null)
                 {
                     PlayScene.instance.UpdateUIAmount(PropCoinGetType.Slot);
