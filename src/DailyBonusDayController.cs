@@ -11,16 +11,16 @@ public class DailyBonusDayController : MonoBehaviour {
     int day;
 
     /// <summary>
-    /// day is this cell's number, xday the claimed day count; cells up to xday show as done and the
-    /// cell equal to xday is highlighted. The animator flag is accepted but not read.
+    /// day is this cell's number, claimedDay the claimed day count; cells up to claimedDay show as done
+    /// and the cell equal to claimedDay is highlighted. The animator flag is accepted but not read.
     /// </summary>
-    internal void CreateDay(int day, int xday, int _DailyBounsCount, Sprite sprite, bool animator)
+    internal void CreateDay(int day, int claimedDay, int bonusCount, Sprite sprite, bool animator)
     {
         bounsImage.sprite = sprite;
-        countText.text = string.Format("{0}", _DailyBounsCount);
+        countText.text = string.Format("{0}", bonusCount);
         dayText.text = string.Format(LocalizationHelper.GetLocalizationString("Day {0}"), day);
-        Compeleted.SetActive(day <= xday);
-        shang.SetActive(day == xday);
+        Compeleted.SetActive(day <= claimedDay);
+        shang.SetActive(day == claimedDay);
     }
 
 }
