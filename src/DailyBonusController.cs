@@ -190,12 +190,12 @@ public class DailyBonusController : MonoBehaviour {
         {
             // A missing or empty saved string yields null here, which falls back to a fresh
             // record.
-            DailyBonusData s = JsonUtility.FromJson<DailyBonusData>(MyStateManager.GetString(DailyBonusDataKey));
-            if (s == null)
+            DailyBonusData data = JsonUtility.FromJson<DailyBonusData>(MyStateManager.GetString(DailyBonusDataKey));
+            if (data == null)
             {
-                s = new DailyBonusData() { dayInMonth = 0, _LastTime = DateTime.MinValue.Ticks };
+                data = new DailyBonusData() { dayInMonth = 0, _LastTime = DateTime.MinValue.Ticks };
             }
-            return s;
+            return data;
         }
     }
 
