@@ -57,22 +57,22 @@ public class DailyChallengePopup : MonoBehaviour
         {
             if (totalCount < MyGameConfig.Instance.DailyChallengeCurGet().prizes[i].needMissionItemCount)
             {
-                int curIdx = 0;
-                int maxIdx = 0;
+                int curCount = 0;
+                int maxCount = 0;
 
                 if (i > 0)
                 {
-                    curIdx = totalCount - MyGameConfig.Instance.DailyChallengeCurGet().prizes[i - 1].needMissionItemCount;
-                    maxIdx = MyGameConfig.Instance.DailyChallengeCurGet().prizes[i].needMissionItemCount - MyGameConfig.Instance.DailyChallengeCurGet().prizes[i - 1].needMissionItemCount;
+                    curCount = totalCount - MyGameConfig.Instance.DailyChallengeCurGet().prizes[i - 1].needMissionItemCount;
+                    maxCount = MyGameConfig.Instance.DailyChallengeCurGet().prizes[i].needMissionItemCount - MyGameConfig.Instance.DailyChallengeCurGet().prizes[i - 1].needMissionItemCount;
                 }
                 else
                 {
-                    curIdx = totalCount;
-                    maxIdx = MyGameConfig.Instance.DailyChallengeCurGet().prizes[i].needMissionItemCount;
+                    curCount = totalCount;
+                    maxCount = MyGameConfig.Instance.DailyChallengeCurGet().prizes[i].needMissionItemCount;
                 }
 
 
-                fill.fillAmount = i / 3f + .33333334f * curIdx / maxIdx;
+                fill.fillAmount = i / 3f + .33333334f * curCount / maxCount;
                 Text_nextMileStone.text = string.Format(nextMileStoneFormat, MyGameConfig.Instance.DailyChallengeCurGet().prizes[i].needMissionItemCount);
                 break;
             }
