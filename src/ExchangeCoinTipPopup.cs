@@ -6,9 +6,8 @@ public class ExchangeCoinTipPopup : MonoBehaviour {
     {
         // Closes even when the player cannot afford the exchange.
         GetComponent<Popup>().Close();
-        var data = PlayerData.CurPlayerData;
         // Fixed rate: 15 jewels for 150 coins.
-        if (data.JewelCount >= 15)
+        if (PlayerData.CurPlayerData.JewelCount >= 15)
         {
             CollectData.Get().UseJewelCount += 15;
             CollectData.Get().Save();

@@ -15,9 +15,7 @@ public class ShopBuyButton : MonoBehaviour
 		{
 			// The amount label shows the Vaule from the product's page info, which must exist for
 			// this id.
-			ProductPageInfo temp =	ResourceManager.Instance.ShopProductInfos.GetProductInfo(id).PageInfo;
-
-			_AmountText.text = temp.Vaule.ToString();
+			_AmountText.text = ResourceManager.Instance.ShopProductInfos.GetProductInfo(id).PageInfo.Vaule.ToString();
 		}
 
 		_Text.text = ProductManager.GetInfo(id);
