@@ -22,16 +22,16 @@ public class GhostCollectionPopup : MonoBehaviour
     void Start()
     {
         Text_GhostCoinCount.text = "x" + PlayerData.CurPlayerData.GhostCoinCount.ToString();
-        Text_GhostCoinNeedCount.text = "x" + 100.ToString();
+        Text_GhostCoinNeedCount.text = "x" + GameSetting.GHOST_COLLECTION_NEED_COUNT.ToString();
 
         // The stored begin time is a DateTime tick count.
         m_CollectionBeginTime = new DateTime(PlayerData.CurPlayerData.GhostCollectionBeginTime);
-        // 2592000 seconds is 30 days.
-        m_CollectionTotalTime = new TimeSpan(0, 0, 2592000);
+        // GHOST_COLLECTION_CD is 30 days in seconds.
+        m_CollectionTotalTime = new TimeSpan(0, 0, GameSetting.GHOST_COLLECTION_CD);
 
         // The button only turns into GET while the reward is unclaimed and at least 100 ghost
         // coins are held. Otherwise OK simply closes.
-        if (!PlayerData.CurPlayerData.GhostCollectionCompleted && PlayerData.CurPlayerData.GhostCoinCount >= 100)
+        if (!PlayerData.CurPlayerData.GhostCollectionCompleted && PlayerData.CurPlayerData.GhostCoinCount >= GameSetting.GHOST_COLLECTION_NEED_COUNT)
         {
             Text_OkButton.text = LocalizationHelper.GetLocalizationString("GET");
             IsGet = true;
@@ -44,7 +44,7 @@ public class GhostCollectionPopup : MonoBehaviour
 
         // The popup closes once the 30-day window has passed, or if the clock reads earlier than
         // the begin time. The flag keeps Close from being called every frame.
-        if (DateTime.Now.Subtract(m_CollectionBeginTime).TotalSeconds >= 2592000
+        if (DateTime.Now.Subtract(m_CollectionBeginTime).TotalSeconds >= GameSetting.GHOST_COLLECTION_CD
             || DateTime.Now.Subtract(m_CollectionBeginTime).TotalSeconds < 0)
         {
             if (!close)
@@ -70,7 +70,7 @@ public class GhostCollectionPopup : MonoBehaviour
         {
             // The cost is deducted and the completed flag saved together, so the reward can only
             // be claimed once.
-            PlayerData.CurPlayerData.GhostCoinCount -= 100;
+            PlayerData.CurPlayerData.GhostCoinCount -= GameSetting.GHOST_COLLECTION_NEED_COUNT;
             PlayerData.CurPlayerData.JewelCount += 50;
             PlayerData.CurPlayerData.GhostCollectionCompleted = true;
             PlayerData.CurPlayerData.Save();
