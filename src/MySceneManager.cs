@@ -78,16 +78,16 @@ public class MySceneManager : MonoBehaviour
         {
             try
             {
-                GameObject JSCanvas = new GameObject("Global Canvas");
-                DontDestroyOnLoad(JSCanvas);
+                GameObject canvasGO = new GameObject("Global Canvas");
+                DontDestroyOnLoad(canvasGO);
 
-                _GlobalCanvas = JSCanvas.AddComponent<Canvas>();
+                _GlobalCanvas = canvasGO.AddComponent<Canvas>();
                 _GlobalCanvas.renderMode = RenderMode.ScreenSpaceOverlay;
                 // A sorting order of 100 draws this overlay above scene canvases with lower
                 // orders.
                 _GlobalCanvas.sortingOrder = 100;
 
-                CanvasScaler _Scaler = JSCanvas.AddComponent<CanvasScaler>();
+                CanvasScaler _Scaler = canvasGO.AddComponent<CanvasScaler>();
                 _Scaler.uiScaleMode = CanvasScaler.ScaleMode.ScaleWithScreenSize;
                 _Scaler.referenceResolution = new Vector2(720f, 1280f);
                 // A match of 1 scales by height only, against a 720x1280 portrait reference.
