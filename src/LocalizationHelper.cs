@@ -7,7 +7,7 @@ public class LocalizationHelper : MonoBehaviour{
 	/// <summary>
 	/// Static and shared by all instances; for a duplicate key, the first value loaded wins.
 	/// </summary>
-	private static Dictionary<string, string> Dirs = new Dictionary<string, string> ();
+	private static Dictionary<string, string> LocalizedStrings = new Dictionary<string, string> ();
 	public LocalizationHelper(){}
 
 	private void Awake()
@@ -43,10 +43,10 @@ public class LocalizationHelper : MonoBehaviour{
 			if (eqAt > 0) {
 				localeKey = line.Substring (0, eqAt).Trim ();
 				localeValue = line.Substring (eqAt + 1, line.Length - eqAt - 1).Trim();
-				if (!Dirs.ContainsKey (localeKey)) {
+				if (!LocalizedStrings.ContainsKey (localeKey)) {
 					// A '|' in a value becomes a line break.
 					localeValue = localeValue.Replace ("|", "\n");
-					Dirs.Add (localeKey, localeValue);
+					LocalizedStrings.Add (localeKey, localeValue);
 				}
 			}
 		}
@@ -55,8 +55,8 @@ public class LocalizationHelper : MonoBehaviour{
 	public static string GetLocalizationString(string key)
 	{
 		// A missing key returns the key itself, so untranslated text shows the key.
-		if (Dirs.ContainsKey (key)) {
-			return Dirs[key];
+		if (LocalizedStrings.ContainsKey (key)) {
+			return LocalizedStrings[key];
 		}else{
 			return key;
 		}
