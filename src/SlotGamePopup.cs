@@ -202,18 +202,18 @@ public class SlotGamePopup : MonoBehaviour
             }
         }
         // The payout is fixed before the animation; the reels only show it.
-        List<int> tempResults = new List<int>();
+        List<int> results = new List<int>();
         int index = 0;
         foreach (var item in items)
         {
             item.Reslut = RandomResult(index);
-            tempResults.Add(item.Reslut);
+            results.Add(item.Reslut);
             index++;
         }
         TotalRewards = 0;
         for (int i = 0; i < Sprites.Length; i++)
         {
-            int equalSpriteCount = tempResults.Count(p => p == i);
+            int equalSpriteCount = results.Count(p => p == i);
             if (equalSpriteCount > 0)
             {
                 TotalRewards += ItemPrizeConfig[i][equalSpriteCount - 1];
