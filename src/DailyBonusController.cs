@@ -167,8 +167,7 @@ public class DailyBonusController : MonoBehaviour {
         public bool IsYesterday()
         {
             DateTime lastTime = new DateTime(_LastTime);
-            var lt = lastTime.AddDays(1);
-            return lt.Date != DateTime.Now.Date;
+            return lastTime.AddDays(1).Date != DateTime.Now.Date;
         }
         /// <summary>
         /// Days left in the month, counting the claim day itself: last claim on the 28th of a
