@@ -163,11 +163,11 @@ public class FacebookInboxPopup : MonoBehaviour
                     }
 
                     // Trailing invite entry for all friends; it gets no ID.
-                    GameObject obj2 = Instantiate<GameObject>(FacebookInboxPopupItemPrefabAll);
-                    obj2.transform.SetParent(GiftContent, false);
-                    FacebookInboxPopupItem fpi2 = obj2.GetComponent<FacebookInboxPopupItem>();
+                    GameObject objAll = Instantiate<GameObject>(FacebookInboxPopupItemPrefabAll);
+                    objAll.transform.SetParent(GiftContent, false);
+                    FacebookInboxPopupItem fpiAll = objAll.GetComponent<FacebookInboxPopupItem>();
 
-                    fpi2.Type = FacebookInboxPopupItemType.Invite;
+                    fpiAll.Type = FacebookInboxPopupItemType.Invite;
                 }
 
 
