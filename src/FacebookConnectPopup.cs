@@ -53,8 +53,8 @@ public class FacebookConnectPopup : MonoBehaviour
                 if (!PlayerData.CurPlayerData.FirstLoginFacebookSuccess)
                 {
                     PlayerData.CurPlayerData.FirstLoginFacebookSuccess = true;
-                    PlayerData.CurPlayerData.CoinCount += 100;
-                    MySceneManager.Get().ShowBuySuccess(ShopItemType.Coin, 100);
+                    PlayerData.CurPlayerData.CoinCount += GameSetting.FacebookLoginReward;
+                    MySceneManager.Get().ShowBuySuccess(ShopItemType.Coin, GameSetting.FacebookLoginReward);
                 }
                 if (UnDestory)
                 {
