@@ -435,8 +435,7 @@ public class FacebookPlatform : SocialPlatform
                     if (_users.Count >= limit)
                     {
                         var paging = dictionary["paging"] as Dictionary<string, object>;
-                        bool flag = paging.ContainsKey("next");
-                        if (flag)
+                        if (paging.ContainsKey("next"))
                         {
                             paging = paging["cursors"] as Dictionary<string, object>;
                             if (paging.ContainsKey("after"))
@@ -641,8 +640,6 @@ public class FacebookPlatform : SocialPlatform
         // Reports only the number of requests on the first page; 0 when the request fails.
         FB.API(Query, HttpMethod.GET, (result) =>
         {
-            List<RequestData> _reqData = new List<RequestData>();
-
             int count = 0;
             try
             {
