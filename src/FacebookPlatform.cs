@@ -397,16 +397,16 @@ public class FacebookPlatform : SocialPlatform
             // Friends already invited are excluded from the query, for example ids a and b give
             // excluded_ids=['a','b',]. Note the trailing comma.
             var _list = SocialCache.Get()._Invitables;
-            string _uid = string.Empty;
+            string excludedIds = string.Empty;
             foreach (var uid in _list)
             {
-                _uid = string.Concat(_uid, "'", uid, "',");
+                excludedIds = string.Concat(excludedIds, "'", uid, "',");
             }
 
             string Query = string.Format("/me/invitable_friends?fields=id,name,picture.width(128).height(128)&limit={0}", limit);
-            if (!string.IsNullOrEmpty(_uid))
+            if (!string.IsNullOrEmpty(excludedIds))
             {
-                Query = string.Format("{0}&excluded_ids=[{1}]", Query, _uid);
+                Query = string.Format("{0}&excluded_ids=[{1}]", Query, excludedIds);
             }
 
             if (!string.IsNullOrEmpty(InvitableFriendsNext))
@@ -607,15 +607,15 @@ public class FacebookPlatform : SocialPlatform
                 foreach (var item in data)
                 {
                     var value = (item as Dictionary<string, object>);
-                    RequestData temp = new RequestData();
-                    temp.id = value["id"].ToString();
+                    RequestData request = new RequestData();
+                    request.id = value["id"].ToString();
                     // A request may come without a message.
                     if (value.ContainsKey("message") && value["message"] != null)
-                        temp.message = value["message"].ToString();
+                        request.message = value["message"].ToString();
                     if (value.ContainsKey("data") && value["data"] != null)
-                        temp.data = value["data"].ToString();
-                    temp.fromUser = ReadFacebookUser(value["from"]);
-                    _reqData.Add(temp);
+                        request.data = value["data"].ToString();
+                    request.fromUser = ReadFacebookUser(value["from"]);
+                    _reqData.Add(request);
                 }
             }
             catch (Exception ex)
@@ -759,23 +759,23 @@ public class FacebookPlatform : SocialPlatform
                     if (reslut.Error == null)
                     {
                         var dictionary = Json.Deserialize(reslut.RawResult) as Dictionary<string, object>;
-                        var temp = dictionary["data"] as List<object>;
+                        var data = dictionary["data"] as List<object>;
                         // The rank is the 1-based position in the response, so the order of the
                         // response defines the ranking, and the current player's own entry also
                         // consumes a rank.
                         int rank = 1;
-                        foreach (var item in temp)
+                        foreach (var item in data)
                         {
                             SocialUserScore _userReal = new SocialUserScore();
-                            var scoreList = item as Dictionary<string, object>;
+                            var entry = item as Dictionary<string, object>;
                             //rank，socre，艦隊名子，艦隊相片
                             _userReal.rank = rank;
-                            _userReal.user_score = Convert.ToInt32(scoreList["score"]);
-                            if (scoreList.ContainsKey("user"))
+                            _userReal.user_score = Convert.ToInt32(entry["score"]);
+                            if (entry.ContainsKey("user"))
                             {
-                                var itemList = scoreList["user"] as Dictionary<string, object>;
-                                _userReal.name = itemList["name"].ToString();
-                                _userReal.id = itemList["id"].ToString();
+                                var user = entry["user"] as Dictionary<string, object>;
+                                _userReal.name = user["name"].ToString();
+                                _userReal.id = user["id"].ToString();
                             }
                             else
                             {
