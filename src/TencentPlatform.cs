@@ -184,7 +184,7 @@ public class TencentPlatform : SocialPlatform
 
     public override string GetPurchasingInfo(string id)
     {
-        // Defers to the base, which returns null.
+        // Defers to the base, which returns "None".
         return base.GetPurchasingInfo(id);
     }
 
