@@ -13,9 +13,8 @@ public class PlatformTools
 	{
 		if (Application.platform == RuntimePlatform.Android)
 		{
-            AndroidJavaClass ajc = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
-			AndroidJavaObject jo = ajc.GetStatic<AndroidJavaObject>("currentActivity");
-            return jo;
+            AndroidJavaClass unityPlayer = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
+			return unityPlayer.GetStatic<AndroidJavaObject>("currentActivity");
 		}
 		return null;
 	}
