@@ -33,11 +33,11 @@ public class Debugger : MonoBehaviour
 		// earlier lines are written again on each pause.
 		if (pause) {
 			StreamWriter writer;
-			FileInfo t = new FileInfo ("/mnt/sdcard/DCIM/Debugger.txt");
-			if (!t.Exists) {
-				writer = t.CreateText ();
+			FileInfo file = new FileInfo ("/mnt/sdcard/DCIM/Debugger.txt");
+			if (!file.Exists) {
+				writer = file.CreateText ();
 			} else {
-				writer = t.AppendText ();
+				writer = file.AppendText ();
 			}
 			writer.WriteLine (_Debug._DebugText.text);
 			writer.Close ();
