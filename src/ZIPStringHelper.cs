@@ -41,10 +41,10 @@ public class ZIPStringHelper
         // Input must be Base64 of a BZip2 stream, as Compress produces. Anything else throws to
         // the caller.
         byte[] inputByteArray = System.Convert.FromBase64String(input);
-        using (Stream gz = new MemoryStream(inputByteArray))
+        using (Stream inputStream = new MemoryStream(inputByteArray))
         {
-            BZip2InputStream gs = new BZip2InputStream(gz);
-            using (StreamReader reader = new StreamReader(gs, Encoding.UTF8))
+            BZip2InputStream bzip2Stream = new BZip2InputStream(inputStream);
+            using (StreamReader reader = new StreamReader(bzip2Stream, Encoding.UTF8))
             {
                 result = reader.ReadToEnd();
             }
