@@ -5,7 +5,7 @@ using UnityEngine;
 public class PromotionsJson
 {
 	private const string ServerConfigFileURL = "https://cdn.example/CoinDozer/v2/PromotionsJson.json";
-	private const string LocalConfigFileURL = "___PromotionsJson";
+	private const string LocalConfigKey = "___PromotionsJson";
 
 	public string _UTCTimeEnd;
 	public string _store_sales_id;
@@ -30,7 +30,7 @@ public class PromotionsJson
 					config = JsonUtility.FromJson<PromotionsJson> (reslut);
 					// The raw JSON is stored so BuySuccess can award the amounts even when the
 					// in-memory config is absent.
-					MyStateManager.SetString (LocalConfigFileURL , reslut);
+					MyStateManager.SetString (LocalConfigKey , reslut);
 					MyStateManager.Save();
 
 					// The stored end time guards against showing the popup twice for the same
@@ -92,7 +92,7 @@ public class PromotionsJson
 	{
 		ZENVETOAnalyticsManager.LogAppEvent ("BuySale");
 		// Amounts come from the stored JSON rather than the in-memory config.
-		var temp = JsonUtility.FromJson<PromotionsJson> (MyStateManager.GetString (LocalConfigFileURL));
+		var temp = JsonUtility.FromJson<PromotionsJson> (MyStateManager.GetString (LocalConfigKey));
 
 		MySceneManager.Get().ShowBuySuccess(ShopItemType.Jewel , temp.Jewels);
 		MySceneManager.Get().ShowBuySuccess(0.5f , ShopItemType.Coin , temp.Coins);
