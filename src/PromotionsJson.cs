@@ -92,13 +92,13 @@ public class PromotionsJson
 	{
 		ZENVETOAnalyticsManager.LogAppEvent ("BuySale");
 		// Amounts come from the stored JSON rather than the in-memory config.
-		var temp = JsonUtility.FromJson<PromotionsJson> (MyStateManager.GetString (LocalConfigKey));
+		var storedConfig = JsonUtility.FromJson<PromotionsJson> (MyStateManager.GetString (LocalConfigKey));
 
-		MySceneManager.Get().ShowBuySuccess(ShopItemType.Jewel , temp.Jewels);
-		MySceneManager.Get().ShowBuySuccess(0.5f , ShopItemType.Coin , temp.Coins);
+		MySceneManager.Get().ShowBuySuccess(ShopItemType.Jewel , storedConfig.Jewels);
+		MySceneManager.Get().ShowBuySuccess(0.5f , ShopItemType.Coin , storedConfig.Coins);
 
-		PlayerData.CurPlayerData.CoinCount += temp.Coins;
-		PlayerData.CurPlayerData.JewelCount += temp.Jewels;
+		PlayerData.CurPlayerData.CoinCount += storedConfig.Coins;
+		PlayerData.CurPlayerData.JewelCount += storedConfig.Jewels;
 		PlayerData.CurPlayerData.Save ();
 	}
 }
