@@ -77,9 +77,9 @@ public class ZENVETONotification : MonoBehaviour  {
 			}
 			if(PlayerData.CurPlayerData.DailyChallengeBeginTime > 0){
 				// The begin time is read as ticks, and the reminder comes one local day after it.
-				DateTime _new = new DateTime(PlayerData.CurPlayerData.DailyChallengeBeginTime);
-				_new = _new.AddDays(1);
-				NotificationMessage(2,"Fashion Coin",LocalizationHelper.GetLocalizationString("Daily Challenge Ref Notification"), _new.Subtract(DateTime.Now));
+				DateTime remindTime = new DateTime(PlayerData.CurPlayerData.DailyChallengeBeginTime);
+				remindTime = remindTime.AddDays(1);
+				NotificationMessage(2,"Fashion Coin",LocalizationHelper.GetLocalizationString("Daily Challenge Ref Notification"), remindTime.Subtract(DateTime.Now));
 			}
 			// The bonus reminder is also sent when tomorrow starts a new month, even at max.
 			if(!DailyBonusController.IsMax() || DateTime.Now.AddDays(1).Month != DateTime.Now.Month){
