@@ -69,9 +69,9 @@ public class ZENVETONotification : MonoBehaviour  {
 		if (GetNotificationsState()) {
 			// With a max of 50, 20 coins and a regen time of 300, the reminder comes after 30 ×
 			// 300 = 9000 seconds, or 2.5 hours.
-			int max = MyGameConfig.Instance.GetCoinMaxRegenCount() - PlayerData.CurPlayerData.CoinCount;
-			if(max > 0){
-				int time = max * MyGameConfig.Instance.GetOfflineRegenTime();
+			int coinsToMax = MyGameConfig.Instance.GetCoinMaxRegenCount() - PlayerData.CurPlayerData.CoinCount;
+			if(coinsToMax > 0){
+				int time = coinsToMax * MyGameConfig.Instance.GetOfflineRegenTime();
 				NotificationMessage(1,"Fashion Coin",LocalizationHelper.GetLocalizationString("Offline Coin Max Notification"),TimeSpan.FromSeconds(time));
 
 			}
