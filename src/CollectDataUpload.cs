@@ -408,8 +408,7 @@ public class CollectStringArray
                 return item;
             }
         }
-        StringPoint point = null;
-        point = new StringPoint();
+        StringPoint point = new StringPoint();
         point.key = key;
         Points.Add(point);
         return point;
