@@ -471,11 +471,11 @@ public class ExternalCollectHelper
     /// </summary>
     public static Action<ExternalData> UploadDataAction;
 
-    public static void DoUploadData(ExternalData o)
+    public static void DoUploadData(ExternalData data)
     {
         if (UploadDataAction!=null)
         {
-            UploadDataAction(o);
+            UploadDataAction(data);
         }
     }
 }
