@@ -83,8 +83,7 @@ namespace UnityEngine
         {
             this.name = name;
             m_IsAsset = asset || Engine.s_BuildingAsset > 0;
-            Transform tr = new Transform();
-            AttachComponent(tr);
+            AttachComponent(new Transform());
             if (!m_IsAsset) Engine.Register(this);
         }
 
