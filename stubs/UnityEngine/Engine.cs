@@ -36,14 +36,14 @@ namespace UnityEngine
         internal static void Register(GameObject go) { s_Objects.Add(go); go.m_Scene = SceneManagement.SceneManager.s_Active; }
 
         static readonly Dictionary<string, MethodInfo> s_MethodCache = new Dictionary<string, MethodInfo>();
-        internal static MethodInfo FindMethod(Type t, string name, int args)
+        internal static MethodInfo FindMethod(Type t, string name, int argCount)
         {
-            string key = t.FullName + "." + name + "/" + args;
+            string key = t.FullName + "." + name + "/" + argCount;
             MethodInfo m;
             if (s_MethodCache.TryGetValue(key, out m)) return m;
             for (Type x = t; x != null && m == null; x = x.BaseType)
                 m = x.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly)
-                     .FirstOrDefault(mi => mi.Name == name && mi.GetParameters().Length == args);
+                     .FirstOrDefault(mi => mi.Name == name && mi.GetParameters().Length == argCount);
             s_MethodCache[key] = m;
             return m;
         }
