@@ -86,12 +86,12 @@ namespace UnityEngine
         {
             hit = default(RaycastHit);
             Quaternion inv = Quaternion.Inverse(transform.rotation);
-            Vector3 scale = Vector3.Scale(transform.lossyScale, LocalSize) * 0.5f;
+            Vector3 halfSize = Vector3.Scale(transform.lossyScale, LocalSize) * 0.5f;
             Vector3 o = inv * (ray.origin - transform.TransformPoint(LocalCenter)), d = inv * ray.direction;
             float tmin = 0f, tmax = maxDistance;
             for (int i = 0; i < 3; i++)
             {
-                float e = Math.Abs(scale[i]);
+                float e = Math.Abs(halfSize[i]);
                 if (Math.Abs(d[i]) < 1e-8f) { if (o[i] < -e || o[i] > e) return false; continue; }
                 float t1 = (-e - o[i]) / d[i], t2 = (e - o[i]) / d[i];
                 if (t1 > t2) { float x = t1; t1 = t2; t2 = x; }
